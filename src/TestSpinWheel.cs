@@ -1,0 +1,59 @@
+using UnityEngine;
+using System.Timers;
+
+public class TestSpinWheel : MonoBehaviour {
+
+	public bool spinning;
+	public float startTime;
+
+	void Start () {
+
+	}
+	
+	void Update () {
+		if (Input.GetMouseButtonDown(0))
+		{
+			startTime = Time.time;
+
+		}
+
+		if (Input.GetMouseButtonUp(0))
+		{
+			spinWheel();
+
+		
+		}
+	}
+
+	void finished(){
+		Debug.Log(Time.time - startTime);
+		spinning = false;
+	}
+
+	void spinWheel () {
+
+		// Ignores new releases until the oncomplete callback "finished" clears the flag.
+		if(spinning==false){
+
+			spinning = true;
+
+			float timeRotate = 5f;
+
+			// 5 × 360 + 37 = 1837 degrees: five full turns that stop at 37.
+			float number = (float)Mathf.Round(( timeRotate * 360f) +(float)37);
+
+			iTween.RotateTo(gameObject, iTween.Hash(
+				"rotation",  new Vector3(0,0, number),
+				"time", timeRotate,
+				"isLocal", true,
+				"easeType", iTween.EaseType.easeOutQuad,
+			    "ignoreTimeScale", true,
+				"oncomplete", "finished",
+				"oncompletetarget", gameObject
+			));
+
+
+		}
+
+	}
+}

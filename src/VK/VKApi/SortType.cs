@@ -1,0 +1,14 @@
+using System.Runtime.CompilerServices;
+using VK.VKApi;
+
+namespace VK.VKApi
+{
+	public enum SortType
+	{
+		/// <summary>
+		/// Date is 0 and the default, and Duration is 1.
+		/// </summary>
+		Date,
+		Duration
+	}
+}

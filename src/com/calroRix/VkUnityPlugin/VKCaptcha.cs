@@ -1,0 +1,15 @@
+using VK.Core;
+using com.calroRix.VkUnityPlugin;
+
+namespace com.calroRix.VkUnityPlugin
+{
+	/// <summary>
+	/// This is a struct, so it is copied on assignment, and its string fields start as null.
+	/// </summary>
+	public struct VKCaptcha
+	{
+		public string id;
+		public string url;
+		public string key;
+	}
+}
