@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
-using InfiniteWorld.StaticData;
+using static InfiniteWorld.StaticData;
 
 namespace Scripts.MineEngine
 {

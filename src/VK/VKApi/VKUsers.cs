@@ -43,7 +43,7 @@ namespace VK.VKApi
             // Only the first useDomains flag counts: none or false sends the list as uids, true
             // sends it as domains. fields is dropped at none; otherwise its text loses spaces, so
             // a combined value printed as "x, y" goes out as "x,y". name_case is dropped at none.
-            string request = ((useDomains.Length == 0 || (useDomains.Length != 0 && useDomains[0] == false)) ? "uids:" : "domains:") + users + (fields == UsrFields.none ? string.Empty : ";fields:" + fields.ToString().Replace(" ", string.Empty)) + (nameCase == NameCase.none ? string.Empty : ";name_case:" + nameCase);
+            string request = ((useDomains.Length == 0 || (useDomains.Length != 0 && useDomains[0] == false)) ? "uids:" : "domains:") + users + (fields == UsrFields.none ? string.Empty : ";fields:" + fields.ToString().Replace(" ", string.Empty)) + (nameCase == NameCase.nom_Default ? string.Empty : ";name_case:" + nameCase);
             JSCore.Api("getProfiles", request, apiMethodName.Substring(0, apiMethodName.IndexOf('(')));
         }
 

@@ -1,0 +1,6 @@
+public class GameState : Singleton<GameState>
+{
+    public int Players;
+    public int Blocks;
+    public int Timeleft;
+}

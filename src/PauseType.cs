@@ -1,0 +1,6 @@
+public enum PauseType
+{
+    None = 0,
+    Ads = 1,
+    Billing = 2
+}

@@ -1,0 +1,5 @@
+public enum ResponseStatusBuy
+{
+    OK = 1,
+    FORREPEATEDPURCHASE = 2
+}
