@@ -343,6 +343,7 @@ public class GUIManager : Singleton<GUIManager>
 
         // Fades the startup overlay out over 1 s, ignoring time scale. EndFadeStart then shows the
         // main menu and removes the overlay.
+        iTween.CameraFadeAdd();
         iTween.CameraFadeTo(iTween.Hash("amount", 0f, "time", 1.0f, "ignoretimescale", true, "easetype", iTween.EaseType.linear, "oncompletetarget", gameObject, "oncomplete", "EndFadeStart"));
 
         LoadEventMaps();

@@ -66,6 +66,8 @@ public class TCPConnection : MonoBehaviour
 			// each message it reads until closeSocket clears reader.
 			networkThread = new Thread(() =>
 		                           {                                                       
+				try
+				{
 				while (reader == null)
 				{
 					System.Threading.Thread.Sleep(500);
@@ -78,6 +80,12 @@ public class TCPConnection : MonoBehaviour
 				lock (networkThread)
 				{
 					networkThread = null;
+				}
+				}
+				catch (Exception e)
+				{
+					// A closed connection ends the reader thread.
+					Debug.Log("network thread: " + e.Message);
 				}
 			});
 					networkThread.Start();

@@ -40,6 +40,6 @@ public static class FingerGestures
 		}
 		TapGesture gesture = new TapGesture { Position = screenPos, Selection = selection };
 		foreach (TapRecognizer r in TapRecognizer.active.ToArray())
-			if (r != null && r.enabled) r.gameObject.SendMessage("OnTap", gesture);
+			if (r != null && r.enabled) r.gameObject.SendMessage("OnTap", gesture, SendMessageOptions.DontRequireReceiver);
 	}
 }

@@ -6,7 +6,7 @@ using System.Text;
 
 namespace GameServer
 {
-	class Player
+	public class Player
 	{
 		public string Uid, Name, Avatar = "", SocialKey, SocialUid, Position = Server.StartPosition;
 		public int SocialType, Diamonds = Server.StartDiamonds, Level = 1, Exp, Pick = 1, Moves = Server.MaxMoves, MovesExtra, Worms;
@@ -22,7 +22,7 @@ namespace GameServer
 		public readonly List<Gift> Gifts = new List<Gift>();
 	}
 
-	class Gift
+	public class Gift
 	{
 		public long Id;
 		public string From;

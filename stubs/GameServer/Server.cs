@@ -359,7 +359,7 @@ namespace GameServer
 			get { return Now / 86400; }
 		}
 
-		Player Find(string uid)
+		public Player Find(string uid)
 		{
 			if (string.IsNullOrEmpty(uid))
 				return null;

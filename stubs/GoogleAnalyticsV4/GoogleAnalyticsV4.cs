@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class GoogleAnalyticsV4 : MonoBehaviour
 {
-	// Hits logged, as "screen <name>" or "event <category>/<action>/<label>/<value>".
+	// Hits logged, as "screen <name>" or "event <category>/<action>/<label>".
 	public static readonly List<string> Hits = new List<string>();
 
 	public string bundleVersion = "19";
@@ -16,7 +16,7 @@ public class GoogleAnalyticsV4 : MonoBehaviour
 
 	public void LogEvent(EventHitBuilder builder)
 	{
-		Hits.Add("event " + builder.category + "/" + builder.action + "/" + builder.label + "/" + builder.value);
+		Hits.Add("event " + builder.category + "/" + builder.action + "/" + builder.label);
 	}
 }
 
@@ -25,7 +25,6 @@ public class EventHitBuilder
 	public string category;
 	public string action;
 	public string label;
-	public long value;
 
 	public EventHitBuilder SetEventCategory(string eventCategory)
 	{

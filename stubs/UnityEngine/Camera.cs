@@ -3,20 +3,15 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-
 	public class Camera : Behaviour
 	{
 		public bool orthographic = true;
-		public float orthographicSize = 5f, fieldOfView = 60f, depth, nearClipPlane = 0.3f, farClipPlane = 1000f;
+		public float orthographicSize = 5f;
 		public int cullingMask = -1;
-		public Color backgroundColor = Color.black;
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public Rect rect = new Rect(0, 0, 1, 1);
 		public RenderTexture targetTexture;
 
 		public static Camera main => EngineHost.cameras.FirstOrDefault(c => c.on && !c.destroyed && c.go.CompareTag("MainCamera") && c.go.activeInHierarchy);
-		public static Camera current => main;
 		public static Camera[] allCameras => EngineHost.cameras.Where(c => c.on && !c.destroyed && c.go.activeInHierarchy).ToArray();
 
 		public Rect pixelRect
@@ -24,9 +19,6 @@ namespace UnityEngine
 			get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); }
 			set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
 		}
-		public int pixelWidth => (int)pixelRect.width;
-		public int pixelHeight => (int)pixelRect.height;
-		public float aspect { get { var r = pixelRect; return r.height == 0 ? 1f : r.width / r.height; } }
 
 		float UnitsPerPixel { get { var h = pixelRect.height; return h == 0 ? 0 : 2f * orthographicSize / h; } }
 

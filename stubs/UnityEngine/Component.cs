@@ -30,7 +30,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessage(methodName, value, options); }
 		public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
 		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.BroadcastMessage(methodName, parameter, options); }
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessageUpwards(methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -47,7 +46,6 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool awake, started;
-		public bool useGUILayout = true;
 
 		public static void print(object message) { Debug.Log(message); }
 
@@ -56,7 +54,6 @@ namespace UnityEngine
 		{
 			return Begin(EngineHost.Invoke(this, methodName, value, value != null) as IEnumerator, methodName);
 		}
-		[Obsolete] public Coroutine StartCoroutine_Auto(IEnumerator routine) => Begin(routine, null);
 
 		Coroutine Begin(IEnumerator routine, string method)
 		{
@@ -68,7 +65,7 @@ namespace UnityEngine
 			}
 			if (go == null || !go.activeInHierarchy)
 			{
-				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+				Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
 				return null;
 			}
 			var c = new Coroutine(this, routine, method);

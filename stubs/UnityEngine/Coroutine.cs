@@ -13,21 +13,13 @@ namespace UnityEngine
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-	public class WaitForSecondsRealtime : YieldInstruction
-	{
-		internal readonly float seconds;
-		public WaitForSecondsRealtime(float time) { seconds = time; }
-	}
 	public class AsyncOperation : YieldInstruction
 	{
 		internal int frames;
 		internal Action done;
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
-		public bool allowSceneActivation = true;
-		public int priority;
-		public event Action<AsyncOperation> completed;
-		internal void Complete() { progress = 1f; isDone = true; completed?.Invoke(this); }
+		internal void Complete() { progress = 1f; isDone = true; }
 	}
 
 	public sealed class Coroutine : YieldInstruction
@@ -64,7 +56,7 @@ namespace UnityEngine
 				if (wait is IEnumerator inner) { stack.Push(inner); continue; }
 				frame = Time.frameCount;
 				phase = EngineHost.phase;
-				until = wait is WaitForSeconds w ? Time.time + w.seconds : wait is WaitForSecondsRealtime r ? Time.realtimeSinceStartup + r.seconds : 0f;
+				until = wait is WaitForSeconds w ? Time.time + w.seconds : 0f;
 				return;
 			}
 			Finish();
@@ -81,10 +73,8 @@ namespace UnityEngine
 				case WaitForEndOfFrame _: ready = pass == 3 && (later || phase == 1 || phase == 2); break;
 				case WaitForFixedUpdate _: ready = pass == 0 && later; break;
 				case WaitForSeconds _: ready = pass == 1 && later && Time.time >= until; break;
-				case WaitForSecondsRealtime _: ready = pass == 1 && later && Time.realtimeSinceStartup >= until; break;
 				case Coroutine c: ready = pass == 1 && c.done; break;
 				case AsyncOperation a: ready = pass == 1 && a.isDone; break;
-				case WWW w: ready = pass == 1 && w.isDone; break;
 				default: ready = pass == 1 && later; break;
 			}
 			if (ready) Advance();

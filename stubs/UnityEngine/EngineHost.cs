@@ -19,6 +19,10 @@ namespace UnityEngine
 		public static readonly List<Exception> Errors = new List<Exception>();
 		public static bool QuitCalled;
 		public static string ResourcesPath;
+		// How many blank items FillPlaceholders gives an empty array of objects (a screen's item list).
+		public static int PlaceholderItems;
+		// Lets the host set up each placeholder component as the scene's would be.
+		public static Action<Component> PlaceholderMade;
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>(), starting = new List<MonoBehaviour>();
@@ -51,7 +55,6 @@ namespace UnityEngine
 		public static void AddResource(string path, Object asset) { resources[path] = asset; }
 		public static GameObject NewPrefab(string name) => new GameObject(name, (SceneData)null);
 		public static void PressKey(KeyCode key) { Input.down.Add(key); Input.held.Add(key); }
-		public static void AddTouch(Touch touch) { Input.touchList.Add(touch); }
 		public static void SetMouse(Vector3 position, bool down = false, bool up = false)
 		{
 			Input.mousePosition = position;
@@ -72,7 +75,6 @@ namespace UnityEngine
 			Time.unscaledDeltaTime = dt;
 			Time.deltaTime = dt * Time.timeScale;
 			Time.time += Time.deltaTime;
-			Time.unscaledTime += dt;
 			Time.realtimeSinceStartup += dt;
 			phase = 1;
 			foreach (var c in routines.ToArray()) c.Tick(0);
@@ -97,7 +99,7 @@ namespace UnityEngine
 			foreach (var op in loads.ToArray())
 			{
 				if (op.frames > 0) { op.frames--; op.progress = Math.Min(0.9f, op.progress + 0.3f); }
-				else if (op.allowSceneActivation) { loads.Remove(op); op.done(); op.Complete(); }
+				else { loads.Remove(op); op.done(); op.Complete(); }
 			}
 			phase = 3;
 			foreach (var c in routines.ToArray()) c.Tick(3);
@@ -123,9 +125,9 @@ namespace UnityEngine
 			Keep = new SceneData { name = "DontDestroyOnLoad", buildIndex = -1 };
 			building = null;
 			phase = 0;
-			Input.down.Clear(); Input.held.Clear(); Input.up.Clear(); Input.touchList.Clear();
+			Input.down.Clear(); Input.held.Clear(); Input.up.Clear();
 			Input.mousePosition = Vector3.zero;
-			Time.Reset(); Application.Reset(); Screen.Reset(); SystemInfo.Reset(); SceneManager.Reset();
+			Time.Reset(); Application.Reset(); Screen.Reset(); SystemInfo.deviceUniqueIdentifier = "device-0001"; SceneManager.Reset();
 		}
 
 		internal static void Activate(GameObject go, bool on)
@@ -236,6 +238,8 @@ namespace UnityEngine
 			foreach (var c in root.GetComponentsInChildren<Component>(true)) Fill(c, 0, done);
 		}
 
+		internal static void FillPlaceholders(Component c) { Fill(c, 0, new HashSet<Component>()); PlaceholderMade?.Invoke(c); }
+
 		static void Fill(Component c, int depth, HashSet<Component> done)
 		{
 			if (c is Transform || !done.Add(c)) return;
@@ -245,7 +249,14 @@ namespace UnityEngine
 					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || !f.IsPublic && !f.IsDefined(typeof(SerializeField))) continue;
 					var ft = f.FieldType;
 					var v = f.GetValue(c);
-					if (ft.IsArray) { if (v == null) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0)); }
+					if (ft.IsArray)
+					{
+						if (v != null && ((Array)v).Length > 0) continue;
+						var e = ft.GetElementType();
+						var items = Array.CreateInstance(e, typeof(Object).IsAssignableFrom(e) && !e.IsAbstract ? PlaceholderItems : 0);
+						for (int i = 0; i < items.Length; i++) items.SetValue(Placeholder(c, f.Name + i, e, depth, done, true), i);
+						f.SetValue(c, items);
+					}
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) { if (v == null) f.SetValue(c, Activator.CreateInstance(ft)); }
 					else if (typeof(Object).IsAssignableFrom(ft)) { if ((Object)v == null) f.SetValue(c, Placeholder(c, f.Name, ft, depth, done)); }
 					else if (v == null && ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !ft.IsAbstract && ft.Assembly != typeof(object).Assembly
@@ -253,19 +264,26 @@ namespace UnityEngine
 				}
 		}
 
-		static Object Placeholder(Component owner, string name, Type type, int depth, HashSet<Component> done)
+		static Object Placeholder(Component owner, string name, Type type, int depth, HashSet<Component> done, bool fresh = false)
 		{
-			if (type == typeof(GameObject)) return Child(owner, name);
+			if (type == typeof(GameObject))
+			{
+				// A window or panel of the scene starts hidden until the code shows it.
+				var hidden = Child(owner, name);
+				hidden.SetActive(false, false);
+				return hidden;
+			}
 			if (type == typeof(Transform)) return Child(owner, name).transform;
 			if (typeof(Component).IsAssignableFrom(type))
 			{
-				var found = Object.Found(type, true).Where(x => x != owner && !placeholders.Contains(x)).Take(2).ToArray();
+				var found = fresh ? new Object[0] : Object.Found(type, true).Where(x => x != owner && !placeholders.Contains(x)).Take(2).ToArray();
 				if (found.Length == 1) return found[0];
 				if (type.IsAbstract) return null;
 				var g = Child(owner, name);
 				g.self = false;
 				var comp = g.AddComponent(type);
 				placeholders.Add(comp);
+				PlaceholderMade?.Invoke(comp);
 				if (depth < 1) foreach (var k in g.components.ToArray()) Fill(k, depth + 1, done);
 				g.SetActive(true, false);
 				return comp;
@@ -278,7 +296,7 @@ namespace UnityEngine
 
 		static GameObject Child(Component owner, string name)
 		{
-			var g = new GameObject(name, owner.go.home);
+			var g = new GameObject(name, owner.go.home) { blank = true };
 			g.transform.Link(owner.transform);
 			return g;
 		}

@@ -62,7 +62,8 @@ namespace UnityEngine
 		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-		public Component AddComponent(Type type)
+		public Component AddComponent(Type type) => AddComponent(type, false);
+		internal Component AddComponent(Type type, bool fill)
 		{
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (var t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
@@ -70,12 +71,19 @@ namespace UnityEngine
 			var c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);
 			c.OnAttached();
+			if (fill) EngineHost.FillPlaceholders(c);
 			if (c is MonoBehaviour b && activeInHierarchy) EngineHost.Wake(b);
 			return c;
 		}
 
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-		public Component GetComponent(Type type) { foreach (var c in components) if (type.IsInstanceOfType(c)) return c; return null; }
+		// A blank placeholder of the scene carries whatever component the code looks up on it.
+		internal bool blank;
+		public Component GetComponent(Type type)
+		{
+			foreach (var c in components) if (type.IsInstanceOfType(c)) return c;
+			return blank && !type.IsAbstract && typeof(Component).IsAssignableFrom(type) ? AddComponent(type, true) : null;
+		}
 		public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type);
 		public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 		public Component[] GetComponents(Type type) => components.Where(type.IsInstanceOfType).ToArray();
@@ -117,10 +125,6 @@ namespace UnityEngine
 			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
 		}
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			for (var t = transform; t != null; t = t.parent) t.gameObject.Deliver(methodName, value);
-		}
 
 		bool Deliver(string method, object value)
 		{

@@ -1,37 +1,18 @@
-// Stand-in for UnityEngine.Input: plain replacement whose state the host sets for one frame (EngineHost.PressKey/SetMouse/Touch).
+// Stand-in for UnityEngine.Input: plain replacement whose state the host sets for one frame (EngineHost.PressKey/SetMouse).
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
-	public struct Touch
-	{
-		public int fingerId;
-		public Vector2 position, deltaPosition;
-		public float deltaTime;
-		public int tapCount;
-		public TouchPhase phase;
-	}
-
 	public static class Input
 	{
 		internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-		internal static readonly List<Touch> touchList = new List<Touch>();
 		public static Vector3 mousePosition { get; internal set; }
-		public static bool multiTouchEnabled = true;
-		public static bool anyKey => held.Count > 0;
-		public static bool anyKeyDown => down.Count > 0;
-		public static int touchCount => touchList.Count;
-		public static Touch[] touches => touchList.ToArray();
-		public static Touch GetTouch(int index) => touchList[index];
 		public static bool GetKey(KeyCode key) => held.Contains(key);
 		public static bool GetKeyDown(KeyCode key) => down.Contains(key);
 		public static bool GetKeyUp(KeyCode key) => up.Contains(key);
 		public static bool GetMouseButton(int button) => held.Contains(KeyCode.Mouse0 + button);
 		public static bool GetMouseButtonDown(int button) => down.Contains(KeyCode.Mouse0 + button);
 		public static bool GetMouseButtonUp(int button) => up.Contains(KeyCode.Mouse0 + button);
-		public static float GetAxis(string axisName) => 0f;
 
 		internal static void EndFrame()
 		{
@@ -39,7 +20,6 @@ namespace UnityEngine
 			up.Clear();
 			foreach (var k in down) if (k < KeyCode.Mouse0) { held.Remove(k); up.Add(k); }
 			down.Clear();
-			touchList.Clear();
 		}
 	}
 
@@ -48,8 +28,6 @@ namespace UnityEngine
 		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
 		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
 		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Delete = 127,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow, F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-		LeftShift = 304, LeftControl = 306, Menu = 319,
-		Mouse0 = 323, Mouse1, Mouse2
+		UpArrow = 273, DownArrow, RightArrow, LeftArrow, Mouse0 = 323, Mouse1, Mouse2
 	}
 }

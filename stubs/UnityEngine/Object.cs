@@ -15,9 +15,8 @@ namespace UnityEngine
 		string objName;
 
 		public virtual string name { get { return objName; } set { objName = value; } }
-		public HideFlags hideFlags;
 
-		public int GetInstanceID() => id;
+		
 		public override string ToString() => name + " (" + GetType().Name + ")";
 		public override bool Equals(object other) => other is Object o ? this == o : other == null && destroyed;
 		public override int GetHashCode() => id;

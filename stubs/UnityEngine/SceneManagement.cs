@@ -24,8 +24,6 @@ namespace UnityEngine.SceneManagement
 		public string name => data?.name;
 		public int buildIndex => data?.buildIndex ?? -1;
 		public bool isLoaded => data != null && data.loaded;
-		public bool IsValid() => data != null;
-		public int rootCount => GetRootGameObjects().Length;
 		public GameObject[] GetRootGameObjects()
 		{
 			var d = data;
@@ -40,40 +38,28 @@ namespace UnityEngine.SceneManagement
 	public static class SceneManager
 	{
 		public static event Action<Scene, LoadSceneMode> sceneLoaded;
-		public static event Action<Scene> sceneUnloaded;
 		public static int sceneCount => EngineHost.scenes.Count;
-		public static int sceneCountInBuildSettings => EngineHost.builders.Count;
 		public static Scene GetSceneAt(int index) => new Scene(EngineHost.scenes[index]);
 		public static Scene GetActiveScene() => new Scene(EngineHost.activeScene);
-		public static bool SetActiveScene(Scene scene) { if (!scene.isLoaded) return false; EngineHost.activeScene = scene.data; return true; }
-		public static Scene GetSceneByName(string name) => new Scene(EngineHost.scenes.FirstOrDefault(s => s.name == name));
-		public static Scene GetSceneByBuildIndex(int index) => new Scene(EngineHost.scenes.FirstOrDefault(s => s.buildIndex == index));
 
 		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) { Queue(Index(sceneBuildIndex), mode, 0); }
 		public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { Queue(Index(sceneName), mode, 0); }
 		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => Queue(Index(sceneBuildIndex), mode, 3);
-		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => Queue(Index(sceneName), mode, 3);
-		public static AsyncOperation UnloadSceneAsync(Scene scene)
-		{
-			var op = new AsyncOperation();
-			Unload(scene.data);
-			op.Complete();
-			return op;
-		}
-
-		static int Index(int i)
-		{
-			if (!EngineHost.builders.ContainsKey(i)) throw new ArgumentException("Scene with build index " + i + " is not registered by the host");
-			return i;
-		}
+		static int Index(int i) => EngineHost.builders.ContainsKey(i) ? i : Missing(i.ToString());
 		static int Index(string name)
 		{
-			foreach (var p in EngineHost.builders) if (p.Value.name == name || p.Value.name.EndsWith("/" + name)) return p.Key;
-			throw new ArgumentException("Scene '" + name + "' is not registered by the host");
+			foreach (var p in EngineHost.builders) if (p.Value.name == name) return p.Key;
+			return Missing(name);
+		}
+		static int Missing(string scene)
+		{
+			Debug.LogError("Scene '" + scene + "' couldn't be loaded: the host registered no such scene");
+			return -1;
 		}
 
 		static AsyncOperation Queue(int index, LoadSceneMode mode, int frames)
 		{
+			if (index < 0) return null;
 			var op = new AsyncOperation { frames = frames };
 			op.done = () => Load(index, mode);
 			EngineHost.loads.Add(op);
@@ -83,10 +69,7 @@ namespace UnityEngine.SceneManagement
 		internal static void Load(int index, LoadSceneMode mode)
 		{
 			var b = EngineHost.builders[index];
-			if (mode == LoadSceneMode.Single)
-			{
-				foreach (var s in EngineHost.scenes.ToArray()) Unload(s);
-			}
+			if (mode == LoadSceneMode.Single) foreach (var s in EngineHost.scenes.ToArray()) Unload(s);
 			var scene = new SceneData { name = b.name, buildIndex = index };
 			EngineHost.scenes.Add(scene);
 			if (mode == LoadSceneMode.Single || EngineHost.activeScene == null) EngineHost.activeScene = scene;
@@ -95,7 +78,6 @@ namespace UnityEngine.SceneManagement
 			try { b.build?.Invoke(); }
 			catch (Exception e) { Debug.LogException(e); }
 			finally { EngineHost.building = outer; }
-			Time.levelStart = Time.time;
 			EngineHost.Report("scene loaded " + b.name);
 			sceneLoaded?.Invoke(new Scene(scene), mode);
 		}
@@ -106,9 +88,8 @@ namespace UnityEngine.SceneManagement
 			foreach (var g in new Scene(s).GetRootGameObjects()) EngineHost.DestroyNow(g);
 			s.loaded = false;
 			if (EngineHost.activeScene == s) EngineHost.activeScene = EngineHost.scenes.LastOrDefault();
-			sceneUnloaded?.Invoke(new Scene(s));
 		}
 
-		internal static void Reset() { sceneLoaded = null; sceneUnloaded = null; }
+		internal static void Reset() { sceneLoaded = null; }
 	}
 }

@@ -1,12 +1,7 @@
 // Stand-in for UnityEngine.UI (uGUI Text, Image, Slider): plain replacement that reports visible changes.
-namespace UnityEngine.EventSystems
-{
-	public class UIBehaviour : MonoBehaviour { }
-}
-
 namespace UnityEngine.UI
 {
-	public class Graphic : EventSystems.UIBehaviour
+	public class Graphic : MonoBehaviour
 	{
 		public Color color = Color.white;
 	}
@@ -31,7 +26,7 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class Slider : EventSystems.UIBehaviour
+	public class Slider : MonoBehaviour
 	{
 		float current;
 		public float minValue, maxValue = 1f;

@@ -207,6 +207,7 @@ public class iTweenEvent : MonoBehaviour
 {
 	public string tweenName = "";
 	public string oncomplete;
+	public GameObject oncompletetarget;
 
 	public static iTweenEvent GetEvent(GameObject obj, string name)
 	{
@@ -219,7 +220,7 @@ public class iTweenEvent : MonoBehaviour
 
 	public void Play()
 	{
-		if (!string.IsNullOrEmpty(oncomplete)) gameObject.SendMessage(oncomplete);
+		if (!string.IsNullOrEmpty(oncomplete)) (oncompletetarget ?? gameObject).SendMessage(oncomplete);
 	}
 
 	public void Stop() { }
