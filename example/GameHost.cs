@@ -10,7 +10,7 @@ using System.Reflection;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
-public static class GameHost
+public static partial class GameHost
 {
 	public const float FrameTime = 1f / 30f;
 	public static GameServer.Server Server;
@@ -127,6 +127,12 @@ public static class GameHost
 			hide.oncomplete = method;
 			hide.oncompletetarget = owner.gameObject;
 		}
+		SetUpWorld();
+		SetUpStore();
+		SetUpSocial();
+		SetUpProgress();
+		SetUpSettings();
+		SetUpParts();
 		foreach (var go in objects) go.SetActive(true);
 		var tcp = Object.FindObjectOfType<TCPConnection>();
 		tcp.conHost = "127.0.0.1";
@@ -142,6 +148,14 @@ public static class GameHost
 		EngineHost.FillPlaceholders(manager);
 		manager.SetActive(true);
 	}
+
+	// Each area's scene set-up (the parts of the main scene that its screens need) is in its own file.
+	static partial void SetUpWorld();
+	static partial void SetUpStore();
+	static partial void SetUpSocial();
+	static partial void SetUpProgress();
+	static partial void SetUpSettings();
+	static partial void SetUpParts();
 
 	// Steps the loop for the given game time; paced runs sleep a frame's time so that the server's
 	// replies arrive as they would.
