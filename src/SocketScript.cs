@@ -240,7 +240,7 @@ public class SocketScript : Singleton<SocketScript>
             int typeItemInInventory = int.Parse(itemString.Split(new char[] { '-' })[0]);
             int idItemInventory = int.Parse(itemString.Split(new char[] { '-' })[1]);
             int estimatedTimeSeconds = int.Parse(itemString.Split(new char[] { '-' })[2]);
-            if (typeItemInInventory == (int)ItemsType.MOVE && typeItem == idItemInventory)
+            if (typeItemInInventory == (int)ItemsType.BUFF && typeItem == idItemInventory)
                 isBuy = true;
         }
 

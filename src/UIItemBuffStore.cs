@@ -57,12 +57,13 @@ public class UIItemBuffStore : MonoBehaviour {
 	}
 	/// <summary>
 	/// When the timer ends, requests fresh stats, clears the bought flag (which re-shows the buy
-	/// panel) and deselects the buff.
+	/// panel), turns the collider back on and deselects the buff.
 	/// </summary>
 	public void GetItemsPlayer() {
 		Singleton<SocketScript>.Instance.GetPlayerStats();
 		
 		IsBuy = false;
+		GetComponent<BoxCollider>().enabled = true;
 
 
 		Singleton<BuffManager>.Instance.SelectBuff(id, false);
