@@ -23,7 +23,14 @@ public static class Program
 			if (commands.TryTake(out var line, (int)(GameHost.FrameTime * 1000)))
 			{
 				Console.WriteLine("> " + line);
-				if (!GameHost.Execute(line)) break;
+				try
+				{
+					if (!GameHost.Execute(line)) break;
+				}
+				catch (Exception e)
+				{
+					Console.WriteLine("Exception: " + (e.InnerException ?? e));
+				}
 			}
 			else if (commands.IsCompleted) break;
 			else EngineHost.Step(GameHost.FrameTime);
