@@ -184,32 +184,35 @@ public class SocialVK : ISocialFactory
 		get { return mIsLogged; }
 	}
 	#endregion
-	public override void Init(){}
-	public override void GetUserData(){}
-	public override void GetFriends(){}
-	public override void Login(){}
-	public override void Logout(){}
-	public override void PostTextToWall(string text){}
-	public override void PostPictureNamedToWall(string pathToFile){}
-	public override void PostPictureURLToWall(string urlToFile){}
-	public override void PostMessageToWall(string text, string pathToFile){}
+	public override void Init(){SocialVKWrapper.Init(APP_ID);}
+	public override void GetUserData(){SocialVKWrapper.GetUserData();}
+	public override void GetFriends(){SocialVKWrapper.GetFriends();}
+	public override void Login(){SocialVKWrapper.Login();}
+	public override void Logout(){SocialVKWrapper.Logout();}
+	public override void PostTextToWall(string text){SocialVKWrapper.PostTextToWall(text);}
+	public override void PostPictureNamedToWall(string pathToFile){SocialVKWrapper.PostPictureNamedToWall(pathToFile);}
+	public override void PostPictureURLToWall(string urlToFile){SocialVKWrapper.PostPictureURLToWall(urlToFile);}
+	public override void PostMessageToWall(string text, string pathToFile){SocialVKWrapper.PostMessageToWall(text, pathToFile);}
 	public override void InviteFriend(string ID)
 	{
 		Debug.Log("InviteFriend after: " +ID);
+		SocialVKWrapper.InviteFriend(ID);
 	}
 	public override void InviteFriends(List<string> listID)
 	{
+		SocialVKWrapper.InviteFriends(listID.ToArray(), listID.Count);
 	}
 	
 	public override void InviteAllFriends()
 	{     
 		List<string> listID = new List<string>();
-		// Collects friend IDs from the last friends response; an empty list is built when no
-		// friends were loaded.
+		// Collects friend IDs from the last friends response (empty when no friends were loaded) and
+		// hands them to the plug-in.
 		foreach(SocialUser user in mFriends)
 		{
 			listID.Add(user.ID);
 		}
+		SocialVKWrapper.InviteAllFriends(listID.ToArray(), listID.Count);
 	}
 	#endregion
 }
