@@ -25,25 +25,30 @@ public class PartsTests
 		void Shown2() { Got.Add("Show2"); }
 	}
 
+	// A scene object as loaded: its references filled, then woken.
 	static T Make<T>(GameObject go = null) where T : Component
 	{
 		go = go ?? new GameObject(typeof(T).Name);
+		bool active = go.activeSelf;
+		go.SetActive(false);
 		var c = go.GetComponent<T>() ?? go.AddComponent<T>();
 		EngineHost.FillPlaceholders(go);
+		go.SetActive(active);
 		return c;
 	}
 
-	static List<string> Logs()
+	// A fresh scene whose log lines are kept.
+	sealed class Scene : System.IDisposable
 	{
-		var logs = new List<string>();
-		EngineHost.LogOutput = logs.Add;
-		return logs;
+		public readonly List<string> Logs = new List<string>();
+		public Scene() { EngineHost.Reset(); EngineHost.LogOutput = Logs.Add; }
+		public void Dispose() { EngineHost.Reset(); EngineHost.LogOutput = System.Console.WriteLine; }
 	}
 
 	[Fact]
 	public void VKApiWrappersSendTheirMethodAndTheAnswerReachesTheCallback()
 	{
-		EngineHost.Reset();
+		using var scene = new Scene();
 		var receiver = Make<VKReceiver>();
 		Make<VKRequests>();
 		EngineHost.Step();
@@ -69,7 +74,7 @@ public class PartsTests
 	[Fact]
 	public void NativeVKBridgeCallsThePluginAndRaisesEventsFromItsAnswers()
 	{
-		EngineHost.Reset();
+		using var scene = new Scene();
 		AndroidJavaObject.Calls.Clear();
 		Assert.True(SocialManager.sharedInstance.InitSocialByIndex(SocialIndex.VKontakte));
 		var vk = SocialManager.sharedInstance.GetSocialByIndex(SocialIndex.VKontakte);
@@ -102,7 +107,7 @@ public class PartsTests
 	[Fact]
 	public void TileGridBuildsNamedTileObjectsAndTheMapFadesTheRingAroundTheLowCell()
 	{
-		EngineHost.Reset();
+		using var scene = new Scene();
 		var game = Make<TileEngine.Game1>();
 		game.tile = EngineHost.NewPrefab("tile");
 		game.tile.AddComponent<tk2dSprite>();
@@ -120,7 +125,7 @@ public class PartsTests
 	[Fact]
 	public void MapGeneratorFillsAChunkWithFirstLayerTilesAndItsDebugBoxCoversIt()
 	{
-		EngineHost.Reset();
+		using var scene = new Scene();
 		var map = new MapGenerator(10, 10, StaticData.TileSize).CreateMap(new Point(1, -2));
 		Assert.Equal(100, map.Tiles.Length);
 		Assert.All(map.Tiles.Cast<Tile>(), t => Assert.InRange((int)t.Type, (int)Tile.TileType.L1_T1, (int)Tile.TileType.L1_T4));
@@ -134,7 +139,7 @@ public class PartsTests
 	[Fact]
 	public void EditorToolsGenerateAMenuChunkAndStepATileObjectThroughItsStates()
 	{
-		EngineHost.Reset();
+		using var scene = new Scene();
 		var menu = Make<ChankMenu>();
 		menu.collectionData.spriteCollection = Make<tk2dSpriteCollectionData>();
 		EngineHost.Step();
@@ -156,5 +161,232 @@ public class PartsTests
 		obj.Dig();
 		EngineHost.Step();
 		Assert.True(obj == null);
+	}
+
+	[Fact]
+	public void ConfigObjectAndButtonBrightnessWorkBesideTheScenesGUIManager()
+	{
+		using var scene = new Scene();
+		EngineHost.ResourcesPath = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources");
+		var gui = Make<GUIManager>();
+		var config = Make<ConfigObject>();
+		var button = Make<ButtonBrightness>();
+		button.objects = new[] { Make<UISprite>() };
+		var material = button.objects[0].drawCall = new UIDrawCall { dynamicMaterial = new Material() };
+		EngineHost.Step();
+		Assert.Equal(10, config.ListDetailOnTilesConfig[9].idSpriteSate.Count);
+		Assert.Contains(config.ListTilesConfig[1], t => t.typeTile == Tile.TileType.L1_T1);
+		button.SendMessage("OnHover", true);
+		EngineHost.Run(0.3f);
+		Assert.Same(gui.atlasBrightness, button.objects[0].atlas);
+		Assert.Equal(1.3f, material.dynamicMaterial.GetFloat("_Bright"), 3);
+		button.SendMessage("OnHover", false);
+		EngineHost.Run(0.3f);
+		Assert.Equal(1f, material.dynamicMaterial.GetFloat("_Bright"), 3);
+	}
+
+	[Fact]
+	public void CountDownTimerShowsTimeLeftInEachFormAndReportsTheEndOnce()
+	{
+		using var scene = new Scene();
+		var timer = Make<CountDownTimer>();
+		int finished = 0;
+		timer.onFinished = () => finished++;
+		timer.showMinSec = true;
+		timer.MyTimer = 65f;
+		EngineHost.Run(0.5f);
+		Assert.Equal("1:04", timer.NguiTimeLabel.text);
+		timer.showMinSec = false;
+		timer.showHMS = true;
+		timer.MyTimer = 3725.5f;
+		EngineHost.Step();
+		Assert.Equal("01:02:05", timer.NguiTimeLabel.text);
+		timer.showHMS = false;
+		timer.MyTimer = 2.5f * 86400;
+		EngineHost.Step();
+		Assert.Equal("2 countdown_day2", timer.NguiTimeLabel.text);
+		timer.MyTimer = 0.5f;
+		EngineHost.Run(1f);
+		Assert.Equal((1, false), (finished, timer.start));
+	}
+
+	[Fact]
+	public void CursorAndMobileOnlyObjectsFollowThePlatform()
+	{
+		using var scene = new Scene();
+		try
+		{
+			Make<CustomCursor>();
+			EngineHost.Step();
+			Assert.False(Cursor.visible);
+			Cursor.visible = true;
+			Application.platform = RuntimePlatform.Android;
+			Make<CustomCursor>();
+			EngineHost.Step();
+			Assert.True(Cursor.visible);
+		}
+		finally { Cursor.visible = true; }
+		var hidden = Make<IsMobile>();
+		Assert.False(hidden.gameObject.activeSelf);
+		var shown = new GameObject("shown");
+		shown.SetActive(false);
+		shown.AddComponent<IsMobile>().enabled = true;
+		shown.SetActive(true);
+		Assert.True(shown.activeSelf);
+	}
+
+	[Fact]
+	public void MaterialSwapOnHoverPushesShininessToBothSprites()
+	{
+		using var scene = new Scene();
+		var swap = Make<ChangeMaterialOnClick>();
+		var materials = new[] { swap.target, swap.target2 }.Select(s => (s.drawCall = new UIDrawCall { dynamicMaterial = new Material() }).dynamicMaterial).ToArray();
+		EngineHost.Step();
+		swap.Out();
+		Assert.Equal(new[] { swap.materialNormal, swap.materialNormal }, new[] { swap.target.atlas, swap.target2.atlas });
+		swap.Hov();
+		swap.shininess = 1.2f;
+		EngineHost.Step();
+		Assert.Equal(new[] { swap.materialHov, swap.materialHov }, new[] { swap.target.atlas, swap.target2.atlas });
+		Assert.All(materials, m => Assert.Equal(1.2f, m.GetFloat("_Bright")));
+	}
+
+	[Fact]
+	public void PresentationPartsTypeGlowPunchAndDig()
+	{
+		using var scene = new Scene();
+		var text = new GameObject("TutorialText");
+		text.AddComponent<UILabel>();
+		text.AddComponent<UIDragScrollView>();
+		var typer = Make<ControllTypewriteEffect>(text);
+		text.GetComponent<UIDragScrollView>().scrollView = Make<UIScrollView>();
+		typer.scrollBar.value = 1f;
+		typer.SetText("Dig the marked tile");
+		EngineHost.Step();
+		Assert.Equal("", text.GetComponent<UILabel>().text);
+		typer.SkipAnimation();
+		EngineHost.Step();
+		Assert.Equal(("Dig the marked tile", 0f), (text.GetComponent<UILabel>().text, typer.scrollBar.value));
+		Assert.Null(text.GetComponent<TypewriterEffect>());
+
+		var glow = Make<TopProgressGlow>();
+		glow.slider.value = 0.5f;
+		EngineHost.Step();
+		glow.slider.value = 0.97f;
+		EngineHost.Step();
+		Assert.Equal(46f, glow.transform.localPosition.x);
+
+		var punch = Make<DiamondAddAnimation>();
+		punch.PlayAnimation();
+		punch.PlayAnimation();
+		Assert.Equal(1, punch.particleAnim.EmitCount);
+		punch.EndTweenAnimation();
+		punch.PlayAnimation();
+		Assert.Equal(2, punch.particleAnim.EmitCount);
+
+		var digger = Make<AnimationDigger>();
+		digger.sr.loop = false;
+		EngineHost.Run(0.9f);
+		Assert.Equal(1, digger.pr.EmitCount);
+		EngineHost.Run(1f);
+		Assert.Equal(2, digger.pr.EmitCount);
+	}
+
+	[Fact]
+	public void SpinWheelTurnsOnReleaseAndWindowsShowAgainAfterAHide()
+	{
+		using var scene = new Scene();
+		var wheel = Make<TestSpinWheel>();
+		EngineHost.SetMouse(Vector3.zero, down: true);
+		EngineHost.Step();
+		EngineHost.SetMouse(Vector3.zero, up: true);
+		EngineHost.Step();
+		Assert.True(wheel.spinning);
+		EngineHost.Run(5.2f);
+		Assert.False(wheel.spinning);
+		Assert.Equal(37f, wheel.transform.localEulerAngles.z, 2);
+
+		var window = Make<UIShowHideWindows>();
+		var seen = window.gameObject.AddComponent<Recorder>();
+		iTweenEvent.GetEvent(window.gameObject, "Show").oncomplete = "Shown";
+		iTweenEvent.GetEvent(window.gameObject, "Show2").oncomplete = "Shown2";
+		iTweenEvent.GetEvent(window.gameObject, "Hide").oncomplete = "CallbackComplateHide";
+		window.Show();
+		window.Hide();
+		Assert.False(window.gameObject.activeSelf);
+		window.Show();
+		Assert.True(window.gameObject.activeSelf);
+		Assert.Equal(new[] { "Show", "Show2" }, seen.Got);
+	}
+
+	[Fact]
+	public void ShadowAndTestPartsShowRotateAndScroll()
+	{
+		using var scene = new Scene();
+		var shadow = Make<ShadowOnOff>();
+		shadow.shadows = Enumerable.Range(0, 4).Select(i => { var g = new GameObject("shadow" + i); g.SetActive(false); return g; }).ToArray();
+		shadow.Visible(2);
+		Assert.Equal(new[] { false, false, true, false }, shadow.shadows.Select(g => g.activeSelf));
+		Make<TestDrawShadow>();
+		EngineHost.Step();
+		Assert.Equal(new[] { "North", "NorthEast", "East", "SouthEast", "South", "SouthWest", "West", "NorthWest" }, scene.Logs);
+
+		var rotate = Make<TestRotate>();
+		rotate.angle = 90f;
+		rotate.Pivot = new Vector3(1f, 0f, 0f);
+		EngineHost.Step();
+		EngineHost.Step();
+		Assert.Equal((1f, -1f), (Mathf.Round(rotate.sprite.transform.position.x), Mathf.Round(rotate.sprite.transform.position.y)));
+		Assert.Equal(90f, rotate.sprite.transform.eulerAngles.z, 2);
+
+		var scroll = Make<TestScroll>();
+		var scroll1 = Make<TestScroll1>();
+		EngineHost.Step();
+		scroll.Play();
+		scroll1.UpdateProgressBarLevel();
+		EngineHost.Run(0.5f);
+		Assert.Equal(-172f, scroll.uiSV.transform.localPosition.y, 2);
+		Assert.Equal(172f, scroll1.visibleProgressBarLevel, 2);
+		Assert.True(scroll1.uiSV.transform.localPosition.y <= -172f);
+	}
+
+	[Fact]
+	public void TurnPanelAndBonusButtonsPlayTheirTweensAndClips()
+	{
+		using var scene = new Scene();
+		var go = new GameObject("panelTurn");
+		go.SetActive(false);
+		var panel = Make<UITurnPanel>(go);
+		panel.playTween.ifDisabledOnPlay = UIPlayTween.EnableCondition.EnableThenPlay;
+		panel.playTween.tweenTarget = new GameObject("labels");
+		panel.playTween.tweenTarget.SetActive(false);
+		panel.cDTAddTurn.MyTimer = 30f;
+		go.SetActive(true);
+		Assert.True(panel.enabledIsShow);
+		Assert.True(panel.playTween.tweenTarget.activeSelf);
+		panel.bgPanel.height = 20;
+		panel.twH.from = 20;
+		panel.ChangeTweenData();
+		Assert.Equal((0f, true), (panel.twALabelName.delay, panel.IsShowPanel));
+		panel.HideLabels();
+		Assert.Equal((0f, 0.2f), (panel.twALabelValue.GetComponent<UILabel>().alpha, panel.twALabelValue.delay));
+		panel.ShowLabels();
+		Assert.Equal(1f, panel.twALabelName.GetComponent<UILabel>().alpha);
+
+		var day = Make<UIButtonDayBonus>(new GameObject("buttonDayBonus", typeof(Animation)));
+		(day.clipNameLoop, day.clipNameHide) = ("loop", "hide");
+		day.ChangeAndPlay();
+		day.Hide();
+		day.ChangeAndPlay();
+		Assert.Equal(new[] { "loop", "hide" }, day.GetComponent<Animation>().Played);
+		day.EndAnimationHide();
+		Assert.False(day.gameObject.activeSelf);
+		var bonus = Make<UIButtonNewUserBonus>(new GameObject("buttonNewUserBonus", typeof(Animation)));
+		(bonus.clipNameLoop, bonus.clipNameHide, bonus.clipNameShow) = ("loop", "hide", "show");
+		bonus.Show();
+		bonus.Hide();
+		bonus.EndAnimationHide();
+		Assert.Equal(new[] { "show", "hide" }, bonus.GetComponent<Animation>().Played);
+		Assert.False(bonus.gameObject.activeSelf);
 	}
 }
