@@ -74,15 +74,15 @@ public class SocialVK : ISocialFactory
 			// Profile data may arrive before login, so a user is created here if none exists yet.
 			if(mCurrentUser==null)mCurrentUser = new SocialUser();
 
-			mCurrentUser.Country = dictionary["country"]!=null ? dictionary["country"] : string.Empty;
-			mCurrentUser.Name = dictionary["first_name"]!=null ? dictionary["first_name"] : string.Empty;
-			mCurrentUser.ID = dictionary["id"]!=null ? dictionary["id"] : string.Empty;
-			mCurrentUser.UrlToPicture = dictionary["photo_200"]!=null ? dictionary["photo_200"] : string.Empty;
+			mCurrentUser.Country = dictionary.GetValueOrDefault("country") ?? string.Empty;
+			mCurrentUser.Name = dictionary.GetValueOrDefault("first_name") ?? string.Empty;
+			mCurrentUser.ID = dictionary.GetValueOrDefault("id") ?? string.Empty;
+			mCurrentUser.UrlToPicture = dictionary.GetValueOrDefault("photo_200") ?? string.Empty;
 
 			// Sex "2" counts as male; any other value, including a missing one, gives false.
-			mCurrentUser.Male = dictionary["sex"]=="2";
+			mCurrentUser.Male = dictionary.GetValueOrDefault("sex")=="2";
 			DateTime birthday;
-			string date = dictionary["bdate"]!=null ? dictionary["bdate"] : string.Empty;
+			string date = dictionary.GetValueOrDefault("bdate") ?? string.Empty;
 
 			if(DateTime.TryParse(date, out birthday))
 			{

@@ -90,14 +90,14 @@ public class PartsTests
 		var listener = GameObject.Find("VKListener");
 		listener.SendMessage("LoginCallback", "{\"userID\":\"77\",\"access_token\":\"tok\"}");
 		vk.GetUserData();
-		listener.SendMessage("GetUserDataCallback", "{\"id\":77,\"first_name\":\"Ivan\",\"country\":\"RU\",\"photo_200\":\"p.png\",\"sex\":2,\"bdate\":\"2000-01-01\"}");
+		listener.SendMessage("GetUserDataCallback", "{\"id\":77,\"first_name\":\"Ivan\",\"photo_200\":\"p.png\",\"sex\":2,\"bdate\":\"2000-01-01\"}");
 		vk.GetFriends();
 		listener.SendMessage("GetFriendsCallback", "[{\"id\":5,\"first_name\":\"Olga\",\"sex\":1},{\"id\":6,\"first_name\":\"Oleg\"}]");
 		vk.InviteAllFriends();
 		SocialManager.sharedInstance.postAllToWall("I dug 100 blocks");
 		Assert.Equal("77/tok", login);
 		Assert.True(vk.IsLoggedIn);
-		Assert.Equal(("77", "Ivan", "RU", true, System.DateTime.Now.Year - 2000), (user.ID, user.Name, user.Country, user.Male, user.Age));
+		Assert.Equal(("77", "Ivan", "", true, System.DateTime.Now.Year - 2000), (user.ID, user.Name, user.Country, user.Male, user.Age));
 		Assert.Equal(new[] { "Olga", "Oleg" }, friends.Select(f => f.Name));
 		Assert.False(friends[0].Male);
 		const string java = "com.VKPlugin.SocialVKPlugin.SocialVKWrapper.";
