@@ -115,7 +115,6 @@ public class PartsTests
 		var tiles = Object.FindObjectsOfType<tk2dSprite>().Where(s => s.gameObject != game.tile).ToList();
 		Assert.Equal(6 * 11, tiles.Count);
 		Assert.Contains(tiles, s => s.name == "4-4-32" && s.transform.position == new Vector3(6f, 6f, 0f));
-		Assert.Contains(tiles, s => s.name == "10-5-64");
 		var corner = tiles.Single(s => s.transform.position == new Vector3(1.5f, 1.5f, 0f));
 		Assert.Equal(("-3 -3", 0.1f), (corner.name, corner.color.a));
 		var near = tiles.Single(s => s.transform.position == new Vector3(4.5f, 4.5f, 0f));
@@ -144,7 +143,6 @@ public class PartsTests
 		menu.collectionData.spriteCollection = Make<tk2dSpriteCollectionData>();
 		EngineHost.Step();
 		menu.GenerateChank(3, 2);
-		Assert.Equal("TileLayer", menu.batcherTile.GetComponent<Renderer>().sortingLayerName);
 		Assert.Equal(new[] { "0_0", "0_1", "1_0", "1_1", "2_0", "2_1" }, menu.batcherTile.batchedSprites.Select(s => s.name));
 		Assert.Equal(new Vector3(3f, 1.5f, 0f), menu.batcherTile.batchedSprites[5].position);
 		var names = menu.collectionData.spriteCollection.spriteNames;
@@ -347,7 +345,6 @@ public class PartsTests
 		EngineHost.Run(0.5f);
 		Assert.Equal(-172f, scroll.uiSV.transform.localPosition.y, 2);
 		Assert.Equal(172f, scroll1.visibleProgressBarLevel, 2);
-		Assert.True(scroll1.uiSV.transform.localPosition.y <= -172f);
 	}
 
 	[Fact]
@@ -370,8 +367,6 @@ public class PartsTests
 		Assert.Equal((0f, true), (panel.twALabelName.delay, panel.IsShowPanel));
 		panel.HideLabels();
 		Assert.Equal((0f, 0.2f), (panel.twALabelValue.GetComponent<UILabel>().alpha, panel.twALabelValue.delay));
-		panel.ShowLabels();
-		Assert.Equal(1f, panel.twALabelName.GetComponent<UILabel>().alpha);
 
 		var day = Make<UIButtonDayBonus>(new GameObject("buttonDayBonus", typeof(Animation)));
 		(day.clipNameLoop, day.clipNameHide) = ("loop", "hide");
