@@ -74,15 +74,15 @@ public class SocialVK : ISocialFactory
 			// Profile data may arrive before login, so a user is created here if none exists yet.
 			if(mCurrentUser==null)mCurrentUser = new SocialUser();
 
-			mCurrentUser.Country = dictionary["country"]!=null ? dictionary["country"] : string.Empty;
-			mCurrentUser.Name = dictionary["first_name"]!=null ? dictionary["first_name"] : string.Empty;
-			mCurrentUser.ID = dictionary["id"]!=null ? dictionary["id"] : string.Empty;
-			mCurrentUser.UrlToPicture = dictionary["photo_200"]!=null ? dictionary["photo_200"] : string.Empty;
+			mCurrentUser.Country = dictionary.GetValueOrDefault("country") ?? string.Empty;
+			mCurrentUser.Name = dictionary.GetValueOrDefault("first_name") ?? string.Empty;
+			mCurrentUser.ID = dictionary.GetValueOrDefault("id") ?? string.Empty;
+			mCurrentUser.UrlToPicture = dictionary.GetValueOrDefault("photo_200") ?? string.Empty;
 
 			// Sex "2" counts as male; any other value, including a missing one, gives false.
-			mCurrentUser.Male = dictionary["sex"]=="2";
+			mCurrentUser.Male = dictionary.GetValueOrDefault("sex")=="2";
 			DateTime birthday;
-			string date = dictionary["bdate"]!=null ? dictionary["bdate"] : string.Empty;
+			string date = dictionary.GetValueOrDefault("bdate") ?? string.Empty;
 
 			if(DateTime.TryParse(date, out birthday))
 			{
@@ -184,32 +184,35 @@ public class SocialVK : ISocialFactory
 		get { return mIsLogged; }
 	}
 	#endregion
-	public override void Init(){}
-	public override void GetUserData(){}
-	public override void GetFriends(){}
-	public override void Login(){}
-	public override void Logout(){}
-	public override void PostTextToWall(string text){}
-	public override void PostPictureNamedToWall(string pathToFile){}
-	public override void PostPictureURLToWall(string urlToFile){}
-	public override void PostMessageToWall(string text, string pathToFile){}
+	public override void Init(){SocialVKWrapper.Init(APP_ID);}
+	public override void GetUserData(){SocialVKWrapper.GetUserData();}
+	public override void GetFriends(){SocialVKWrapper.GetFriends();}
+	public override void Login(){SocialVKWrapper.Login();}
+	public override void Logout(){SocialVKWrapper.Logout();}
+	public override void PostTextToWall(string text){SocialVKWrapper.PostTextToWall(text);}
+	public override void PostPictureNamedToWall(string pathToFile){SocialVKWrapper.PostPictureNamedToWall(pathToFile);}
+	public override void PostPictureURLToWall(string urlToFile){SocialVKWrapper.PostPictureURLToWall(urlToFile);}
+	public override void PostMessageToWall(string text, string pathToFile){SocialVKWrapper.PostMessageToWall(text, pathToFile);}
 	public override void InviteFriend(string ID)
 	{
 		Debug.Log("InviteFriend after: " +ID);
+		SocialVKWrapper.InviteFriend(ID);
 	}
 	public override void InviteFriends(List<string> listID)
 	{
+		SocialVKWrapper.InviteFriends(listID.ToArray(), listID.Count);
 	}
 	
 	public override void InviteAllFriends()
 	{     
 		List<string> listID = new List<string>();
-		// Collects friend IDs from the last friends response; an empty list is built when no
-		// friends were loaded.
+		// Collects friend IDs from the last friends response (empty when no friends were loaded) and
+		// hands them to the plug-in.
 		foreach(SocialUser user in mFriends)
 		{
 			listID.Add(user.ID);
 		}
+		SocialVKWrapper.InviteAllFriends(listID.ToArray(), listID.Count);
 	}
 	#endregion
 }
