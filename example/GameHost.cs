@@ -40,6 +40,7 @@ public static partial class GameHost
 		EngineHost.ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
 		EngineHost.RegisterScene(1, "BeginScene", BuildMainScene);
 		EngineHost.RegisterScene(2, "Cliker2", BuildDungeonScene);
+		RegisterBattleScenes();
 		var render = EngineHost.Render;
 		EngineHost.Render = false;
 		EngineHost.LoadSceneNow(1);
@@ -143,9 +144,25 @@ public static partial class GameHost
 	{
 		var camera = new GameObject("MainCameraClicker");
 		camera.AddComponent<Camera>();
-		var manager = Add(typeof(game.battle.BattleCliker2Manager), "GameController");
-		manager.name = "Battle Manager";
+		var manager = new GameObject("Battle Manager") { tag = "GameController" };
+		manager.SetActive(false);
+		var battle = manager.AddComponent<game.battle.BattleCliker2Manager>();
 		EngineHost.FillPlaceholders(manager);
+		// The hero stands on the battle panel; monsters 0-9 (3, 5 and 7 shoot from afar) walk, attack and die by their clips.
+		battle.player.transform.SetParent(battle.battleObjectsPanel);
+		battle.player.GetComponent<Animator>();
+		for (int i = 0; i < 10; i++)
+		{
+			var monster = Prefab<game.battle.MonsterCliker>("Monster" + i, ("attack", 1f, "OnAttack"), ("death", 0.5f, "OnKillMonster"));
+			monster.remoteAttack = i == 3 || i == 5 || i == 7;
+			battle.listFightingMonster.Add(monster);
+		}
+		for (int i = 0; i < 4; i++) battle.listDungeonBg.Add(new Sprite { name = "dungeon_bg" + i });
+		Texts(battle.windowStart, "dungeon_window_start_text", "text_reward_count", "text_crystall_count");
+		Texts(battle.windowWin, "dungeon_window_win_text", "text_reward_count", "text_crystall_count");
+		Texts(battle.windowDefeat, "dungeon_window_defeat_text");
+		Texts(battle.windowNoCrystals, "dungeon_window_nocrystals_text");
+		new GameObject("DungeonManager").AddComponent<game.battle.DungeonManager>();
 		manager.SetActive(true);
 	}
 
@@ -232,8 +249,10 @@ public static partial class GameHost
 	{
 		var dot = name.LastIndexOf('.');
 		var (type, instance) = Resolve(name.Substring(0, dot));
+		if (UIEventTrigger.current != null && UIEventTrigger.current.GetComponents(type).FirstOrDefault() is Object own) instance = own;
 		var method = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
 			.First(m => m.Name == name.Substring(dot + 1) && m.GetParameters().Length == args.Length);
+		if (!method.IsStatic && instance == null) { Console.WriteLine("no " + type.Name + " to call"); return null; }
 		var values = method.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
 		var result = method.Invoke(method.IsStatic ? null : instance, values);
 		if (result is IEnumerator routine && instance is MonoBehaviour behaviour) behaviour.StartCoroutine(routine);

@@ -910,7 +910,7 @@ public class SocketScript : Singleton<SocketScript>
             {
                 int level = (int)(long)jsonParse["level"];
                 float duration = (long)jsonParse["duration"];
-                float deltatime = System.Convert.ToSingle((string)jsonParse["deltatime"]);
+                float deltatime = System.Convert.ToSingle((string)jsonParse["deltatime"], System.Globalization.CultureInfo.InvariantCulture);
                 int payment = (int)(long)jsonParse["payment"];
                 int winDiamond = 10;
                 int winItemType = (int)ItemsType.CONSUMABLE;
@@ -956,15 +956,15 @@ public class SocketScript : Singleton<SocketScript>
                     {
                         if (kvpWave.Key == "wavestart")
                         {
-                            waveStart = System.Convert.ToSingle((string)kvpWave.Value);
+                            waveStart = System.Convert.ToSingle((string)kvpWave.Value, System.Globalization.CultureInfo.InvariantCulture);
                         }
                         else if (kvpWave.Key == "waveduration")
                         {
-                            waveDuration = System.Convert.ToSingle((string)kvpWave.Value);
+                            waveDuration = System.Convert.ToSingle((string)kvpWave.Value, System.Globalization.CultureInfo.InvariantCulture);
                         }
                         else if (kvpWave.Key == "wavedeltatime")
                         {
-                            waveDeltaTime = System.Convert.ToSingle((string)kvpWave.Value);
+                            waveDeltaTime = System.Convert.ToSingle((string)kvpWave.Value, System.Globalization.CultureInfo.InvariantCulture);
                         }
                     }
                     waveList.Add(new WaveImpl(waveStart, waveDuration, waveDeltaTime));

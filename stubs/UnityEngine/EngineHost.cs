@@ -86,6 +86,7 @@ namespace UnityEngine
 				foreach (var b in batch) { starting.Remove(b); if (!b.destroyed) { b.started = true; Call(b, "Start"); } }
 			}
 			Each("Update");
+			Animator.Tick(Time.deltaTime);
 			foreach (var i in invokes.ToArray())
 			{
 				if (i.owner == null) { invokes.Remove(i); continue; }

@@ -364,7 +364,7 @@ namespace game.battle
         {
             // Removes the monsters still on the board so the next run starts with an empty board,
             // which the win check relies on.
-            MonsterCliker[] arrMonsters = battleObjectsPanel.GetComponentsInChildren<MonsterCliker>();
+            MonsterCliker[] arrMonsters = battleObjectsPanel.GetComponentsInChildren<MonsterCliker>(true);
             for (int i = arrMonsters.Length - 1; i >= 0; i--)
             {
                 MonsterCliker monster = arrMonsters[i];

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace game.battle
 {
     /// <summary>
-    /// The hero: its stats are in a dictionary, it starts with 100 hit points, and missing keys
+    /// The hero: its stats are in a dictionary, filled by the dungeon model, and missing keys
     /// read as 0.
     /// </summary>
     public class PlayerCliker : MonoBehaviour, IPerson
@@ -80,7 +80,6 @@ namespace game.battle
 
         void Awake()
         {
-            playerParam.Add(PersonParamType.HIT_POINT, 100);
             anim = this.GetComponent<Animator>();
             anim2 = this.GetComponent<Animation>();
         }
