@@ -32,8 +32,8 @@ public static partial class GameHost
 		}
 	}
 
-	static Monster[] TurnMonsters() => Enumerable.Range(0, 5).Select(i => Prefab<Monster>("Monster" + i, ("Attack", 0.5f, "AttackToPlayer"),
-		("Attack", 1f, "EndAttackAnimation"), ("Damage", 0.5f, "EndDamageAnimation"), ("Death", 0.5f, "EndDamageAnimation"))).ToArray();
+	static Monster[] TurnMonsters() => Enumerable.Range(0, 5).Select(i => Prefab<Monster>("Monster" + i, ("Attack", 0.3f, "AttackToPlayer"),
+		("Attack", 0.6f, "EndAttackAnimation"), ("Damage", 0.5f, "EndDamageAnimation"), ("Death", 0.5f, "EndDamageAnimation"))).ToArray();
 
 	static void BuildBattleScene()
 	{

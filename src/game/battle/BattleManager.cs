@@ -295,9 +295,9 @@ namespace game.battle
         /* монстра нажали */
         private void MonsterClick(int monsterId)
         {
-            // A strike lands only while playerActionType is NONE. Example: attack 20 against
+            // A strike lands once Attack is chosen. Example: attack 20 against
             // defence 10 gives 12 - 1 = 11.
-            if (playerActionType == ActionType.NONE){
+            if (playerActionType == ActionType.ATTACK){
                 IMonster clickMonster = listFightingMonsters.Find(x => x.GetId() == monsterId);
                 float playerDamage = player.GetInt(PersonParamType.ATTACK) * 0.6f - clickMonster.GetInt(PersonParamType.DEFENCE) / 10f;
                 clickMonster.SetDamage((int)playerDamage);

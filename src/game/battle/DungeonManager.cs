@@ -32,8 +32,7 @@ namespace game.battle
 	  }
 	
 	  /// <summary>
-	  /// The battles array built here is never part of the return value; only the parsed JSON
-	  /// literal is returned.
+	  /// Returns the battles built here, in the form MiniJSON parses them (lists of long ids).
 	  /// </summary>
 	  public Dictionary<string, object> GetDungeonParam()     
 	  {
@@ -47,12 +46,7 @@ namespace game.battle
 	    ArrayList battlesArray = new ArrayList(battles);
 	    retval.Add("battles",battlesArray);
 	
-	    // Keys here are unquoted, unlike the level strings, so the parse depends on MiniJSON
-	    // accepting bare keys. The cast below throws if it does not yield an object.
-	    string jsonData = "{msgid:\"dungeon\", level:1, reward:{crystals:50, itemtype:5, itemid:1}, duration:120, deltatime:1.5,waves:[{wavestart:15, waveduration:5, wavedeltatime:0.5},{wavestart:55, waveduration:5, wavedeltatime:0.5},{wavestart:85, waveduration:5, wavedeltatime:0.5}],monsters:[1,2,3,4]}";
-	    
-	    Dictionary<string, object> json_dict = (Dictionary<string, object>)Json.Deserialize(jsonData);
-	    return json_dict;
+	    return (Dictionary<string, object>)Json.Deserialize(Json.Serialize(retval));
 	  }
 	
 		public IBattleWave testReadDungeonParam(){
