@@ -296,6 +296,8 @@ namespace game.battle
             Debug.Log("dungeonDuration = " + dungeonDuration + "; dungeonDeltaTime = " + dungeonDeltaTime);
             battleDescription = new BattleWaveImpl(dungeonDuration, dungeonDeltaTime, listWaves);
             this.listWaves = battleDescription.GetWaves();
+            isWave = false;
+            currentWave = null;
             if (this.listWaves.Count > 0)
             {
                 nextWaveIndex = 0;
