@@ -216,13 +216,12 @@ public static partial class GameHost
 			case "call":
 				if (args[0].StartsWith("@"))
 				{
-					var target = callTarget = FindObject(g => g.name == args[0].Substring(1));
+					var target = FindObject(g => g.name == args[0].Substring(1));
 					UIEventTrigger.current = target.GetComponent<UIEventTrigger>() ?? target.AddComponent<UIEventTrigger>();
 					args.RemoveAt(0);
 				}
 				Call(args[0], args.Skip(1).ToArray());
 				UIEventTrigger.current = null;
-				callTarget = null;
 				break;
 			case "show":
 				Console.WriteLine(args[0] + " = " + Format(Show(args[0])));
@@ -236,16 +235,13 @@ public static partial class GameHost
 
 	public static GameObject FindObject(Func<GameObject, bool> match) => Resources.FindObjectsOfTypeAll(typeof(GameObject)).Cast<GameObject>().First(match);
 
-	static GameObject callTarget;
-
 	static float Float(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
 	static (Type, object) Resolve(string typeName)
 	{
 		var type = typeof(GUIManager).Assembly.GetTypes().Concat(typeof(Object).Assembly.GetTypes())
 			.Where(t => t.Name == typeName || t.FullName == typeName).OrderBy(t => t.Assembly == typeof(GUIManager).Assembly ? 0 : 1).First();
-		// "call @Name Type.Method" acts on Name's own Type where it has one, as a button on it does.
-		object instance = typeof(Object).IsAssignableFrom(type) ? callTarget?.GetComponents(type).FirstOrDefault() ?? Resources.FindObjectsOfTypeAll(type).FirstOrDefault() : null;
+		object instance = typeof(Object).IsAssignableFrom(type) ? Resources.FindObjectsOfTypeAll(type).FirstOrDefault() : null;
 		return (type, instance);
 	}
 
@@ -253,6 +249,7 @@ public static partial class GameHost
 	{
 		var dot = name.LastIndexOf('.');
 		var (type, instance) = Resolve(name.Substring(0, dot));
+		// "call @Name Type.Method" acts on Name's own Type where it has one, as a button on it does.
 		if (UIEventTrigger.current != null && UIEventTrigger.current.GetComponents(type).FirstOrDefault() is Object own) instance = own;
 		var method = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
 			.First(m => m.Name == name.Substring(dot + 1) && m.GetParameters().Length == args.Length);
