@@ -222,9 +222,9 @@ public static partial class GameHost
 
 	static (Type, object) Resolve(string typeName)
 	{
-		var type = typeof(GUIManager).Assembly.GetTypes().Concat(typeof(Object).Assembly.GetTypes())
+		var type = typeof(GUIManager).Assembly.GetTypes().Concat(typeof(Object).Assembly.GetTypes()).Append(typeof(GameServer.Server))
 			.Where(t => t.Name == typeName || t.FullName == typeName).OrderBy(t => t.Assembly == typeof(GUIManager).Assembly ? 0 : 1).First();
-		object instance = typeof(Object).IsAssignableFrom(type) ? Resources.FindObjectsOfTypeAll(type).FirstOrDefault() : null;
+		object instance = typeof(Object).IsAssignableFrom(type) ? Resources.FindObjectsOfTypeAll(type).FirstOrDefault() : type == typeof(GameServer.Server) ? Server : null;
 		return (type, instance);
 	}
 

@@ -12,6 +12,8 @@ namespace GameServer
 		public int SocialType, Diamonds = Server.StartDiamonds, Level = 1, Exp, Pick = 1, Moves = Server.MaxMoves, MovesExtra, Worms;
 		public long Created, RegenAt, GiftSentAt, LastDaily = -1;
 		public bool SpecialDone;
+		// The quest under way (0 none), its progress, and the next quest to give.
+		public int Quest, QuestCount, NextQuest = 1, EventDug;
 		// (type, id) -> expiry in unix seconds (picks, buffs), count (consumables) or 1 (purchased).
 		public readonly Dictionary<(int, int), long> Items = new Dictionary<(int, int), long>();
 		public readonly List<int> Artifacts = new List<int> { 0 };

@@ -25,7 +25,7 @@ namespace GameServer
 		public const int MaxMoves = 100, MoveSeconds = 15, StartDiamonds = 100, MapId = 1, MinVersion = 1, MineBase = 5;
 		public const string StartPosition = "1224-55";
 		const int Chunks = 2500, PickSeconds = 3 * 86400, BuffSeconds = 3600, GiftSeconds = 86400, GiftCount = 10, RoundSeconds = 7 * 86400;
-		const int ArtifactKinds = 4, RelicKinds = 5, WormDiamonds = 3, SpecialDiamonds = 50, ChatLines = 25;
+		const int Quests = 5, GlobalGoal = 100, UserGoal = 10, UserReward = 5, ArtifactKinds = 4, RelicKinds = 5, WormDiamonds = 3, SpecialDiamonds = 50, ChatLines = 25;
 
 		static readonly (string Key, int Type, int Id, int Price)[] Prices =
 		{
@@ -534,6 +534,72 @@ namespace GameServer
 		{
 			Leave(c);
 			Reply(c, new JsonObject { ["msgid"] = "joingame", ["position"] = p.Position, ["mapid"] = MapId });
+			Reply(c, GlobalQuest(p));
+		}
+
+		// Quest q, given at the first block dug without one: dig 5q blocks; quest 2 pays moves, the others diamonds.
+		static JsonObject QuestMsg(string type, Player p)
+		{
+			int q = p.Quest;
+			return new JsonObject
+			{
+				["msgid"] = type, ["questid"] = q, ["goaltype"] = 1, ["goalcount"] = 5 * q, ["currentcount"] = p.QuestCount,
+				["rewardtype"] = q == 2 ? Move : 0, ["rewardcount"] = q == 2 ? 20 : 10 * q,
+			};
+		}
+
+		// The global event: every player's blocks count towards the stage's goal, and a player's own towards theirs.
+		JsonObject GlobalQuest(Player p)
+		{
+			return new JsonObject
+			{
+				["msgid"] = "globalqueststate", ["state"] = 1 + (int)(dug / GlobalGoal), ["globalcurrent"] = dug % GlobalGoal, ["globalmax"] = GlobalGoal,
+				["usercurrent"] = Math.Min(p.EventDug, UserGoal), ["usermax"] = UserGoal, ["userreward"] = UserReward, ["usercompleted"] = p.EventDug >= UserGoal ? 1 : 0,
+			};
+		}
+
+		void Progress(Conn c, Player p)
+		{
+			if (dug % GlobalGoal == 0)
+				foreach (Conn o in conns.Where(x => x.Player != null))
+				{
+					o.Player.EventDug = 0;
+					Reply(o, new JsonObject { ["msgid"] = "globalquestchanged", ["oldstate"] = dug / GlobalGoal, ["newstate"] = 1 + dug / GlobalGoal });
+				}
+			else if (++p.EventDug == UserGoal)
+				p.Diamonds += UserReward;
+			Reply(c, GlobalQuest(p));
+			if (p.Quest == 0)
+			{
+				if (p.NextQuest <= Quests)
+				{
+					p.Quest = p.NextQuest++;
+					p.QuestCount = 0;
+					Reply(c, QuestMsg("queststart", p));
+				}
+				return;
+			}
+			if (++p.QuestCount < 5 * p.Quest)
+			{
+				Reply(c, QuestMsg("queststate", p));
+				return;
+			}
+			if (p.Quest == 2)
+				p.MovesExtra += 20;
+			else
+				p.Diamonds += 10 * p.Quest;
+			Reply(c, QuestMsg("questcompleted", p));
+			p.Quest = 0;
+		}
+
+		// Maintenance: every player online is told the server is unavailable (503).
+		public void Maintenance()
+		{
+			List<(Conn, string)> sends;
+			lock (sync)
+				sends = conns.Where(x => x.Player != null).Select(x => (x, "{\"msgid\":\"systemmessage\",\"status\":503}")).ToList();
+			foreach ((Conn to, string text) in sends)
+				to.Send(text);
 		}
 
 		void ObserveChunk(Conn c, int id)
@@ -608,6 +674,7 @@ namespace GameServer
 				x.Detail = 0;
 				dug++;
 				p.Ach[1]++;
+				Progress(c, p);
 				p.DugByDay[Day] = p.DugByDay.GetValueOrDefault(Day) + 1;
 				if (x.DiaLayer == layer && x.DiaCount > 0)
 				{
