@@ -39,6 +39,7 @@ public static partial class GameHost
 	static partial void SetUpProgress()
 	{
 		var gui = Part<GUIManager>();
+		gui.countDownTimerLeftAddTurn.showMinSec = true;
 		var buttonDay = gui.buttonDayBonus.AddComponent<UIButtonDayBonus>();
 		buttonDay.clipNameLoop = "DayBonusLoop";
 		buttonDay.clipNameHide = "DayBonusHide";
@@ -88,6 +89,7 @@ public static partial class GameHost
 		foreach (var timer in new[] { newUser.timerBonusMidas, newUser.timerBonusExp, newUser.timerBonusPick, newUser.timerBonusMoves, newUser.timerBonusDiamonds })
 		{
 			timer.AddComponent<UIToggle>().value = true;
+			timer.SetActive(true);
 			timer.AddComponent<CountDownTimer>().showHMS = true;
 			EngineHost.FillPlaceholders(timer);
 		}

@@ -1582,8 +1582,8 @@ public class GUIManager : Singleton<GUIManager>
             BlurScreen(true);
             screenLevelUp.GetComponent<UIShowHideWindows>().Show();
             // countShowLevelUp counts pending level-ups, and the oldest is shown first. At level 7
-            // with 2 pending, this shows 5. After closing, it shows 6, and then stops.
-            screenLevelUp.GetComponent<UIWindowsLevelUp>().showLevel = Singleton<PlayerStat>.Instance.Level - countShowLevelUp;            
+            // with 2 pending, this shows 6. After closing, it shows 7, and then stops.
+            screenLevelUp.GetComponent<UIWindowsLevelUp>().showLevel = Singleton<PlayerStat>.Instance.Level - countShowLevelUp + 1;            
         }
     }
 

@@ -25,7 +25,7 @@ namespace GameServer
 		public const int MaxMoves = 100, MoveSeconds = 15, StartDiamonds = 100, MapId = 1, MinVersion = 1, MineBase = 5;
 		public const string StartPosition = "1224-55";
 		const int Chunks = 2500, PickSeconds = 3 * 86400, BuffSeconds = 3600, GiftSeconds = 86400, GiftCount = 10, RoundSeconds = 7 * 86400;
-		const int Quests = 5, GlobalGoal = 100, UserGoal = 10, UserReward = 5, ArtifactKinds = 4, RelicKinds = 5, WormDiamonds = 3, SpecialDiamonds = 50, ChatLines = 25;
+		const int Quests = 5, GlobalGoal = 20, UserGoal = 5, UserReward = 5, ArtifactKinds = 4, RelicKinds = 5, WormDiamonds = 3, SpecialDiamonds = 50, ChatLines = 25;
 
 		static readonly (string Key, int Type, int Id, int Price)[] Prices =
 		{
