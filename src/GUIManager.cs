@@ -347,6 +347,8 @@ public class GUIManager : Singleton<GUIManager>
         iTween.CameraFadeTo(iTween.Hash("amount", 0f, "time", 1.0f, "ignoretimescale", true, "easetype", iTween.EaseType.linear, "oncompletetarget", gameObject, "oncomplete", "EndFadeStart"));
 
         LoadEventMaps();
+        if (PlayerPrefs.HasKey("notification"))
+            notificationEnabled = PlayerPrefs.GetString("notification") == "TRUE";
 
         GameObject cmObj = GameObject.FindGameObjectWithTag("CacheManager");
         if (cmObj != null) {

@@ -19,9 +19,9 @@ namespace UnityEngine
 		{
 			started = Time.time;
 			pausedAt = -1f;
-			if (!mute) EngineHost.Report("sound " + clip?.name);
+			if (!mute && volume > 0) EngineHost.Report("sound " + clip?.name);
 		}
-		public void PlayOneShot(AudioClip shot) { if (!mute) EngineHost.Report("sound " + shot?.name); }
+		public void PlayOneShot(AudioClip shot) { if (!mute && volume > 0) EngineHost.Report("sound " + shot?.name); }
 		public void Stop() { started = pausedAt = -1f; }
 		public void Pause() { if (started >= 0) pausedAt = Time.time; }
 		public void UnPause() { if (pausedAt >= 0) { started += Time.time - pausedAt; pausedAt = -1f; } }
