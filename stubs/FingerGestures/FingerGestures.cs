@@ -38,6 +38,7 @@ public static class FingerGestures
 			RaycastHit2D hit = Physics2D.Raycast(new Vector2(p.x, p.y), Vector2.zero);
 			if (hit.collider != null) selection = hit.collider.gameObject;
 		}
+		Input.mousePosition = new Vector3(screenPos.x, screenPos.y, 0f);
 		TapGesture gesture = new TapGesture { Position = screenPos, Selection = selection };
 		foreach (TapRecognizer r in TapRecognizer.active.ToArray())
 			if (r != null && r.enabled) r.gameObject.SendMessage("OnTap", gesture, SendMessageOptions.DontRequireReceiver);

@@ -592,7 +592,7 @@ namespace GameServer
 			}
 			AddExp(p);
 			Dig(c, chunk, i, 1);
-			ToChunk(chunk, c, TileState(chunk, new[] { i }));
+			ToChunk(chunk, null, TileState(chunk, new[] { i }));
 			CheckAchievements(c, p);
 		}
 

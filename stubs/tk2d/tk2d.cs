@@ -6,6 +6,8 @@ using UnityEngine;
 public class tk2dSpriteCollectionData : MonoBehaviour
 {
 	public List<string> spriteNames = new List<string>();
+	// The size of a sprite in world units (the art's bounds).
+	public Vector2 spriteSize = Vector2.one;
 
 	public int GetSpriteIdByName(string name)
 	{
@@ -61,9 +63,33 @@ public class tk2dStaticSpriteBatcher : MonoBehaviour
 		else flags &= ~mask;
 	}
 
-	public void Build() { }
+	readonly Dictionary<string, int> shown = new Dictionary<string, int>();
 
-	public void ForceBuild() { }
+	// The mesh's bounds cover the sprites; a first build reports its count, later ones each changed sprite.
+	public void Build()
+	{
+		if (batchedSprites == null) return;
+		Vector3 min = Vector3.one * float.MaxValue, max = -min;
+		bool first = shown.Count == 0;
+		foreach (tk2dBatchedSprite s in batchedSprites)
+		{
+			if (s.spriteCollection == null || s.type == tk2dBatchedSprite.Type.EmptyGameObject) continue;
+			Vector2 size = s.spriteCollection.spriteSize;
+			foreach (Vector3 corner in new[] { Vector3.zero, new Vector3(size.x, 0), new Vector3(0, size.y), new Vector3(size.x, size.y) })
+			{
+				Vector3 p = s.position + s.rotation * corner;
+				min = new Vector3(Mathf.Min(min.x, p.x), Mathf.Min(min.y, p.y));
+				max = new Vector3(Mathf.Max(max.x, p.x), Mathf.Max(max.y, p.y));
+			}
+			if (!first && (!shown.TryGetValue(s.name, out int id) || id != s.spriteId))
+				EngineHost.Report("sprite " + EngineHost.PathOf(gameObject) + "/" + s.name + ": " + (s.spriteId < s.spriteCollection.spriteNames.Count ? s.spriteCollection.spriteNames[s.spriteId] : s.spriteId.ToString()));
+			shown[s.name] = s.spriteId;
+		}
+		if (first && shown.Count > 0) EngineHost.Report("build " + EngineHost.PathOf(gameObject) + ": " + shown.Count + " sprites");
+		if (max.x >= min.x) GetComponent<Renderer>().bounds = new Bounds((min + max) / 2f, max - min);
+	}
+
+	public void ForceBuild() { Build(); }
 }
 
 public class tk2dSpriteAnimationFrame
@@ -139,7 +165,19 @@ public class tk2dSpriteAnimator : MonoBehaviour
 
 public class tk2dCamera : MonoBehaviour
 {
-	public float ZoomFactor = 1f;
+	float zoom = 1f;
+
+	// The camera's view follows the zoom: a screen pixel is 1/100 world unit at zoom 1.
+	public float ZoomFactor
+	{
+		get { return zoom; }
+		set
+		{
+			zoom = value;
+			Camera camera = GetComponent<Camera>();
+			if (camera != null) camera.orthographicSize = Screen.height / 200f / zoom;
+		}
+	}
 
 	public Rect ScreenExtents
 	{
