@@ -32,6 +32,11 @@ public static partial class GameHost
 		camera.tbPan = camera.gameObject.AddComponent<TBPan>();
 		camera.gameObject.AddComponent<TapRecognizer>();
 		camera.distance = 1f;
+		// The pan's bounds: the world (chunks -24..25 of 15 units) less the screen, kept by ResizeCameraBoundaries.
+		var bounds = new GameObject("CameraBoundaries") { layer = 2 };
+		bounds.transform.position = new Vector3(15, 15, 10);
+		camera.tbPan.moveArea = bounds.AddComponent<BoxCollider2D>();
+		bounds.AddComponent<ResizeCameraBoundaries>().Tk2dCamera = camera.Tk2dCamera;
 		var tiles = new GameObject("TilesCollection").AddComponent<tk2dSpriteCollection>();
 		tiles.spriteCollection = tiles.gameObject.AddComponent<tk2dSpriteCollectionData>();
 		tiles.spriteCollection.spriteSize = new Vector2(1.5f, 1.5f);
@@ -68,6 +73,18 @@ public static partial class GameHost
 		mineController.tile = tile;
 		mines.prefabItemMine = mine;
 		mines.prefabItemDiamond = WorldPrefab("DiamondItemMine", null, 0, typeof(DiamondItemMine));
+
+		// The minimap window marks the camera's place.
+		var minimap = gui.screenMiniMap.AddComponent<UIWindowsMiniMap>();
+		minimap.camPosition = camera.transform;
+		minimap.point = WorldChild<Transform>(gui.screenMiniMap, "point");
+		iTweenEvent.GetEvent(gui.screenMiniMap, "Hide").oncomplete = "CallbackComplateHide";
+
+		// The artefact hall counts the map's four artefact kinds.
+		var hall = gui.uiItemArtefactHall;
+		hall.labelsItemsCount = Items<UILabel>(hall, "labelsItemsCount", 4);
+		foreach (var label in hall.labelsItemsCount) label.text = "0";
+		hall.spritesItems = Items<UISprite>(hall, "spritesItems", 4);
 
 		var bonus = gui.buttonNewUserBonus.GetComponent<UIButtonNewUserBonus>();
 		bonus.clipNameShow = "Show";

@@ -21,7 +21,25 @@ public class TapRecognizer : MonoBehaviour
 
 public class TBPan : MonoBehaviour
 {
-	public void TeleportTo(Vector3 position) { transform.position = position; }
+	// The area the camera's centre stays in (a scaled box), if set.
+	public BoxCollider2D moveArea;
+
+	public void TeleportTo(Vector3 position) { transform.position = Constrain(position); }
+
+	// A drag by the given screen pixels moves the view the other way, within the move area.
+	public void Pan(Vector2 screenDelta)
+	{
+		Camera camera = GetComponent<Camera>() ?? Camera.main;
+		Vector3 a = camera.ScreenToWorldPoint(Vector3.zero), b = camera.ScreenToWorldPoint(new Vector3(screenDelta.x, screenDelta.y, 0f));
+		transform.position = Constrain(transform.position - (b - a));
+	}
+
+	Vector3 Constrain(Vector3 p)
+	{
+		if (moveArea == null) return p;
+		Bounds b = moveArea.bounds;
+		return new Vector3(Mathf.Clamp(p.x, b.min.x, b.max.x), Mathf.Clamp(p.y, b.min.y, b.max.y), p.z);
+	}
 }
 
 public class ScreenRaycaster : MonoBehaviour { }
@@ -30,6 +48,13 @@ public class FingerMotionDetector : MonoBehaviour { }
 
 public static class FingerGestures
 {
+	// The host's drag: a one-finger drag of (dx, dy) screen pixels, which the enabled pan components follow.
+	public static void Drag(float dx, float dy)
+	{
+		foreach (TBPan pan in Object.FindObjectsOfType<TBPan>())
+			if (pan.enabled) pan.Pan(new Vector2(dx, dy));
+	}
+
 	public static void Tap(Vector2 screenPos, GameObject selection = null)
 	{
 		if (selection == null && Camera.main != null)
@@ -42,5 +67,7 @@ public static class FingerGestures
 		TapGesture gesture = new TapGesture { Position = screenPos, Selection = selection };
 		foreach (TapRecognizer r in TapRecognizer.active.ToArray())
 			if (r != null && r.enabled) r.gameObject.SendMessage("OnTap", gesture, SendMessageOptions.DontRequireReceiver);
+		// Unity turns the touch into a mouse press on the collider under it.
+		if (selection != null) selection.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
 	}
 }
