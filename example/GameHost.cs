@@ -232,6 +232,7 @@ public static partial class GameHost
 	{
 		var dot = name.LastIndexOf('.');
 		var (type, instance) = Resolve(name.Substring(0, dot));
+		if (UIEventTrigger.current != null && typeof(Component).IsAssignableFrom(type) && UIEventTrigger.current.GetComponent(type) is Component own) instance = own;
 		var method = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
 			.First(m => m.Name == name.Substring(dot + 1) && m.GetParameters().Length == args.Length);
 		var values = method.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();

@@ -1,4 +1,5 @@
 // World area's scene set-up: what the scene and prefabs hold for the map, its chunks, treasure and mines.
+using System.Linq;
 using UnityEngine;
 
 public static partial class GameHost
@@ -70,6 +71,11 @@ public static partial class GameHost
 		mineTile.noDigIcon = WorldChild<UITexture>(tile, "noDig");
 		mineTile.crackTexture.gameObject.SetActive(false);
 		mineTile.noDigIcon.gameObject.SetActive(false);
+		GameObject[] Shadows(string corner) => Enumerable.Range(0, 4).Select(i => { var g = WorldChild<Transform>(tile, corner + i).gameObject; g.SetActive(false); return g; }).ToArray();
+		mineTile.shadowsTL = Shadows("shadowTL");
+		mineTile.shadowsTR = Shadows("shadowTR");
+		mineTile.shadowsBL = Shadows("shadowBL");
+		mineTile.shadowsBR = Shadows("shadowBR");
 		mineController.tile = tile;
 		mines.prefabItemMine = mine;
 		mines.prefabItemDiamond = WorldPrefab("DiamondItemMine", null, 0, typeof(DiamondItemMine));
@@ -79,6 +85,7 @@ public static partial class GameHost
 		minimap.camPosition = camera.transform;
 		minimap.point = WorldChild<Transform>(gui.screenMiniMap, "point");
 		iTweenEvent.GetEvent(gui.screenMiniMap, "Hide").oncomplete = "CallbackComplateHide";
+		iTweenEvent.GetEvent(gui.screenMine, "Hide").oncomplete = "CallbackComplateHide";
 
 		// The artefact hall counts the map's four artefact kinds.
 		var hall = gui.uiItemArtefactHall;

@@ -1,0 +1,144 @@
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using InfiniteWorld;
+using UnityEngine;
+using Xunit;
+
+// The world map (chunks 1224 = local (0,0) and 1174 = (0,-1) of the server stand-in's deterministic map) and its mines.
+public class WorldTests
+{
+	static Session Enter()
+	{
+		var s = new Session();
+		s.Until(() => Session.Get<PlayerStat>().Level > 0 && s.Saw("show ShowHideiTweenMainMenu/panelMainMenu"));
+		PlayerPrefs.SetInt("Tutorial", 4);
+		Session.Get<TutorialController>().ShowWindows();
+		GameHost.Call("GUIManager.PlayMainMenu");
+		GameHost.Call("SocketScript.Joingame");
+		s.Until(() => Session.Get<CameraController>().isWorkToch && Map(0, 0)?.Tiles[5, 5].Type > Tile.TileType.L0_None);
+		return s;
+	}
+
+	static Map Map(int x, int y) => Session.Get<SampleInfiniteWorldGame>().TempMapStorage?.GetMapAtNoLoad(new Point(x, y));
+
+	static void Tap(float x, float y, int times = 1)
+	{
+		for (int i = 0; i < times; i++) GameHost.Execute("tap " + x + " " + y);
+		GameHost.Wait(0.5f);
+	}
+
+	// Digs a tile a layer's hits at a time until what the server sends for it shows.
+	static void DigUntil(float x, float y, System.Func<bool> found)
+	{
+		for (int i = 0; i < 5 && !found(); i++) { Tap(x, y, 3); GameHost.WaitUntil(found, 1.5f); }
+		Assert.True(found());
+	}
+
+	[Fact]
+	public void EnterDrawsTheServersTilesAtTheSavedPosition()
+	{
+		using var s = Enter();
+		Assert.Equal(new Vector3(7.5f, 7.5f, -10f), Camera.main.transform.position);
+		Assert.Contains("build Chank_0_0/Layer_Tile: 100 sprites", s.Seen);
+		Assert.Contains("show ShowHideiTweenPanelZoom/panelZoom", s.Seen);
+		Assert.Equal(0, Map(0, 0).Tiles[5, 5].CurrentLayerIndex);
+		Assert.StartsWith("L1_", Map(0, 0).Tiles[5, 5].Type.ToString());
+	}
+
+	[Fact]
+	public void DigShowsEachNextLayerSpendsMovesAndGivesExp()
+	{
+		using var s = Enter();
+		int blocks = Session.Get<GameState>().Blocks;
+		for (int layer = 1; layer <= 2; layer++)
+			s.Until(() => { Tap(8.2f, 8.2f); return Map(0, 0).Tiles[5, 5].CurrentLayerIndex == layer; });
+		var player = s.Server.Find(SystemInfo.deviceUniqueIdentifier);
+		s.Until(() => player.Exp == 2);
+		Assert.Equal(2, Session.Get<PlayerStat>().Exp);
+		Assert.Equal(blocks - 2, Session.Get<GameState>().Blocks);
+		Assert.Equal("L2_T" + ((int)Map(0, 0).Tiles[5, 5].Type - 19), Map(0, 0).Tiles[5, 5].Type.ToString());
+		Assert.Contains(s.Seen, l => l.StartsWith("sprite Chank_0_0/Layer_Tile/5_5: l2_t"));
+		Assert.True(Session.Get<PlayerStat>().CountTurn < 100);
+		// Its neighbours are on layer 0: no dig, the icon instead.
+		Tap(8.2f, 8.2f);
+		Assert.True(Map(0, 0).Tiles[5, 5].noDigIcon);
+		player.Moves = player.MovesExtra = 0;
+		Session.Get<SocketScript>().GetMovesState();
+		s.Until(() => Session.Get<PlayerStat>().CountTurn == 0 && Session.Get<PlayerStat>().CountTurnExtra == 0);
+		Tap(11.25f, 6.75f);
+		Assert.Equal(0, Map(0, 0).Tiles[7, 4].CurrentLayerIndex);
+		Assert.Contains(s.Seen, l => l.StartsWith("show GUIManager/screenStore"));
+	}
+
+	[Fact]
+	public void AnotherPlayersDigChangesTheTile()
+	{
+		using var s = Enter();
+		using var other = new TcpClient("127.0.0.1", s.Server.Port);
+		var w = new StreamWriter(other.GetStream()) { AutoFlush = true };
+		w.WriteLine("{\"msgid\":\"login\",\"uid\":\"other\",\"version\":100}");
+		w.WriteLine("{\"msgid\":\"observechunk\",\"id\":1224}");
+		w.WriteLine("{\"msgid\":\"destroytile\",\"position\":[1224,57,0]}");
+		s.Until(() => Map(0, 0).Tiles[7, 5].CurrentLayerIndex == 1);
+	}
+
+	[Fact]
+	public void ChunksFarAwayAreDroppedAndAskedForAgainOnReturn()
+	{
+		using var s = Enter();
+		for (int i = 0; i < 10; i++) { GameHost.Call("FingerGestures.Drag", "-3000", "0"); GameHost.Wait(0.2f); }
+		Assert.Null(Map(0, 0));
+		Assert.True(Session.Get<SampleInfiniteWorldGame>().TempMapStorage.QuadrantsCurrentlyInMemory.Count() <= 32);
+		GameHost.Call("FingerGestures.Drag", "30000", "0");
+		s.Until(() => Map(0, 0)?.Tiles[5, 5].Type > Tile.TileType.L0_None);
+		// The view stays inside the world: the left edge is at most the world's (-360).
+		GameHost.Call("FingerGestures.Drag", "100000", "0");
+		Assert.Equal(-360f, Camera.main.transform.position.x - 6.4f, 2);
+		GameHost.Call("GUIManager.ShowScreenMiniMap");
+		Assert.Equal((-353.6f - -353.6f / 3) / 1.62f, Object.FindObjectOfType<UIWindowsMiniMap>().point.localPosition.x, 2);
+	}
+
+	[Fact]
+	public void TreasureBoxAndArtefactAreTakenAndCounted()
+	{
+		using var s = Enter();
+		GameHost.Call("FingerGestures.Drag", "525", "1125");
+		s.Until(() => Map(0, -1)?.Tiles[1, 7].Type > Tile.TileType.L0_None);
+		DigUntil(2.25f, -3.75f, () => Object.FindObjectOfType<DiamondBoxItem>() != null);
+		var player = s.Server.Find(SystemInfo.deviceUniqueIdentifier);
+		int before = player.Diamonds;
+		Tap(2.25f, -3.75f);
+		s.Until(() => player.Diamonds > before && Object.FindObjectOfType<DiamondItem>() != null);
+		s.Until(() => Object.FindObjectOfType<DiamondItem>() == null && Session.Get<PlayerStat>().Diamonds == player.Diamonds, 12);
+		DigUntil(0.75f, -6.75f, () => Object.FindObjectOfType<ArtefactItem>() != null);
+		s.Until(() => Object.FindObjectOfType<ArtefactItem>() == null, 12);
+		Assert.Contains(s.Seen, l => l.StartsWith("label GUIManager/uiItemArtefactHall/labelsItemsCount") && l.EndsWith(": 1"));
+	}
+
+	[Fact]
+	public void WormOnATileIsTappedForDiamonds()
+	{
+		using var s = Enter();
+		DigUntil(8.25f, 9.75f, () => Map(0, 0).Tiles[5, 6].wormObject != null);
+		var player = s.Server.Find(SystemInfo.deviceUniqueIdentifier);
+		int before = player.Diamonds;
+		Tap(8.25f, 9.75f);
+		s.Until(() => player.Diamonds == before + 3 && Session.Get<PlayerStat>().Diamonds == player.Diamonds);
+		Assert.True(Map(0, 0).Tiles[5, 6].wormObject == null);
+	}
+
+	[Fact]
+	public void LeavingSavesThePositionAndEnteringAgainStartsThere()
+	{
+		using var s = Enter();
+		s.Until(() => { Tap(11.25f, 6.75f); return Map(0, 0).Tiles[7, 4].CurrentLayerIndex == 1; });
+		GameHost.Execute("key Escape");
+		var player = s.Server.Find(SystemInfo.deviceUniqueIdentifier);
+		s.Until(() => player.Position == "1224-47" && s.Saw("show ShowHideiTweenPanelSelectLevel/panelSelectLevel"));
+		Assert.False(Session.Get<SampleInfiniteWorldGame>().gameWork);
+		GameHost.Call("SocketScript.Joingame");
+		s.Until(() => Session.Get<SampleInfiniteWorldGame>().gameWork);
+		Assert.Equal(new Vector3(10.5f, 6f, -10f), Camera.main.transform.position);
+	}
+}
