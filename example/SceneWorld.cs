@@ -55,6 +55,8 @@ public static partial class GameHost
 		items.prefabItemArt = WorldPrefab("ArtMarker", "Items", 0);
 		for (int i = 0; i < items.prefabsPickCursor.Length; i++)
 			items.prefabsPickCursor[i] = WorldPrefab("PickCursor" + (i + 1), null, 0, typeof(tk2dSpriteAnimator));
+		EngineHost.AddResource("Prefabs/AviaBomb", WorldPrefab("AviaBomb", null, 0, typeof(AviaBomb)));
+		EngineHost.AddResource("Prefabs/BombDrill", WorldPrefab("BombDrill", null, 0, typeof(BombDrill)));
 		EngineHost.AddResource("Prefabs/WormObject", WorldPrefab("WormObject", "Items", 0, typeof(Worm)));
 
 		// A mine entrance and the mine's grid tile.

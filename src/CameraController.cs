@@ -126,7 +126,7 @@ public class CameraController : Singleton<CameraController>
 				}
 				else
 				{
-					if (tile != null && (tile.Type != Tile.TileType.L0_LAVA || tile.Type != Tile.TileType.L0_None))
+					if (tile != null && (tile.Type != Tile.TileType.L0_LAVA && tile.Type != Tile.TileType.L0_None))
 					{
 						Vector2 vector6 = new Vector2(
 							StaticData.TileSize*StaticData.ColumnsInAMap*tile.Chank.WorldQuadrant.X, 

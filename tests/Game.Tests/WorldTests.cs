@@ -141,4 +141,77 @@ public class WorldTests
 		s.Until(() => Session.Get<SampleInfiniteWorldGame>().gameWork);
 		Assert.Equal(new Vector3(10.5f, 6f, -10f), Camera.main.transform.position);
 	}
+
+	[Fact]
+	public void MineIsEnteredDugAndLeft()
+	{
+		using var s = Enter();
+		GameHost.Call("FingerGestures.Drag", "0", "300");
+		s.Until(() => Session.Get<MinesController>().mines.ContainsKey(122422));
+		Tap(11.25f, 2.25f);
+		s.Until(() => s.Saw("show GUIManager/screenMine") && s.Saw("label MinesController/endCountMovesLabel: 80"));
+		for (int i = 0; i < 3; i++) GameHost.Execute("call @0-0-5 Scripts.MineEngine.Tile.Dig");
+		Assert.Contains("label MinesController/endCountMovesLabel: 79", s.Seen);
+		Assert.Equal(1, Session.Get<MinesController>().mines[122422].map.Tiles[0, 0].CurrentDepth);
+		var player = s.Server.Find(SystemInfo.deviceUniqueIdentifier);
+		s.Until(() => player.Exp == 1);
+		GameHost.Call("MinesController.ExitMine");
+		s.Until(() => s.Saw("hide GUIManager/screenMine"));
+		Assert.False(Session.Get<MinesController>().isShowWindowsMine);
+		Assert.Equal(0, Session.Get<MinesController>().parentInstanceTiles.transform.childCount);
+	}
+
+	[Fact]
+	public void BombBlastsTheTilesAroundAndIsCounted()
+	{
+		using var s = Enter();
+		var player = s.Server.Find(SystemInfo.deviceUniqueIdentifier);
+		player.Items[(GameServer.Server.Consumable, 1)] = 2;
+		Session.Get<SocketScript>().GetPlayerStats();
+		s.Until(() => s.Saw("label UIConsumableManager/labelCount: 2"));
+		GameHost.Call("UIConsumableManager.ConsumablesSetActive");
+		Tap(8.2f, 8.2f);
+		s.Until(() => s.Saw("label UIConsumableManager/labelCount: 1") && Map(0, 0).Tiles[4, 4].CurrentLayerIndex == 1);
+		Assert.All(new[] { (4, 4), (5, 5), (6, 6), (4, 6) }, t => Assert.Equal(1, Map(0, 0).Tiles[t.Item1, t.Item2].CurrentLayerIndex));
+		Assert.Equal(0, Map(0, 0).Tiles[7, 7].CurrentLayerIndex);
+		s.Until(() => Session.Get<GUIManager>().GetConsumableManager() == null);
+	}
+
+	[Fact]
+	public void DrilledTileTurnsToLavaAndATapOnLavaShowsNoIcon()
+	{
+		using var s = Enter();
+		s.Server.Find(SystemInfo.deviceUniqueIdentifier).Items[(GameServer.Server.Consumable, 3)] = 1;
+		Session.Get<SocketScript>().GetPlayerStats();
+		s.Until(() => s.Saw("label UIConsumableManager/labelCount: 0") && Session.Get<PlayerStat>().Items.Contains("5-3-1"));
+		GameHost.Call("UIConsumableManager.ConsumablesChoiceNext");
+		GameHost.Call("UIConsumableManager.ConsumablesChoiceNext");
+		GameHost.Call("UIConsumableManager.ConsumablesSetActive");
+		Tap(8.2f, 8.2f);
+		s.Until(() => Map(0, 0).Tiles[5, 5].Type == Tile.TileType.L0_LAVA);
+		Tap(8.2f, 8.2f);
+		Assert.False(Map(0, 0).Tiles[5, 5].noDigIcon);
+		Assert.Equal(0, Session.Get<ManagerObjectInMap>().countDigIcon);
+	}
+
+	[Fact]
+	public void AMineAtZeroMovesExplodesOnceAndClosesOnlyTheShownMine()
+	{
+		using var s = Enter();
+		GameHost.Call("FingerGestures.Drag", "0", "300");
+		s.Until(() => Session.Get<MinesController>().mines.ContainsKey(122422));
+		Tap(11.25f, 2.25f);
+		s.Until(() => s.Saw("show GUIManager/screenMine"));
+		var mines = Session.Get<MinesController>();
+		int Effects() => Resources.FindObjectsOfTypeAll(typeof(GameObject)).Count(g => g.name == "MineDestroyEffect(Clone)");
+		mines.SetMoveMine(mines.mines.Keys.First(k => k != 122422), 0);
+		GameHost.Wait(5);
+		Assert.True(mines.isShowWindowsMine);
+		Assert.Equal("80", mines.endCountMovesLabel.text);
+		Assert.Equal(1, Effects());
+		mines.SetMoveMine(122422, 0);
+		s.Until(() => s.Saw("hide GUIManager/screenMine") && Effects() == 2);
+		GameHost.Wait(2);
+		Assert.Equal(2, Effects());
+	}
 }

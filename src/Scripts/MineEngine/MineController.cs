@@ -94,12 +94,17 @@ namespace Scripts.MineEngine
 
                 textMesh.text = endCountMoves.ToString();
                 textMesh.Commit();
+                if (IsShown)
 								MinesController.Instance.endCountMovesLabel.text = endCountMoves.ToString();
                 if (endCountMoves == 0)
                 {
                     StartCoroutine("WaitExitMine");
                 }
             }
+        }
+        bool IsShown
+        {
+            get { return idMine == MinesController.Instance.currentIdMineShow && MinesController.Instance.isShowWindowsMine; }
         }
         public void SetMove(int moveCount)
         {
@@ -109,8 +114,11 @@ namespace Scripts.MineEngine
         IEnumerator WaitExitMine()
         {
             yield return new WaitForSeconds(3f);
-            MinesController.Instance.ExitMine();
-            StartCoroutine("DestroyMine");
+            // The shown mine's exit starts DestroyMine (ExitMine below); a mine not shown just explodes.
+            if (IsShown)
+                MinesController.Instance.ExitMine();
+            else
+                StartCoroutine("DestroyMine");
         }
         public void ExitMine()
         {
