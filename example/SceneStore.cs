@@ -10,12 +10,6 @@ public static partial class GameHost
 		var gui = Part<GUIManager>();
 		var socket = Part<SocketScript>();
 		var store = gui.screenStore.transform;
-		// Opening the store is announced in the event window (a button and a label), if no other part gave them.
-		if (gui.newEventWindow.GetComponentInChildren<UIButton>(true) == null)
-		{
-			StoreChild(gui.newEventWindow.transform, "Button").AddComponent<UIButton>();
-			StoreLabel(gui.newEventWindow.transform, "Label");
-		}
 		var panels = new Transform[4];
 		for (int t = 0; t < 4; t++)
 		{

@@ -537,7 +537,7 @@ namespace GameServer
 			Reply(c, GlobalQuest(p));
 		}
 
-		// Quest q, given at the first block dug without one: dig 5q blocks; quest 2 pays moves, the others diamonds.
+		// Quest q, given at the first block dug without one past level q: dig 5q blocks; quest 2 pays moves, the others diamonds.
 		static JsonObject QuestMsg(string type, Player p)
 		{
 			int q = p.Quest;
@@ -571,7 +571,7 @@ namespace GameServer
 			Reply(c, GlobalQuest(p));
 			if (p.Quest == 0)
 			{
-				if (p.NextQuest <= Quests)
+				if (p.NextQuest <= Quests && p.Level > p.NextQuest)
 				{
 					p.Quest = p.NextQuest++;
 					p.QuestCount = 0;
@@ -658,7 +658,7 @@ namespace GameServer
 			}
 			AddExp(p);
 			Dig(c, chunk, i, 1);
-			ToChunk(chunk, c, TileState(chunk, new[] { i }));
+			ToChunk(chunk, null, TileState(chunk, new[] { i }));
 			CheckAchievements(c, p);
 		}
 

@@ -143,6 +143,7 @@ public class ProgressTests
 	public void QuestStartsProgressesCompletesAndRewardHides()
 	{
 		using var s = Menu();
+		Me(s).Level = 3;
 		Dig(0, 1);
 		s.Until(() => s.Saw("label GUIManager/screenTaskUser/LabelRewardButton: usertast_btn1_reward") || s.Saw("label GUIManager/screenTaskUser/ButtonReward/LabelRewardButton: usertast_btn1_reward"));
 		Assert.Contains("label ShowHideiTweenPanelZoom/panelUserQuest/labelProgress: 0/5", s.Seen);
@@ -174,7 +175,7 @@ public class ProgressTests
 		s.Until(() => s.Saw("label GUIManager/newEventWindow/Button/Label: event_titlebook_item1_title"));
 		s.Until(() => PlayerPrefs.GetString("eventMap") == ",0,1");
 		Assert.Contains("show GUIManager/screenMinerLog/Entry2", s.Seen);
-		GameHost.Call("UIButton.OnClick");
+		GameHost.Execute("call @Button UIButton.OnClick");
 		Assert.Contains("show GUIManager/screenMinerLog", s.Seen);
 		Assert.Contains(Session.Get<GUIManager>().eventsMap.Take(2), e => e.GetComponentInParent<UIToggle>().value);
 		int shown = s.Seen.Count(l => l == "show GUIManager/newEventWindow");

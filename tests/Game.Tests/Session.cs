@@ -9,8 +9,10 @@ public class Session : IDisposable
 	public readonly List<string> Seen = new List<string>();
 	public GameServer.Server Server;
 
+	// A new device starts with no saved preferences; a known one keeps them, as a restart does.
 	public Session(bool server = true, string device = null)
 	{
+		if (device == null) PlayerPrefs.DeleteAll();
 		int port = server ? (Server = GameHost.StartServer()).Port : FreePort();
 		EngineHost.Render = true;
 		EngineHost.Output = Seen.Add;
