@@ -134,6 +134,7 @@ public static partial class GameHost
 		SetUpProgress();
 		SetUpSettings();
 		SetUpParts();
+		SetUpTutorial();
 		foreach (var go in objects) go.SetActive(true);
 		var tcp = Object.FindObjectOfType<TCPConnection>();
 		tcp.conHost = "127.0.0.1";
@@ -173,6 +174,7 @@ public static partial class GameHost
 	static partial void SetUpProgress();
 	static partial void SetUpSettings();
 	static partial void SetUpParts();
+	static partial void SetUpTutorial();
 
 	// Steps the loop for the given game time; paced runs sleep a frame's time so that the server's
 	// replies arrive as they would.

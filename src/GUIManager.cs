@@ -499,6 +499,7 @@ public class GUIManager : Singleton<GUIManager>
     private void EndFadeStart()
     {
         Singleton<ShowHideiTweenMainMenu>.Instance.ShowWindows();
+        Singleton<TutorialController>.Instance.ShowWindows();
         EndFadeDestoy();
     }
 
