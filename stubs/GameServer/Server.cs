@@ -363,9 +363,12 @@ namespace GameServer
 		{
 			if (string.IsNullOrEmpty(uid))
 				return null;
-			if (players.TryGetValue(uid, out Player p))
-				return p;
-			return players.Values.FirstOrDefault(x => x.SocialUid == uid);
+			lock (sync)
+			{
+				if (players.TryGetValue(uid, out Player p))
+					return p;
+				return players.Values.FirstOrDefault(x => x.SocialUid == uid);
+			}
 		}
 
 		Conn Online(Player p, Conn except)
