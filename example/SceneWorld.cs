@@ -80,7 +80,11 @@ public static partial class GameHost
 		mineTile.shadowsBR = Shadows("shadowBR");
 		mineController.tile = tile;
 		mines.prefabItemMine = mine;
-		mines.prefabItemDiamond = WorldPrefab("DiamondItemMine", null, 0, typeof(DiamondItemMine));
+		// The mine's grid and its effects are in the mine screen; a found diamond bounces, then its pickup animation credits it.
+		foreach (var part in new[] { mines.parentInstanceTiles, mines.effects }) { part.transform.SetParent(gui.screenMine.transform); part.SetActive(true); }
+		var gem = mines.prefabItemDiamond = WorldPrefab("DiamondItemMine", null, 0, typeof(DiamondItemMine), typeof(Animation), typeof(BoxCollider));
+		gem.GetComponent<Collider>().enabled = false;
+		gem.AddComponent<UIPlayAnimation>().onFinished.Add(new EventDelegate(gem.GetComponent<DiamondItemMine>(), "DeleteDiamond"));
 
 		// The minimap window marks the camera's place.
 		var minimap = gui.screenMiniMap.AddComponent<UIWindowsMiniMap>();

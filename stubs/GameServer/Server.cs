@@ -368,6 +368,13 @@ namespace GameServer
 			return players.Values.FirstOrDefault(x => x.SocialUid == uid);
 		}
 
+		// A mine's layers left and diamonds per tile, for a test to set.
+		public (int[] Left, int[] Dia) FindMine(int id)
+		{
+			Mine m = GetMine(id);
+			return m == null ? default : (m.Left, m.Dia);
+		}
+
 		Conn Online(Player p, Conn except)
 		{
 			return conns.FirstOrDefault(x => x != except && x.Player == p);

@@ -27,6 +27,13 @@ public class EventDelegate
 
 	public MonoBehaviour target { get { return mTarget; } }
 
+	// Instantiate points a target inside the cloned object at its copy, as Unity does.
+	internal EventDelegate Remap(Dictionary<Object, Object> map)
+	{
+		if (mCallback != null || ReferenceEquals(mTarget, null) || !map.TryGetValue(mTarget, out Object copy)) return this;
+		return new EventDelegate((MonoBehaviour)copy, mMethodName) { oneShot = oneShot };
+	}
+
 	public bool Execute()
 	{
 		if (mCallback != null)

@@ -118,6 +118,7 @@ namespace UnityEngine
 		static object Remap(object v, Dictionary<Object, Object> map)
 		{
 			if (v is Object o) return map.TryGetValue(o, out var n) ? n : o;
+			if (v is EventDelegate d) return d.Remap(map);
 			if (v is Array a)
 			{
 				var copy = Array.CreateInstance(a.GetType().GetElementType(), a.Length);

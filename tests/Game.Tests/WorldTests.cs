@@ -214,4 +214,29 @@ public class WorldTests
 		GameHost.Wait(2);
 		Assert.Equal(2, Effects());
 	}
+
+	[Fact]
+	public void ADiamondFoundInAMineIsAddedAndTheDugOutMineClosesWithItsExplosion()
+	{
+		using var s = Enter();
+		var (left, dia) = s.Server.FindMine(122422);
+		System.Array.Clear(left);
+		left[0] = 1;
+		dia[0] = 2;
+		GameHost.Call("FingerGestures.Drag", "0", "300");
+		s.Until(() => Session.Get<MinesController>().mines.ContainsKey(122422));
+		Tap(11.25f, 2.25f);
+		s.Until(() => s.Saw("label MinesController/endCountMovesLabel: 1"));
+		int before = Session.Get<PlayerStat>().Diamonds;
+		for (int i = 0; i < 3; i++) GameHost.Execute("call @0-0-1 Scripts.MineEngine.Tile.Dig");
+		s.Until(() => Object.FindObjectOfType<DiamondItemMine>() != null);
+		// Picked up by itself before the mine closes, and credited once.
+		s.Until(() => Object.FindObjectOfType<DiamondItemMine>() == null);
+		Assert.False(s.Saw("hide GUIManager/screenMine"));
+		s.Until(() => s.Saw("hide GUIManager/screenMine") && Session.Get<PlayerStat>().Diamonds == before + 2);
+		GameHost.Wait(2);
+		Assert.Equal(1, Resources.FindObjectsOfTypeAll(typeof(GameObject)).Count(g => g.name == "MineDestroyEffect(Clone)"));
+		Assert.True(Session.Get<MinesController>().mines[122422] == null);
+		Assert.Equal(before + 2, s.Server.Find(SystemInfo.deviceUniqueIdentifier).Diamonds);
+	}
 }
