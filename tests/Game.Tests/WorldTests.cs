@@ -215,28 +215,42 @@ public class WorldTests
 		Assert.Equal(2, Effects());
 	}
 
+	// A mine set on the server to two last layers: one has a diamond, each gives a level-up; dug out, it closes and shows both.
 	[Fact]
-	public void ADiamondFoundInAMineIsAddedAndTheDugOutMineClosesWithItsExplosion()
+	public void AMineDugOutGivesItsDiamondClosesWithItsExplosionAndShowsEachLevelUp()
 	{
 		using var s = Enter();
+		var player = s.Server.Find(SystemInfo.deviceUniqueIdentifier);
 		var (left, dia) = s.Server.FindMine(122422);
 		System.Array.Clear(left);
-		left[0] = 1;
+		left[0] = left[1] = 1;
 		dia[0] = 2;
+		player.Exp = 29;
+		Session.Get<SocketScript>().GetPlayerStats();
 		GameHost.Call("FingerGestures.Drag", "0", "300");
-		s.Until(() => Session.Get<MinesController>().mines.ContainsKey(122422));
+		s.Until(() => Session.Get<MinesController>().mines.ContainsKey(122422) && Session.Get<PlayerStat>().Exp == 29);
 		Tap(11.25f, 2.25f);
-		s.Until(() => s.Saw("label MinesController/endCountMovesLabel: 1"));
+		s.Until(() => s.Saw("label MinesController/endCountMovesLabel: 2"));
 		int before = Session.Get<PlayerStat>().Diamonds;
 		for (int i = 0; i < 3; i++) GameHost.Execute("call @0-0-1 Scripts.MineEngine.Tile.Dig");
 		s.Until(() => Object.FindObjectOfType<DiamondItemMine>() != null);
-		// Picked up by itself before the mine closes, and credited once.
-		s.Until(() => Object.FindObjectOfType<DiamondItemMine>() == null);
-		Assert.False(s.Saw("hide GUIManager/screenMine"));
-		s.Until(() => s.Saw("hide GUIManager/screenMine") && Session.Get<PlayerStat>().Diamonds == before + 2);
-		GameHost.Wait(2);
-		Assert.Equal(1, Resources.FindObjectsOfTypeAll(typeof(GameObject)).Count(g => g.name == "MineDestroyEffect(Clone)"));
+		// Picked up by itself, and credited.
+		s.Until(() => Object.FindObjectOfType<DiamondItemMine>() == null && Session.Get<PlayerStat>().Diamonds == before + 2);
+		Assert.Equal(2, Session.Get<PlayerStat>().Level);
+		player.Exp = 44;
+		Session.Get<SocketScript>().GetPlayerStats();
+		s.Until(() => Session.Get<PlayerStat>().Exp == 44);
+		for (int i = 0; i < 3; i++) GameHost.Execute("call @1-0-1 Scripts.MineEngine.Tile.Dig");
+		Assert.Equal(3, Session.Get<PlayerStat>().Level);
+		Assert.DoesNotContain(s.Seen, l => l.StartsWith("label GUIManager/screenLevelUp/Level"));
+		s.Until(() => s.Saw("hide GUIManager/screenMine") && s.Saw("label GUIManager/screenLevelUp/Level: 2"));
+		GameHost.Call("GUIManager.HideScreenLevelUp");
+		s.Until(() => s.Saw("label GUIManager/screenLevelUp/Level: 3"));
+		GameHost.Call("GUIManager.HideScreenLevelUp");
+		int Effects() => Resources.FindObjectsOfTypeAll(typeof(GameObject)).Count(g => g.name == "MineDestroyEffect(Clone)");
+		s.Until(() => !Session.Get<GUIManager>().screenLevelUp.activeSelf && Effects() == 1);
+		GameHost.Wait(1);
+		Assert.Equal(1, Effects());
 		Assert.True(Session.Get<MinesController>().mines[122422] == null);
-		Assert.Equal(before + 2, s.Server.Find(SystemInfo.deviceUniqueIdentifier).Diamonds);
 	}
 }
