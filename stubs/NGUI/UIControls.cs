@@ -277,5 +277,6 @@ public class DownloadTexture : MonoBehaviour
 	{
 		UITexture tex = GetComponent<UITexture>();
 		if (tex != null && !string.IsNullOrEmpty(url)) tex.mainTexture = new Texture2D(1, 1);
+		if (!string.IsNullOrEmpty(url)) EngineHost.Report("texture " + EngineHost.PathOf(gameObject) + ": " + url);
 	}
 }

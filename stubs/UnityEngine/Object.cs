@@ -130,6 +130,13 @@ namespace UnityEngine
 				foreach (var e in l) copy.Add(Remap(e, map));
 				return copy;
 			}
+			// A serializable class is copied by value, its references remapped (a binding's PropertyReference).
+			if (v != null && v.GetType().IsClass && v.GetType().Assembly != typeof(object).Assembly && v.GetType().IsDefined(typeof(SerializableAttribute), false))
+			{
+				var copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
+				foreach (var f in v.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) f.SetValue(copy, Remap(f.GetValue(v), map));
+				return copy;
+			}
 			return v;
 		}
 	}

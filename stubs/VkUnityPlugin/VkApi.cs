@@ -47,7 +47,7 @@ namespace com.calroRix.VkUnityPlugin
 		}
 	}
 
-	// The sign-in service: a small in-memory user store; Login signs in as its first user.
+	// The sign-in service: a small in-memory user store; Login signs in as LoginUser.
 	public class VkApi
 	{
 		public class StoreUser
@@ -68,6 +68,8 @@ namespace com.calroRix.VkUnityPlugin
 		};
 
 		public static readonly VkApi VkApiInstance = new VkApi();
+		// The user who signs in at Login (a host setting, as typing one's credentials would be).
+		public static long LoginUser { get; set; } = 1001;
 		public static VKToken CurrentToken;
 		// apps.sendRequest and wall.post calls, as "method?param=value&...".
 		public static readonly List<string> Sent = new List<string>();
@@ -81,7 +83,7 @@ namespace com.calroRix.VkUnityPlugin
 
 		public void Login()
 		{
-			var me = Users[0];
+			var me = Find(LoginUser.ToString());
 			CurrentToken = new VKToken { user_id = me.Id.ToString(), access_token = "vk-token-" + me.Id };
 			if (LoggedIn != null)
 			{
