@@ -201,10 +201,12 @@ public static partial class GameHost
 				{
 					var target = FindObject(g => g.name == args[0].Substring(1));
 					UIEventTrigger.current = target.GetComponent<UIEventTrigger>() ?? target.AddComponent<UIEventTrigger>();
+					callTarget = target;
 					args.RemoveAt(0);
 				}
 				Call(args[0], args.Skip(1).ToArray());
 				UIEventTrigger.current = null;
+				callTarget = null;
 				break;
 			case "show":
 				Console.WriteLine(args[0] + " = " + Format(Show(args[0])));
@@ -220,11 +222,14 @@ public static partial class GameHost
 
 	static float Float(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
+	static GameObject callTarget;
+
 	static (Type, object) Resolve(string typeName)
 	{
 		var type = typeof(GUIManager).Assembly.GetTypes().Concat(typeof(Object).Assembly.GetTypes())
 			.Where(t => t.Name == typeName || t.FullName == typeName).OrderBy(t => t.Assembly == typeof(GUIManager).Assembly ? 0 : 1).First();
-		object instance = typeof(Object).IsAssignableFrom(type) ? Resources.FindObjectsOfTypeAll(type).FirstOrDefault() : null;
+		// With "call @Name", that object's own component of the type is the one called.
+		object instance = typeof(Object).IsAssignableFrom(type) ? Resources.FindObjectsOfTypeAll(type).OrderBy(o => o is Component c && c.gameObject == callTarget ? 0 : 1).FirstOrDefault() : null;
 		return (type, instance);
 	}
 

@@ -53,7 +53,10 @@ public static partial class GameHost
 		card.avatarUser = Widget<UITexture>(card.gameObject, "Avatar");
 		Shows(card.gameObject, "Name", card, "nameUser");
 		Shows(card.gameObject, "Level", card, "levelUser");
-		if (gui.screenHall.GetComponent<UserId>() == null) gui.screenHall.AddComponent<UserId>();
+		// The hall of fame's tabs; it shows the player whose uid its UserId holds.
+		if (Utils.FindTransform(gui.screenHall.transform, "Tab 2") == null)
+			foreach (var tab in new[] { "Tab 1", "Tab 2", "Tab 3" }) Widget<UIToggle>(gui.screenHall, tab);
+		if (gui.screenHall.GetComponents<UserId>().Length == 0) gui.screenHall.AddComponent<UserId>();
 
 		// Ratings: a grid per period, each in its pager; the tabs; rows from a prefab.
 		var top = gui.screenTop.AddComponent<TopController>();
@@ -96,6 +99,8 @@ public static partial class GameHost
 		chat.InputText = Widget<UIInput>(chat.gameObject, "Input");
 		chat.InputText.label = Widget<UILabel>(chat.InputText.gameObject, "Label");
 		EngineHost.FillPlaceholders(chat.gameObject);
+		var panelChat = Part<ShowHideiTweenPanelChat>();
+		EventDelegate.Add(panelChat.panelStatToggle.onChange, panelChat.ToggleChatPanel);
 
 		static GameObject Child(GameObject parent, string name)
 		{
