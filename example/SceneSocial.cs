@@ -17,7 +17,7 @@ public static partial class GameHost
 		}
 
 		// Mail and friends: tabs, the friends list, the invite list and the gifts tab.
-		Widget<UIToggle>(gui.screenMailAndFriens, "Tab 1");
+		var mailTab = Widget<UIToggle>(gui.screenMailAndFriens, "Tab 1");
 		Widget<UILabel>(gui.screenMailAndFriens, "LabelCountPage");
 		Pager(gui.screenMailAndFriens, "FriendsScroll", gui.parentItemsFriends, 5);
 		gui.itemPrefabFriend = Prefab("ItemFriend", out UIItemFriend friend);
@@ -47,6 +47,7 @@ public static partial class GameHost
 		gifts.Header = Widget<UILabel>(gifts.gameObject, "Header");
 		gifts.LimitOfGifts = Widget<UILabel>(gifts.gameObject, "LimitOfGifts");
 		EngineHost.FillPlaceholders(gifts.gameObject);
+		mailTab.gameObject.AddComponent<UIToggledObjects>().activate.Add(gifts.gameObject);
 
 		// A player's card: name and level; the pick is GUIManager's buttonPickFriendInfo.
 		var card = gui.windowsUserInfo.gameObject.AddComponent<UIWindowsUserInfo>();

@@ -15,9 +15,9 @@ public class UIGiftController : MonoBehaviour
     public int CurrentLimit;
     public GameObject EnerlageWindow;
 
-    void Start()
+    void Awake()
     {
-        // The limit is 10 gifts until it has been extended, then 25.
+        // The limit is 10 gifts until it has been extended, then 25. Read before OnEnable uses it.
         CurrentLimit = Singleton<PlayerStat>.Instance.LimitOfGiftNotExtended ? 10 : 25;
     }
 
