@@ -28,7 +28,7 @@ public static partial class GameHost
 		gui.screenInviteFriends.transform.SetParent(gui.screenMailAndFriens.transform);
 		gui.parentInviteItemsFriends.transform.SetParent(gui.screenInviteFriends.transform);
 		gui.parentInviteItemsFriends.SetActive(true);
-		Widget<UIGrid>(gui.parentInviteItemsFriends, "Grid");
+		gui.parentInviteItemsFriends.AddComponent<UIGrid>();
 		gui.itemPrefabInviteFriend = Prefab("ItemInviteFriend", out UIInviteItemFriend invite);
 		invite.imageAvatar = Widget<UITexture>(invite.gameObject, "Avatar");
 		Shows(invite.gameObject, "Name", invite, "nameFriend");

@@ -8,6 +8,12 @@ public class FBManager : Singleton<FBManager>
 {
     public string fbUID = string.Empty;
 
+    // The SDK is initialised at start, so that a login can follow.
+    private void Start()
+    {
+        FacebookInit();
+    }
+
     public void FacebookInit()
     {
         if (FB.IsInitialized)
@@ -32,6 +38,9 @@ public class FBManager : Singleton<FBManager>
             return;
         string name = result.ResultDictionary["first_name"].ToString();
         string avatar = PictureUrl(result.ResultDictionary);
+        UITexture avaTexture = Singleton<GUIManager>.Instance.avaTexture;
+        if (avaTexture.GetComponent<DownloadTexture>() == null)
+            avaTexture.gameObject.AddComponent<DownloadTexture>().url = avatar;
         Singleton<SocketScript>.Instance.BindSocial(2, fbUID, name, avatar);
         PlayerPrefs.SetString("bindedSocial", "true");
         PlayerPrefs.SetString("userName", name);
