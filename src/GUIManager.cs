@@ -1936,7 +1936,8 @@ public class GUIManager : Singleton<GUIManager>
             else
             {
                 // InitVKUser is deferred until the VK login completes, and it unsubscribes itself
-                // when it runs.
+                // when it runs. Removed first, so repeated calls keep a single handler.
+                VkApi.VkApiInstance.LoggedIn -= InitVKUser;
                 VkApi.VkApiInstance.LoggedIn += InitVKUser;
             }
         }

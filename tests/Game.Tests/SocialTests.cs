@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using com.calroRix.VkUnityPlugin;
 using Facebook.Unity;
@@ -12,8 +13,11 @@ public class SocialTests : IDisposable
 {
 	public SocialTests() { Dispose(); }
 
+	static readonly FieldInfo loggedIn = typeof(VkApi).GetField("LoggedIn", BindingFlags.Instance | BindingFlags.NonPublic);
+
 	public void Dispose()
 	{
+		loggedIn.SetValue(VkApi.VkApiInstance, null);
 		VkApi.VkApiInstance.Logout();
 		VkApi.LoginUser = 1001;
 		VkApi.Sent.Clear();
@@ -63,6 +67,16 @@ public class SocialTests : IDisposable
 		Assert.Single(Session.Get<PlayerStat>().friends);
 		Gui.UnbindVk();
 		Assert.False(VkApi.VkApiInstance.IsUserLoggedIn || PlayerPrefs.HasKey("vk_user"));
+	}
+
+	[Fact]
+	public void RepeatedSocialChecksBeforeVkLoginKeepOneDeferredHandler()
+	{
+		using var s = new Session();
+		s.Until(() => Session.Get<PlayerStat>().Level > 0);
+		PlayerPrefs.SetString("vk_user", "1001");
+		for (int i = 0; i < 3; i++) Gui.CheckSocialInit();
+		Assert.Single(((Delegate)loggedIn.GetValue(VkApi.VkApiInstance)).GetInvocationList());
 	}
 
 	[Fact]
