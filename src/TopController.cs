@@ -181,7 +181,7 @@ public class TopController : MonoBehaviour {
 			}
 			
 			current.enabled = true;
-			current.GetComponentInParent<UIScrollStore>().countItem = raiting.Count;
+			current.GetComponentInParent<UIScrollStore>().countItem = index;
 			current.GetComponentInParent<UIScrollStore>().currentPage = 1;
 			
 			current.GetComponentInParent<UIScrollStore>().posEnd = Vector3.zero;

@@ -37,8 +37,8 @@ public class SocialTests : IDisposable
 			client = new TcpClient("127.0.0.1", s.Server.Port);
 			writer = new StreamWriter(client.GetStream()) { AutoFlush = true };
 			Send("{\"msgid\":\"login\",\"uid\":\"dev-" + vkId + "\",\"version\":19,\"status\":1}");
-			Send("{\"msgid\":\"bindsocial\",\"socialid\":\"1\",\"socialuid\":\"" + vkId + "\",\"name\":\"" + name + "\",\"avatar\":\"https://vk.example/photo/" + vkId + "_50.jpg\",\"status\":1}");
-			for (int i = 0; i < 100 && s.Server.Find(vkId) == null; i++) Thread.Sleep(20);
+			if (name != null) Send("{\"msgid\":\"bindsocial\",\"socialid\":\"1\",\"socialuid\":\"" + vkId + "\",\"name\":\"" + name + "\",\"avatar\":\"https://vk.example/photo/" + vkId + "_50.jpg\",\"status\":1}");
+			for (int i = 0; i < 100 && s.Server.Find(name == null ? "dev-" + vkId : vkId) == null; i++) Thread.Sleep(20);
 		}
 
 		public void Send(string line) => writer.Write(line + "\n");
@@ -152,6 +152,7 @@ public class SocialTests : IDisposable
 	{
 		using var s = new Session();
 		using var anna = new Other(s, "1002", "Anna");
+		using var unbound = new Other(s, "x", null);
 		SignInVk(s);
 		Gui.ShowScreenTop();
 		var top = Gui.screenTop.GetComponent<TopController>();
@@ -159,6 +160,8 @@ public class SocialTests : IDisposable
 		const string row = "label GUIManager/screenTop/dayGridScroll/dayGrid/RatingRow(Clone)/";
 		s.Until(() => s.Saw(row + "Name: Anna Smirnova") && s.Saw(row + "Name: Ivan Petrov"));
 		s.Until(() => s.Saw("texture GUIManager/screenTop/dayGridScroll/dayGrid/RatingRow(Clone)/Avatar: https://vk.example/photo/1002_50.jpg"));
+		// The player without a network gets no row, and the pager counts only the rows.
+		Assert.Equal((2, 2), (top.dayGrid.transform.childCount, top.dayScroll.countItem));
 		top.OnNextButton();
 		s.Until(() => s.Saw("label GUIManager/screenTop/allTimeGridScroll/allTimeGrid/RatingRow(Clone)/Name: Ivan Petrov"));
 		var rows = top.allTimeGrid.GetComponentsInChildren<RationgRow>();
