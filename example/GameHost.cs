@@ -86,12 +86,16 @@ public static partial class GameHost
 	// An item list that a screen shows: n blank widgets under the owner.
 	public static T[] Items<T>(Component owner, string name, int n) where T : Component
 	{
-		return Enumerable.Range(0, n).Select(i =>
-		{
-			var go = new GameObject(name + i);
-			go.transform.SetParent(owner.transform);
-			return go.AddComponent<T>();
-		}).ToArray();
+		return Enumerable.Range(0, n).Select(i => Child<T>(owner.transform, name + i)).ToArray();
+	}
+
+	// A child object of the scene carrying the component.
+	static T Child<T>(Transform parent, string name, bool active = true) where T : Component
+	{
+		var go = new GameObject(name);
+		go.transform.SetParent(parent);
+		go.SetActive(active);
+		return go.AddComponent<T>();
 	}
 
 	static GameObject Add(Type type, string tag = null)

@@ -5,14 +5,6 @@ using UnityEngine;
 public static partial class GameHost
 {
 	// A child object carrying T, as the scene's hierarchy has it.
-	static T Child<T>(Transform parent, string name, bool active = true) where T : Component
-	{
-		var go = new GameObject(name);
-		go.transform.SetParent(parent);
-		go.SetActive(active);
-		return go.AddComponent<T>();
-	}
-
 	// A window that UIShowHideWindows shows; its "Hide" tween ends in CallbackComplateHide.
 	static T Window<T>(GameObject go) where T : Component
 	{

@@ -27,7 +27,7 @@ public static partial class GameHost
 		scroll.parentItems = new GameObject("Items").transform;
 		scroll.parentItems.SetParent(panels[0]);
 		scroll.grid = scroll.parentItems.gameObject.AddComponent<UIGrid>();
-		scroll.labelPageCount = StoreLabel(panels[0], "LabelCountPage");
+		scroll.labelPageCount = Child<UILabel>(panels[0], "LabelCountPage");
 		scroll.buttonNextPage = StoreButton(panels[0], "StoreNextPage", scroll, "NextPage");
 		scroll.buttonPrevPage = StoreButton(panels[0], "StorePrevPage", scroll, "PrevPage");
 
@@ -41,7 +41,7 @@ public static partial class GameHost
 			item.uiToggle.onChange.Add(new EventDelegate(item, "SelectPick"));
 			item.buyPanel = StoreChild(item, "buyPanel");
 			item.countDownTimer = StoreTimer(item);
-			Bind(StoreLabel(item.transform, "labelCost"), item, "cost");
+			Bind(Child<UILabel>(item.transform, "labelCost"), item, "cost");
 			return item.gameObject;
 		}).ToArray();
 		gui.itemsConsumable = Enumerable.Range(1, 3).Select(id =>
@@ -49,8 +49,8 @@ public static partial class GameHost
 			var item = StoreItem<UIItemConsumableStore>(scroll.parentItems, "StoreConsumable" + id, socket, "BuyItemConsumable");
 			item.id = id;
 			item.buyPanel = StoreChild(item, "buyPanel");
-			Bind(StoreLabel(item.transform, "labelCost"), item, "cost");
-			Bind(StoreLabel(item.transform, "labelCount"), item, "labelCount");
+			Bind(Child<UILabel>(item.transform, "labelCost"), item, "cost");
+			Bind(Child<UILabel>(item.transform, "labelCount"), item, "labelCount");
 			return item.gameObject;
 		}).ToArray();
 		scroll.countItem = 6;
@@ -63,7 +63,7 @@ public static partial class GameHost
 			item.count = moves[id - 1];
 			item.cost = movesCost[id - 1].ToString();
 			item.localizationKey = "store_moves" + id;
-			Bind(StoreLabel(item.transform, "labelCost"), item, "cost");
+			Bind(Child<UILabel>(item.transform, "labelCost"), item, "cost");
 			return item.gameObject;
 		}).ToArray();
 
@@ -75,7 +75,7 @@ public static partial class GameHost
 			item.buyPanel = StoreChild(item, "buyPanel");
 			item.countDownTimer = StoreTimer(item);
 			item.countDownTimer.showHMS = true;
-			Bind(StoreLabel(item.transform, "labelCost"), item, "cost");
+			Bind(Child<UILabel>(item.transform, "labelCost"), item, "cost");
 			return item.gameObject;
 		}).ToArray();
 
@@ -87,7 +87,7 @@ public static partial class GameHost
 			item.count = n;
 			item.storeProductID = "ru.norlezo.mineworld.crystal." + n;
 			item.localizationKey = "store_crystal" + n;
-			Bind(StoreLabel(item.transform, "labelPrice"), item, "labelPrice");
+			Bind(Child<UILabel>(item.transform, "labelPrice"), item, "labelPrice");
 		}
 	}
 
@@ -105,13 +105,6 @@ public static partial class GameHost
 		var go = new GameObject(name);
 		go.transform.SetParent(owner.transform);
 		return go;
-	}
-
-	static UILabel StoreLabel(Transform parent, string name)
-	{
-		var go = new GameObject(name);
-		go.transform.SetParent(parent);
-		return go.AddComponent<UILabel>();
 	}
 
 	static CountDownTimer StoreTimer(Component owner)
