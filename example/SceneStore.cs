@@ -109,7 +109,7 @@ public static partial class GameHost
 
 	static CountDownTimer StoreTimer(Component owner)
 	{
-		var timer = StoreChild(owner, "countDownTimer").AddComponent<CountDownTimer>();
+		var timer = Child<CountDownTimer>(owner.transform, "countDownTimer");
 		timer.NguiTimeLabel = timer.gameObject.AddComponent<UILabel>();
 		return timer;
 	}
