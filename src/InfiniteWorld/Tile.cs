@@ -538,9 +538,9 @@ namespace InfiniteWorld
                 this.wormObject.GetComponent<Worm>().OnClickWorm();
             }
 
-            // Damage is added before the diggability check, so hits on a blocked tile still build
-            // up.
-            this._currentStateDestruction += forceOfDestruction;
+            // Damage counts only on a tap that digs: the tile can be dug and holds no object.
+            if (this.CanDig() && this._currentObjectOnTile == null)
+                this._currentStateDestruction += forceOfDestruction;
             bool result = false;
             // Config entry 9 holds the ten crack stages, indexed 0 to 9.
             byte id = 9;

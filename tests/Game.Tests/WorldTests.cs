@@ -60,9 +60,16 @@ public class WorldTests
 		Assert.Equal("L2_T" + ((int)Map(0, 0).Tiles[5, 5].Type - 19), Map(0, 0).Tiles[5, 5].Type.ToString());
 		Assert.Contains(s.Seen, l => l.StartsWith("sprite Chank_0_0/Layer_Tile/5_5: l2_t"));
 		Assert.True(Session.Get<PlayerStat>().CountTurn < 100);
-		// Its neighbours are on layer 0: no dig, the icon instead.
-		Tap(8.2f, 8.2f);
+		// Its neighbours are on layer 0: no dig, the icon instead, and no damage that counts once they are dug.
+		Tap(8.2f, 8.2f, 3);
 		Assert.True(Map(0, 0).Tiles[5, 5].noDigIcon);
+		foreach (float x in new[] { 6.7f, 8.2f, 9.7f })
+			foreach (float y in new[] { 6.7f, 8.2f, 9.7f })
+				if (x != 8.2f || y != 8.2f) Tap(x, y, 6);
+		Tap(8.2f, 8.2f, 2);
+		Assert.Equal(2, Map(0, 0).Tiles[5, 5].CurrentLayerIndex);
+		Tap(8.2f, 8.2f);
+		Assert.Equal(3, Map(0, 0).Tiles[5, 5].CurrentLayerIndex);
 		player.Moves = player.MovesExtra = 0;
 		Session.Get<SocketScript>().GetMovesState();
 		s.Until(() => Session.Get<PlayerStat>().CountTurn == 0 && Session.Get<PlayerStat>().CountTurnExtra == 0);
