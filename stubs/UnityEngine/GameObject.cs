@@ -148,7 +148,6 @@ namespace UnityEngine
 			}
 			return Active().FirstOrDefault(g => g.name == name);
 		}
-		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
 		public static GameObject FindGameObjectWithTag(string tag) => Active().FirstOrDefault(g => g.tag == tag);
 		public static GameObject[] FindGameObjectsWithTag(string tag) => Active().Where(g => g.tag == tag).ToArray();
 		static IEnumerable<GameObject> Active() => EngineHost.objects.ToArray().Where(g => !g.destroyed && g.activeInHierarchy);

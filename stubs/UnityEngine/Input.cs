@@ -7,9 +7,7 @@ namespace UnityEngine
 	{
 		internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 		public static Vector3 mousePosition { get; internal set; }
-		public static bool GetKey(KeyCode key) => held.Contains(key);
 		public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-		public static bool GetKeyUp(KeyCode key) => up.Contains(key);
 		public static bool GetMouseButton(int button) => held.Contains(KeyCode.Mouse0 + button);
 		public static bool GetMouseButtonDown(int button) => down.Contains(KeyCode.Mouse0 + button);
 		public static bool GetMouseButtonUp(int button) => up.Contains(KeyCode.Mouse0 + button);
@@ -18,7 +16,7 @@ namespace UnityEngine
 		{
 			foreach (var k in up) if (k >= KeyCode.Mouse0) held.Remove(k);
 			up.Clear();
-			foreach (var k in down) if (k < KeyCode.Mouse0) { held.Remove(k); up.Add(k); }
+			foreach (var k in down) if (k < KeyCode.Mouse0) held.Remove(k);
 			down.Clear();
 		}
 	}

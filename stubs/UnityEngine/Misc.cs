@@ -15,7 +15,6 @@ namespace UnityEngine
 	{
 		public Texture2D() : this(2, 2) { }
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public bool LoadImage(byte[] data) => data != null && data.Length > 0;
 		public void Apply() { }
 	}
 
@@ -66,7 +65,6 @@ namespace UnityEngine
 		static void Write(string prefix, object message) { EngineHost.LogOutput?.Invoke(prefix + message); }
 		public static void Log(object message) { Write("", message); }
 		public static void Log(object message, Object context) { Write("", message); }
-		public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
 		public static void LogWarning(object message) { Write("Warning: ", message); }
 		public static void LogError(object message) { Write("Error: ", message); }
 		public static void LogException(Exception exception) { EngineHost.Errors.Add(exception); Write("Exception: ", exception); }

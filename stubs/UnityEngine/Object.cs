@@ -28,7 +28,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj, float t = 0f) { if (!Dead(obj)) EngineHost.destroys.Add((obj, Time.time + t)); }
 		public static void DestroyObject(Object obj, float t = 0f) { Destroy(obj, t); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false) { EngineHost.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			var go = target as GameObject ?? (target as Component)?.gameObject;

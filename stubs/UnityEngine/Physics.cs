@@ -78,7 +78,5 @@ namespace UnityEngine
 			t = tmin;
 			return tmin <= tmax;
 		}
-
-		public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers) => Raycast(point, Vector2.zero, 0f, layerMask).collider;
 	}
 }

@@ -9,7 +9,6 @@ namespace UnityEngine
 	{
 		public string name;
 		public int buildIndex;
-		public bool loaded = true;
 	}
 }
 
@@ -23,7 +22,6 @@ namespace UnityEngine.SceneManagement
 		internal Scene(SceneData d) { data = d; }
 		public string name => data?.name;
 		public int buildIndex => data?.buildIndex ?? -1;
-		public bool isLoaded => data != null && data.loaded;
 		public GameObject[] GetRootGameObjects()
 		{
 			var d = data;
@@ -40,7 +38,6 @@ namespace UnityEngine.SceneManagement
 		public static event Action<Scene, LoadSceneMode> sceneLoaded;
 		public static int sceneCount => EngineHost.scenes.Count;
 		public static Scene GetSceneAt(int index) => new Scene(EngineHost.scenes[index]);
-		public static Scene GetActiveScene() => new Scene(EngineHost.activeScene);
 
 		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) { Queue(Index(sceneBuildIndex), mode, 0); }
 		public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { Queue(Index(sceneName), mode, 0); }
@@ -86,7 +83,6 @@ namespace UnityEngine.SceneManagement
 		{
 			if (s == null || !EngineHost.scenes.Remove(s)) return;
 			foreach (var g in new Scene(s).GetRootGameObjects()) EngineHost.DestroyNow(g);
-			s.loaded = false;
 			if (EngineHost.activeScene == s) EngineHost.activeScene = EngineHost.scenes.LastOrDefault();
 		}
 

@@ -46,11 +46,6 @@ namespace UnityEngine
 		}
 
 		public void Translate(Vector3 translation, Space relativeTo = Space.Self) { position += relativeTo == Space.Self ? rotation * translation : translation; }
-		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-		{
-			var q = Quaternion.Euler(eulers);
-			if (relativeTo == Space.Self) localRotation = localRotation * q; else rotation = q * rotation;
-		}
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
@@ -87,15 +82,6 @@ namespace UnityEngine
 				t = next;
 			}
 			return t;
-		}
-		public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.up_) if (t == p) return true; return false; }
-		public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null, true); }
-		public int GetSiblingIndex() => up_ == null ? 0 : up_.children.IndexOf(this);
-		public void SetSiblingIndex(int index)
-		{
-			if (up_ == null) return;
-			up_.children.Remove(this);
-			up_.children.Insert(Mathf.Clamp(index, 0, up_.children.Count), this);
 		}
 	}
 }

@@ -43,7 +43,7 @@ public class tk2dBatchedSprite
 	public int spriteId;
 	public Vector3 position = Vector3.zero;
 	public Quaternion rotation = Quaternion.identity;
-	public Matrix4x4 relativeMatrix = Matrix4x4.identity;
+	public Matrix4x4 relativeMatrix;
 	public Color color = Color.white;
 	public Vector3 baseScale = Vector3.one;
 }
