@@ -36,13 +36,10 @@ namespace Facebook.Unity
 
 	public interface IShareResult : IResult
 	{
-		string PostId { get; }
 	}
 
 	public interface IAppRequestResult : IResult
 	{
-		string RequestID { get; }
-		IEnumerable<string> To { get; }
 	}
 
 	public class AccessToken
@@ -59,9 +56,6 @@ namespace Facebook.Unity
 		public string RawResult { get; set; }
 		public bool Cancelled { get; set; }
 		public AccessToken AccessToken { get; set; }
-		public string PostId { get; set; }
-		public string RequestID { get; set; }
-		public IEnumerable<string> To { get; set; }
 
 		public Result(Dictionary<string, object> data, string error = null)
 		{
@@ -117,7 +111,7 @@ namespace Facebook.Unity
 			Result r;
 			if (!IsInitialized)
 			{
-				r = new Result(null, "FB.Init() has not been called");
+				r = new Result(null, "not initialised");
 			}
 			else
 			{
@@ -125,8 +119,7 @@ namespace Facebook.Unity
 				r = new Result(new Dictionary<string, object>
 				{
 					{ "user_id", Users[0].Id },
-					{ "access_token", AccessToken.CurrentAccessToken.TokenString },
-					{ "granted_permissions", string.Join(",", permissions ?? Enumerable.Empty<string>()) }
+					{ "access_token", AccessToken.CurrentAccessToken.TokenString }
 				}) { AccessToken = AccessToken.CurrentAccessToken };
 			}
 			Reply(callback, r);
@@ -141,26 +134,26 @@ namespace Facebook.Unity
 		{
 			if (!IsLoggedIn)
 			{
-				Reply(callback, new Result(null, "Not logged in"));
+				Reply(callback, new Result(null, "not signed in"));
 				return;
 			}
 			Sent.Add("share " + contentURL + " " + contentTitle + " " + contentDescription);
 			string id = Users[0].Id + "_" + Sent.Count;
-			Reply(callback, new Result(new Dictionary<string, object> { { "postId", id } }) { PostId = id });
+			Reply(callback, new Result(new Dictionary<string, object> { { "postId", id } }));
 		}
 
 		public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null, IEnumerable<string> excludeIds = null, int? maxRecipients = null, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null)
 		{
 			if (!IsLoggedIn)
 			{
-				Reply(callback, new Result(null, "Not logged in"));
+				Reply(callback, new Result(null, "not signed in"));
 				return;
 			}
 			// With no recipients given, the dialog picks the friends who do not play yet.
 			var list = (to ?? Find(AccessToken.CurrentAccessToken.UserId).Friends.Where(f => !Find(f).PlaysApp)).Except(excludeIds ?? Enumerable.Empty<string>()).ToList();
 			Sent.Add("request " + string.Join(",", list) + " " + message);
 			string id = "req" + Sent.Count;
-			Reply(callback, new Result(new Dictionary<string, object> { { "request", id }, { "to", string.Join(",", list) } }) { RequestID = id, To = list });
+			Reply(callback, new Result(new Dictionary<string, object> { { "request", id }, { "to", string.Join(",", list) } }));
 		}
 
 		// Graph queries: "/me", "/<id>", "/me/friends", "/me/picture", "/?ids=a,b", "/picture?ids=a,b", with fields=...
@@ -168,7 +161,7 @@ namespace Facebook.Unity
 		{
 			if (!IsLoggedIn)
 			{
-				Reply(callback, new Result(null, "An active access token must be used to query information about the current user."));
+				Reply(callback, new Result(null, "not signed in"));
 				return;
 			}
 			int q = query.IndexOf('?');
@@ -200,7 +193,7 @@ namespace Facebook.Unity
 				var user = path.Length == 0 ? null : Find(path[0] == "me" ? AccessToken.CurrentAccessToken.UserId : path[0]);
 				answer = user == null ? null : Node(user, path.ElementAtOrDefault(1), args);
 			}
-			Reply(callback, answer == null ? new Result(null, "Unsupported get request: " + query) : new Result(answer));
+			Reply(callback, answer == null ? new Result(null, "no answer for " + query) : new Result(answer));
 		}
 
 		static Dictionary<string, object> Node(StoreUser user, string edge, Dictionary<string, string> args)
@@ -213,9 +206,9 @@ namespace Facebook.Unity
 					return Fields(user, fields);
 				case "friends":
 					var data = user.Friends.Select(Find).Where(f => f.PlaysApp).Select(f => (object)Fields(f, fields)).ToList();
-					return new Dictionary<string, object> { { "data", data }, { "summary", new Dictionary<string, object> { { "total_count", user.Friends.Length } } } };
+					return new Dictionary<string, object> { { "data", data } };
 				case "picture":
-					return new Dictionary<string, object> { { "data", new Dictionary<string, object> { { "url", Picture(user) }, { "is_silhouette", false } } } };
+					return new Dictionary<string, object> { { "data", new Dictionary<string, object> { { "url", Picture(user) } } } };
 			}
 			return null;
 		}

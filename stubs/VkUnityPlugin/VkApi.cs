@@ -15,7 +15,6 @@ namespace com.calroRix.VkUnityPlugin
 
 	public class VKError
 	{
-		public int error_code;
 		public string error_msg;
 	}
 
@@ -115,7 +114,7 @@ namespace com.calroRix.VkUnityPlugin
 			object answer = IsUserLoggedIn ? Answer(method, args, request.url) : null;
 			if (answer == null)
 			{
-				request.error = IsUserLoggedIn ? new VKError { error_code = 100, error_msg = "One of the parameters specified was missing or invalid" } : new VKError { error_code = 5, error_msg = "User authorization failed" };
+				request.error = new VKError { error_msg = IsUserLoggedIn ? "no answer for " + method : "not signed in" };
 			}
 			else
 			{
