@@ -94,6 +94,6 @@ public class FBManager : Singleton<FBManager>
 
     public void ShowPopUpInviteFriend()
     {
-        FB.AppRequest("Dig for diamonds with me in Mine world!", title: "Mine world");
+        FB.AppRequest("Come and dig for diamonds with me!", title: "Invite");
     }
 }

@@ -242,7 +242,7 @@ public class SocialTests : IDisposable
 		Gui.UnbindVk();
 		Gui.FBLogin();
 		Gui.ShowInviteFriends();
-		Assert.Equal(new[] { "request 2003 Dig for diamonds with me in Mine world!" }, FB.Sent);
+		Assert.Equal(new[] { "request 2003 Come and dig for diamonds with me!" }, FB.Sent);
 	}
 
 	[Fact]
