@@ -1107,7 +1107,7 @@ namespace GameServer
 
 		void Award(Conn c, Player p, int count)
 		{
-			p.Diamonds += Math.Clamp(count, 0, 200);
+			p.Diamonds += count;
 			Reply(c, new JsonObject { ["msgid"] = "awardforads" });
 		}
 
@@ -1122,8 +1122,8 @@ namespace GameServer
 
 		void RewardDungeon(Conn c, Player p, JsonObject m)
 		{
-			int type = (int)Num(m, "itemtype"), id = (int)Num(m, "itemid"), amount = (int)Math.Clamp(Num(m, "itemamount"), 0, 5);
-			p.Diamonds += (int)Math.Clamp(Num(m, "diamonds"), 0, 100);
+			int type = (int)Num(m, "itemtype"), id = (int)Num(m, "itemid"), amount = (int)Num(m, "itemamount");
+			p.Diamonds += (int)Num(m, "diamonds");
 			if (type == Move)
 				p.MovesExtra += amount * 10;
 			else if (type == Consumable && id >= 1 && id <= 3)
