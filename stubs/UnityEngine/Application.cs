@@ -39,7 +39,7 @@ namespace UnityEngine
 
 	public struct Resolution
 	{
-		public int width, height, refreshRate;
+		public int width, height;
 	}
 
 	public static class SleepTimeout
@@ -52,7 +52,7 @@ namespace UnityEngine
 		public static int width { get; private set; } = 1280;
 		public static int height { get; private set; } = 720;
 		public static int sleepTimeout = SleepTimeout.SystemSetting;
-		public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
+		public static Resolution currentResolution => new Resolution { width = width, height = height };
 		public static Resolution[] resolutions => new[] { currentResolution };
 		public static void SetResolution(int w, int h, bool full) { width = w; height = h; }
 		internal static void Reset() { SetResolution(1280, 720, false); sleepTimeout = SleepTimeout.SystemSetting; }

@@ -5,7 +5,6 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
 		public int cullingMask = -1;
 		public Rect rect = new Rect(0, 0, 1, 1);

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.Component, Behaviour and MonoBehaviour: plain replacement driven by EngineHost.
 using System;
 using System.Collections;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -83,18 +82,15 @@ namespace UnityEngine
 			foreach (var c in EngineHost.routines.ToArray()) if (c.owner == this && which(c)) c.Finish();
 		}
 
-		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineHost.invokes.Add(new Invocation { owner = this, method = methodName, due = Time.time + time, repeat = repeatRate }); }
+		public void Invoke(string methodName, float time) { EngineHost.invokes.Add(new Invocation { owner = this, method = methodName, due = Time.time + time }); }
 		public void CancelInvoke() { EngineHost.invokes.RemoveAll(i => i.owner == this); }
 		public void CancelInvoke(string methodName) { EngineHost.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-		public bool IsInvoking() => EngineHost.invokes.Any(i => i.owner == this);
-		public bool IsInvoking(string methodName) => EngineHost.invokes.Any(i => i.owner == this && i.method == methodName);
 	}
 
 	class Invocation
 	{
 		public MonoBehaviour owner;
 		public string method;
-		public float due, repeat;
+		public float due;
 	}
 }

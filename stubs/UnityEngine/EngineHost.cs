@@ -91,7 +91,7 @@ namespace UnityEngine
 			{
 				if (i.owner == null) { invokes.Remove(i); continue; }
 				if (Time.time < i.due) continue;
-				if (i.repeat < 0) invokes.Remove(i); else i.due = Math.Max(i.due + i.repeat, Time.time + 1e-4f);
+				invokes.Remove(i);
 				if (i.owner.go.activeInHierarchy) Call(i.owner, i.method);
 			}
 			foreach (var c in routines.ToArray()) c.Tick(1);
