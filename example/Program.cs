@@ -35,6 +35,8 @@ public static class Program
 			else if (commands.IsCompleted) break;
 			else EngineHost.Step(GameHost.FrameTime);
 		}
+		// Unity's quit step: OnApplicationQuit (the notification check, closing the connection).
+		EngineHost.QuitApp();
 		GameHost.Server?.Stop();
 	}
 }

@@ -63,6 +63,7 @@ public class SocketScript : Singleton<SocketScript>
             yield return new WaitForSeconds(waitTime);
             try
             {
+                PingWithImmunity(false);
             }
             catch (System.Exception)
             {
@@ -81,6 +82,7 @@ public class SocketScript : Singleton<SocketScript>
                 if (Accept)
                 {
                     Singleton<GUIManager>.Instance.ShowReconnectionWindow(false);
+                    myTCP.setupSocket();
                     myTCP.Connect();
                     if (!Application.isWebPlayer)
                         Login(SystemInfo.deviceUniqueIdentifier, 1);
@@ -1565,6 +1567,7 @@ public class SocketScript : Singleton<SocketScript>
     public void Reconnect()
     {
         Accept = true;
+        Singleton<GUIManager>.Instance.ShowReconnectionWindow(false);
         myTCP.setupSocket();
         myTCP.Connect();
         Login(SystemInfo.deviceUniqueIdentifier, 1);

@@ -164,6 +164,12 @@ public class TCPConnection : MonoBehaviour
 			Debug.Log("closeSocket");
 	}
 
+	// The connection closes with the scene that holds it.
+	void OnDestroy()
+	{
+		closeSocket();
+	}
+
 	public void maintainConnection()
 	{
 		if (!stream.CanRead)

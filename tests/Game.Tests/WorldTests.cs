@@ -8,7 +8,7 @@ using Xunit;
 // The world map (chunks 1224 = local (0,0) and 1174 = (0,-1) of the server stand-in's deterministic map) and its mines.
 public class WorldTests
 {
-	static Session Enter()
+	internal static Session Enter()
 	{
 		var s = new Session();
 		s.Until(() => Session.Get<PlayerStat>().Level > 0 && s.Saw("show ShowHideiTweenMainMenu/panelMainMenu"));
@@ -22,7 +22,7 @@ public class WorldTests
 
 	static Map Map(int x, int y) => Session.Get<SampleInfiniteWorldGame>().TempMapStorage?.GetMapAtNoLoad(new Point(x, y));
 
-	static void Tap(float x, float y, int times = 1)
+	internal static void Tap(float x, float y, int times = 1)
 	{
 		for (int i = 0; i < times; i++) GameHost.Execute("tap " + x + " " + y);
 		GameHost.Wait(0.5f);
