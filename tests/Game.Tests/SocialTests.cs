@@ -143,8 +143,16 @@ public class SocialTests : IDisposable
 		Gui.parentItemsFriends.GetComponentInChildren<UIItemFriend>().ShowPopUpInfo();
 		s.Until(() => s.Saw("label GUIManager/windowsUserInfo/Name: Anna Smirnova") && s.Saw("label GUIManager/windowsUserInfo/Level: 1"));
 		Assert.Contains("sprite GUIManager/buttonPickFriendInfo: pick1", s.Seen);
+		var card = Gui.windowsUserInfo.GetComponent<UIWindowsUserInfo>();
+		card.OpenPageSocial();
+		Assert.Contains("open url https://vk.com/id1002", s.Seen);
 		Gui.ShowScreenHallFriends("1002");
 		Assert.Equal("1002", Gui.screenHall.GetComponent<UserId>().userId);
+		// Signed in with Facebook instead, the card's page button opens facebook.com.
+		Gui.UnbindVk();
+		Gui.FBLogin();
+		card.OpenPageSocial();
+		Assert.Contains("open url https://facebook.com/1002", s.Seen);
 	}
 
 	[Fact]

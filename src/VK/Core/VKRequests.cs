@@ -1,12 +1,15 @@
 using System.Linq;
 using UnityEngine;
 using VK.Core;
+using com.calroRix.VkUnityPlugin;
 
 // The game's door to the VK JS API: "name=value" pairs go to the page through JSCore, and the answer comes back to the callback.
 public class VKRequests : MonoBehaviour
 {
-	// Set when the page reports the VK JS API ready, through JSCore.Response("OnVKInit", ...).
-	public static bool Initted;
+	// True when the page reports the VK JS API ready, through JSCore.Response("OnVKInit", ...), or
+	// when the player is signed in with VK through the plug-in.
+	static bool pageReady;
+	public static bool Initted { get { return pageReady || VkApi.VkApiInstance.IsUserLoggedIn; } set { pageReady = value; } }
 
 	void OnVKInit(string s)
 	{
