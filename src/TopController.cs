@@ -341,8 +341,8 @@ public class TopController : MonoBehaviour {
 			.Where(x => x.GetComponent<RationgRow>().udid != loginedId)
 			.ForEach(x => { Destroy(x.gameObject);});
 		
-		// PrevPage is called once per current page to step the scroll back to the first page.
-		for(int i = 0; i < current.GetComponentInParent<UIScrollStore>().currentPage; i++)
+		// PrevPage lowers currentPage, so the steps back to the first page are counted from the page shown.
+		for(int i = current.GetComponentInParent<UIScrollStore>().currentPage; i > 1; i--)
 		{
 			current.GetComponentInParent<UIScrollStore>().PrevPage();
 		}

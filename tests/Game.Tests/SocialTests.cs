@@ -181,6 +181,21 @@ public class SocialTests : IDisposable
 	}
 
 	[Fact]
+	public void MyPositionFromTheLastPageGoesBackToTheFirst()
+	{
+		using var s = new Session();
+		for (int i = 0; i < 15; i++) new Other(s, (2000 + i).ToString(), "P" + i).Dispose();
+		SignInVk(s);
+		Gui.ShowScreenTop();
+		var top = Gui.screenTop.GetComponent<TopController>();
+		top.TabChanged(top.dayTabButton, true);
+		s.Until(() => top.dayScroll.countPage == 4);
+		for (int i = 0; i < 3; i++) top.dayScroll.NextPage();
+		top.ShowMyPossition();
+		Assert.Equal((1, Vector3.zero), (top.dayScroll.currentPage, top.dayScroll.transform.localPosition));
+	}
+
+	[Fact]
 	public void ChatLinesReachEveryoneWithSenderNameAndAvatar()
 	{
 		using var s = new Session();
