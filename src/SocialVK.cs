@@ -108,6 +108,8 @@ public class SocialVK : ISocialFactory
         
 		if(friends!=null)
 		{
+			// Each answer is the whole list, so it replaces the last one.
+			mFriends.Clear();
 			foreach(Dictionary<string, string> friend in friends)
 			{
 				SocialUser user = new SocialUser();
@@ -134,8 +136,6 @@ public class SocialVK : ISocialFactory
 				{
 					user.Age = 0;
 				}
-				// Friends are appended to the existing list, so a second call adds the same people
-				// again.
 				mFriends.Add(user);
 			}
 		}

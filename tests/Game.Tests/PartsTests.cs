@@ -102,6 +102,8 @@ public class PartsTests
 		Assert.False(friends[0].Male);
 		const string java = "com.VKPlugin.SocialVKPlugin.SocialVKWrapper.";
 		Assert.Equal(new[] { "Init(YOUR_VK_APP_ID)", "Login()", "GetUserData()", "GetFriends()", "InviteAllFriends()", "PostTextToWall(I dug 100 blocks)" }.Select(c => java + c), AndroidJavaObject.Calls);
+		listener.SendMessage("GetFriendsCallback", "[{\"id\":7,\"first_name\":\"Pavel\"}]");
+		Assert.Equal(new[] { "Pavel" }, friends.Select(f => f.Name));
 	}
 
 	[Fact]
