@@ -143,8 +143,16 @@ public class SocialTests : IDisposable
 		Gui.parentItemsFriends.GetComponentInChildren<UIItemFriend>().ShowPopUpInfo();
 		s.Until(() => s.Saw("label GUIManager/windowsUserInfo/Name: Anna Smirnova") && s.Saw("label GUIManager/windowsUserInfo/Level: 1"));
 		Assert.Contains("sprite GUIManager/buttonPickFriendInfo: pick1", s.Seen);
+		var card = Gui.windowsUserInfo.GetComponent<UIWindowsUserInfo>();
+		card.OpenPageSocial();
+		Assert.Contains("open url https://vk.com/id1002", s.Seen);
 		Gui.ShowScreenHallFriends("1002");
 		Assert.Equal("1002", Gui.screenHall.GetComponent<UserId>().userId);
+		// Signed in with Facebook instead, the card's page button opens facebook.com.
+		Gui.UnbindVk();
+		Gui.FBLogin();
+		card.OpenPageSocial();
+		Assert.Contains("open url https://facebook.com/1002", s.Seen);
 	}
 
 	[Fact]
@@ -170,6 +178,21 @@ public class SocialTests : IDisposable
 		top.ShowMyPossition();
 		GameHost.Wait(0.2f);
 		Assert.Equal(new[] { "1001" }, top.allTimeGrid.GetComponentsInChildren<RationgRow>().Select(r => r.udid));
+	}
+
+	[Fact]
+	public void MyPositionFromTheLastPageGoesBackToTheFirst()
+	{
+		using var s = new Session();
+		for (int i = 0; i < 15; i++) new Other(s, (2000 + i).ToString(), "P" + i).Dispose();
+		SignInVk(s);
+		Gui.ShowScreenTop();
+		var top = Gui.screenTop.GetComponent<TopController>();
+		top.TabChanged(top.dayTabButton, true);
+		s.Until(() => top.dayScroll.countPage == 4);
+		for (int i = 0; i < 3; i++) top.dayScroll.NextPage();
+		top.ShowMyPossition();
+		Assert.Equal((1, Vector3.zero), (top.dayScroll.currentPage, top.dayScroll.transform.localPosition));
 	}
 
 	[Fact]
