@@ -190,4 +190,17 @@ public class BattleTests
 		Assert.Equal(0, monster.GetInt(PersonParamType.HIT_POINT));
 		Assert.True(Play(() => s.Saw("scene loaded BeginScene"), 30f));
 	}
+
+	[Fact]
+	public void OlderClickerWinsItsLastBattleWithoutAnError()
+	{
+		using var s = Login();
+		GameHost.Call("DungeonManager.StartClickerDungeon");
+		Assert.True(Play(() => Object.FindObjectOfType<BattleClikerManager>() != null, 1f));
+		var player = Field<IPerson>(Object.FindObjectOfType<BattleClikerManager>(), "player");
+		int frame = 0;
+		Assert.True(Play(() => { if (frame++ % 8 == 0) Object.FindObjectOfType<Monster>()?.OnClick(); return s.Saw("scene loaded BeginScene"); }, 60f));
+		Assert.True(player.GetInt(PersonParamType.HIT_POINT) > 0);
+		Assert.Empty(EngineHost.Errors);
+	}
 }

@@ -197,9 +197,12 @@ namespace game.battle
                     EndBattleRound();
                 }
                 indexActionMonster++;
-                // This assumes the list is non-empty; an empty list here makes the index 0 access
-                // throw.
-                listFightingMonsters[indexActionMonster].GetAttackAction();
+                // The round end empties the list when the last battle is won, and then no monster
+                // acts.
+                if (indexActionMonster < listFightingMonsters.Count)
+                {
+                    listFightingMonsters[indexActionMonster].GetAttackAction();
+                }
                 remainTime = timer;
             }
             else
