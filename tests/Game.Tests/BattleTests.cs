@@ -74,6 +74,20 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void AWeakPlayersTapStillHurtsTheMonster()
+	{
+		using var s = Login();
+		Dig();
+		Clicker.StartGame();
+		Assert.True(Play(() => Board.Length > 0, 3f));
+		Clicker.player.ChangeParam(PersonParamType.ATTACK, -Clicker.player.GetInt(PersonParamType.ATTACK));
+		var monster = Board[0];
+		int hp = monster.GetInt(PersonParamType.HIT_POINT);
+		monster.OnClick();
+		Assert.Equal(hp - 1, monster.GetInt(PersonParamType.HIT_POINT));
+	}
+
+	[Fact]
 	public void LossOffersPaidContinueThenLeaveClearsTheBoard()
 	{
 		using var s = Login();

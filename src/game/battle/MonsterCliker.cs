@@ -260,9 +260,14 @@ namespace game.battle
         {
             playerObject.AnimateAttack();
             FindObjectOfType<SoundManager>().OnPlayerAttack();
-            // The damage is not clamped at 0, so a player weaker than the monster's defence can
-            // heal it. A killing blow plays the death animation instead of reducing hit points.
+            // A negative result is raised to 1, as for the monsters' attacks, so a player weaker
+            // than the monster's defence still hurts it. A killing blow plays the death animation
+            // instead of reducing hit points.
             float damage = playerObject.GetInt(PersonParamType.ATTACK) * 0.6f - GetInt(PersonParamType.DEFENCE) / 10f;
+            if (damage < 0)
+            {
+                damage = 1;
+            }
             if (damage >= GetInt(PersonParamType.HIT_POINT))
             {
                 damage = GetInt(PersonParamType.HIT_POINT);
