@@ -252,8 +252,12 @@ namespace game.battle
             if (playerActionType == ActionType.ATTACK)
             {
                 IMonster monster = listFightingMonsters.Find(x => x.GetId() == monsterId);
-                // Damage is not clamped, so a negative result is passed to SetDamage as it is.
+                // A negative result is raised to 1, as for the monsters' attacks.
                 float damage = player.GetInt(PersonParamType.ATTACK) * 0.6f - monster.GetInt(PersonParamType.DEFENCE) / 10f;
+                if (damage < 0)
+                {
+                    damage = 1;
+                }
                 monster.SetDamage((int)damage);
                 playerActionType = ActionType.ATTACK_END;
             }

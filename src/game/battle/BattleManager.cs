@@ -296,10 +296,13 @@ namespace game.battle
         private void MonsterClick(int monsterId)
         {
             // A strike lands once Attack is chosen. Example: attack 20 against
-            // defence 10 gives 12 - 1 = 11.
+            // defence 10 gives 12 - 1 = 11. A negative result becomes 1.
             if (playerActionType == ActionType.ATTACK){
                 IMonster clickMonster = listFightingMonsters.Find(x => x.GetId() == monsterId);
                 float playerDamage = player.GetInt(PersonParamType.ATTACK) * 0.6f - clickMonster.GetInt(PersonParamType.DEFENCE) / 10f;
+                if (playerDamage < 0){
+                    playerDamage = 1;
+                }
                 clickMonster.SetDamage((int)playerDamage);
                 playerActionType = ActionType.ATTACK_END;
             } else if (playerActionType == ActionType.ATTACK_END){
