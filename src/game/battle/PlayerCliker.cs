@@ -110,7 +110,7 @@ namespace game.battle
                 anim.SetBool("attack", true);
                 deltaTime = 0f;
             }
-            else if (anim.GetBool("attack") == true && deltaTime >= 1)
+            else if (anim != null && anim.GetBool("attack") == true && deltaTime >= 1)
             {
                 AnimateAttackEnd();
             }
