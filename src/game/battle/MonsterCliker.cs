@@ -286,7 +286,7 @@ namespace game.battle
 
         public void OnWalking(bool mode)
         {
-            modeWalking = 1;
+            modeWalking = mode ? 1 : 0;
             animator.SetBool("walk", mode);
         }
 
