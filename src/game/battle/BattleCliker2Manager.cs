@@ -198,9 +198,8 @@ namespace game.battle
             else
             {
                 player.ChangeParam(PersonParamType.HIT_POINT, (int)-damage);
-                // The bar moves by the unrounded damage while hit points drop by the truncated
-                // value, so the two can drift apart slightly.
-                hpLine.value -= damage * hpSizeMove;
+                // The bar moves by the truncated damage, as hit points do.
+                hpLine.value -= (int)damage * hpSizeMove;
             }
         }
 

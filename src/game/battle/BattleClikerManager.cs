@@ -232,7 +232,7 @@ namespace game.battle
             else
             {
                 player.ChangeParam(PersonParamType.HIT_POINT, (int)-damage);
-                hpLine.value -= damage  * hpSizeMove;
+                hpLine.value -= (int)damage  * hpSizeMove;
                 // дайже если скаждой атакой обновляется округленное здоровье, все равно ддалее идет задержка в 1 секунду
                 
                 Debug.Log("Monster attack: " + damage + ". Player has " + player.GetInt(PersonParamType.HIT_POINT) + " HP");

@@ -222,7 +222,7 @@ namespace game.battle
                 EndBattleRound(true);
             } else {
                 player.ChangeParam(PersonParamType.HIT_POINT, - (int)playerDamage);
-                hpLine.value -= playerDamage * hpSizeMove;
+                hpLine.value -= (int)playerDamage * hpSizeMove;
             	Debug.Log("Monster attack: " + playerDamage + ". Player has " + player.GetInt(PersonParamType.HIT_POINT) + " HP");
                 // The last monster in the list closes the round. Otherwise the next monster
                 // attacks on the next Update.
