@@ -122,7 +122,7 @@ public static partial class GameHost
 		gui.analyticsObj.bundleVersion = "19";
 		var hud = new GameObject("HUD");
 		var stat = Part<PlayerStat>();
-		Bind(gui.diamondsLabel, stat, "Diamonds");
+		Bind(gui.diamondsLabel, stat, "_diamondsShown");
 		Bind(Items<UILabel>(hud.GetComponent<Transform>(), "labelLevel", 1)[0], stat, "Level");
 		Bind(Items<UILabel>(hud.GetComponent<Transform>(), "labelMoves", 1)[0], stat, "CountTurn");
 		foreach (var (type, field, method) in HideCallbacks)

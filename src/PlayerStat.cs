@@ -18,6 +18,8 @@ public class PlayerStat:Singleton<PlayerStat>
 
 	public int _diamonds;
 
+	public int _diamondsShown;
+
 	public int _level;
 
 	public int _exp;
@@ -127,8 +129,8 @@ public class PlayerStat:Singleton<PlayerStat>
 	}
 
 	/// <summary>
-	/// Each loop waits two fixed steps and counts both of them. _diamonds is written directly, so
-	/// the Diamonds setter's effects do not fire again. Mathf.Lerp clamps count/times at 1.
+	/// Each loop waits two fixed steps and counts both of them. Only the shown count _diamondsShown
+	/// is written, so the Diamonds setter's effects do not fire again. Mathf.Lerp clamps count/times at 1.
 	/// </summary>
 	IEnumerator LerpText(uint oldValue, uint newValue, float times)
 	{
@@ -139,7 +141,7 @@ public class PlayerStat:Singleton<PlayerStat>
 			yield return new WaitForFixedUpdate();
 			count += Time.fixedDeltaTime;
 			yield return new WaitForFixedUpdate();
-			_diamonds = Mathf.RoundToInt(Mathf.Lerp(oldValue, newValue, count/times));
+			_diamondsShown = Mathf.RoundToInt(Mathf.Lerp(oldValue, newValue, count/times));
 		} 
 	}
 	/// <summary>
@@ -171,9 +173,9 @@ public class PlayerStat:Singleton<PlayerStat>
 				{
                     FindObjectOfType<SoundManager>().AddMoney();
 				}
-				// The new value is not stored here. _diamonds keeps the old value until LerpText
-				// moves it over 0.7 s, so a read right after the set returns the old amount.
-				StartCoroutine(LerpText((uint)_diamonds, (uint)value, 0.7f));
+				// The new value is stored at once; LerpText moves the shown count to it over 0.7 s.
+				StartCoroutine(LerpText((uint)_diamondsShown, (uint)value, 0.7f));
+				_diamonds = value;
 				Singleton<GUIManager>.Instance.diamondAddAnimationStore.PlayAnimation();
 			}
 		}

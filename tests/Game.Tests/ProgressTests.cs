@@ -76,6 +76,18 @@ public class ProgressTests
 	}
 
 	[Fact]
+	public void TwoRewardsWhileTheDiamondCountRollsBothCount()
+	{
+		using var s = Menu();
+		var stat = Session.Get<PlayerStat>();
+		int before = Me(s).Diamonds;
+		GameHost.Call("UIWindowsLevelUp.PickUp");
+		GameHost.Call("UIWindowsLevelUp.PickUp");
+		Assert.Equal(before + 20, stat.Diamonds);
+		s.Until(() => s.Saw("label GUIManager/diamondsLabel: " + (before + 20)));
+	}
+
+	[Fact]
 	public void LevelUpsQueuedInAMineShowEachLevelReached()
 	{
 		using var s = Menu();
