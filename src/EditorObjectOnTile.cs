@@ -31,6 +31,7 @@ public class EditorObjectOnTile : MonoBehaviour {
 	/// </summary>
 	public void SetState(int state)
 	{
+		_currentState = state;
 		_tk2dSprite.SetSprite(idSpriteSate[state]);
 	}
 	public int CountState

@@ -158,6 +158,10 @@ public class PartsTests
 		obj.Dig();
 		obj.Dig();
 		Assert.Equal(7, obj._tk2dSprite.spriteId);
+		obj.SetState(0);
+		obj.Dig();
+		Assert.Equal(6, obj._tk2dSprite.spriteId);
+		obj.Dig();
 		obj.Dig();
 		EngineHost.Step();
 		Assert.True(obj == null);
