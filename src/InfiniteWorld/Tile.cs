@@ -561,8 +561,6 @@ namespace InfiniteWorld
                 }
                 else
                 {
-                    Singleton<EffectManager>.Instance.AddEffectDestroy(Type, (Vector2)this._spriteCrack.position);
-                    UnityEngine.Object.FindObjectOfType<SoundManager>().OnTileDestroy();
                     this._spriteCrack.type = tk2dBatchedSprite.Type.EmptyGameObject;
                     
                 }
@@ -1271,7 +1269,7 @@ namespace InfiniteWorld
                     {
                         if (target.Tiles[10 + (x - 1), y].CurrentLayerIndex == layer)
                             countClick += 2;
-                        else if (target.Tiles[10 + (x - 1), y].CurrentLayerIndex == layer + 1)
+                        else if (target.Tiles[10 + (x - 1), y].CurrentLayerIndex >= layer + 1)
                             countClick += 2;
                         else if ((byte)target.Tiles[10 + (x - 1), y].Type == 0)
                             countClick += 2;
@@ -2165,7 +2163,7 @@ namespace InfiniteWorld
                 {
                     if (target.Tiles[10 + (x - 1), y].CurrentLayerIndex == layer)
                         countClick += 2;
-                    else if (target.Tiles[10 + (x - 1), y].CurrentLayerIndex == layer + 1)
+                    else if (target.Tiles[10 + (x - 1), y].CurrentLayerIndex >= layer + 1)
                         countClick += 2;
                     else if ((byte)target.Tiles[10 + (x - 1), y].Type == 0)
                         countClick += 2;
