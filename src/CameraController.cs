@@ -232,7 +232,7 @@ public class CameraController : Singleton<CameraController>
 						vector5.y += 0.75f;
 						lastPositoonBlock = vector5;
 					}
-					else if (tile != null && (tile.Type != Tile.TileType.L0_LAVA || tile.Type != Tile.TileType.L0_None))
+					else if (tile != null && (tile.Type != Tile.TileType.L0_LAVA && tile.Type != Tile.TileType.L0_None))
 					{
 						Vector2 vector6 = new Vector2(
 							StaticData.TileSize*StaticData.ColumnsInAMap*tile.Chank.WorldQuadrant.X, 
