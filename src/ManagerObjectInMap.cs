@@ -151,7 +151,7 @@ public class ManagerObjectInMap : Singleton<ManagerObjectInMap>
             {
                 animationPrefab.transform.position = new Vector3(position.x, position.y, -1f);
             }
-            GameObject destroyEffect = cacheScript.GetGameObjectFromCache("DestroyEffect");
+            GameObject destroyEffect = cacheScript.GetGameObjectFromCache(System.IO.Path.GetFileName(nameEffect));
             if (destroyEffect == null)
             {
                 destroyEffect = (GameObject)Instantiate(Resources.Load(nameEffect), new Vector3(position.x, position.y, -1f), Quaternion.identity);
