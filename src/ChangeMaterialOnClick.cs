@@ -22,8 +22,8 @@ public class ChangeMaterialOnClick : MonoBehaviour
 
     public void Start()
     {
-        target.atlas = materialHov;
-        target2.atlas = materialHov;
+        target.atlas = materialNormal;
+        target2.atlas = materialNormal;
     }
 
     public void Update()
@@ -31,7 +31,7 @@ public class ChangeMaterialOnClick : MonoBehaviour
         if (isHover)
         {
             // Both sprites' materials exist only after they have been drawn.
-            if (target.drawCall != null && target.drawCall.dynamicMaterial != null)
+            if (target.drawCall != null && target.drawCall.dynamicMaterial != null && target2.drawCall != null && target2.drawCall.dynamicMaterial != null)
             {
                 target.drawCall.dynamicMaterial.SetFloat("_Bright", shininess);
                 target2.drawCall.dynamicMaterial.SetFloat("_Bright", shininess);
