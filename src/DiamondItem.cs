@@ -64,8 +64,8 @@ public class DiamondItem : MonoBehaviour {
 			iTweenEvent.GetEvent(this.gameObject, "Bounce").Stop();
 			iTweenEvent.GetEvent(this.gameObject, "BouncePickUp").Play();
 			workPickUpAnimation = true;
+			StartCoroutine("WaitPickUp");
 		}
-		StartCoroutine("WaitPickUp");
 	}
 	void EndBouncePickUp()
 	{
