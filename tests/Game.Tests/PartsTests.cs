@@ -71,6 +71,23 @@ public class PartsTests
 		finally { VKRequests.Initted = false; }
 	}
 
+	// The app's own wrappers are internal to the game, so they are reached by name.
+	static void CallVK(string type, string method, params object[] args) => typeof(VKUsers).Assembly.GetType("VK.VKApi." + type).GetMethod(method).Invoke(null, args);
+
+	[Fact]
+	public void VKApiWrappersLeaveOutAnEmptyFirstFieldWithoutALeadingSeparator()
+	{
+		using var scene = new Scene();
+		var receiver = Make<VKReceiver>();
+		ResponseCallback back = receiver.OnProfiles;
+		CallVK("VKPlaces", "PlacesGetCheckins", -1, 30, "", -1, -1, 5, "", "", "", back);
+		CallVK("VKPlaces", "PlacesGetCountries", "", "RU", back);
+		CallVK("VKApp", "GetMessages", -1, 3, back);
+		CallVK("VKApp", "GetAds", -1, AdsType.AllAds, "", 10, back);
+		Assert.Equal(new[] { "VKApi(places.getCheckins, longitude:30;count:5, OnProfiles)", "VKApi(places.getCountries, code:RU, OnProfiles)",
+			"VKApi(getMessages, session:3, OnProfiles)", "VKApi(getAds, type:AllAds;min_price:10, OnProfiles)" }, EngineHost.ExternalCalls);
+	}
+
 	[Fact]
 	public void NativeVKBridgeCallsThePluginAndRaisesEventsFromItsAnswers()
 	{

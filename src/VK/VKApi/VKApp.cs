@@ -101,10 +101,10 @@ namespace VK.VKApi
 			//Достаём имя отправляемое метода для ответа
 			var back = callback.Method.ToString().Remove(0, 5);
 			// Each field is left out when it is -1. When messages_to_get is -1 and session is set,
-			// the string starts with ";session:".
+			// the separator before "session:" is trimmed off.
 			var send = $"{(messages_to_get.ToString() == string.Empty || messages_to_get.ToString() == "-1" ? string.Empty : "messages_to_get:" + messages_to_get)}"
 			           +$"{(session.ToString() == string.Empty || session.ToString() == "-1" ? string.Empty : ";session:" + session)}";
-			JSCore.Api("getMessages", send, back.Substring(0, back.IndexOf('(')));
+			JSCore.Api("getMessages", send.TrimStart(';'), back.Substring(0, back.IndexOf('(')));
 		}
 		/**
          * SendMessage (API-метод)
@@ -146,7 +146,7 @@ namespace VK.VKApi
 			           +$"{(type.ToString() == string.Empty || type.ToString() == "-1" ? string.Empty : ";type:" + type)}"
 			           +$"{(apps_ids.ToString() == string.Empty || apps_ids.ToString() == "-1" ? string.Empty : ";apps_ids:" + apps_ids)}"
 			           +$"{(min_price.ToString() == string.Empty || min_price.ToString() == "-1" ? string.Empty : ";min_price:" + min_price)}";
-			JSCore.Api("getAds", send, back.Substring(0, back.IndexOf('(')));
+			JSCore.Api("getAds", send.TrimStart(';'), back.Substring(0, back.IndexOf('(')));
 		}
 		/**
          * SetNameInMenu (API-метод)

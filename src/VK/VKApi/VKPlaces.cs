@@ -83,7 +83,7 @@ namespace VK.VKApi
                 (need_places.ToString() == string.Empty || need_places.ToString() == "-1"
                     ? string.Empty
                     : ";need_places:" + need_places);
-            JSCore.Api("places.getCheckins", parameters, methodName.Substring(0, methodName.IndexOf('(')));
+            JSCore.Api("places.getCheckins", parameters.TrimStart(';'), methodName.Substring(0, methodName.IndexOf('(')));
         }
 
         //Возвращает список типов мест. 
@@ -102,7 +102,7 @@ namespace VK.VKApi
             // need_full="1" and code="" gives "need_full:1".
             var parameters = (need_full.ToString() == string.Empty || need_full.ToString() == "-1" ? string.Empty : "need_full:" + need_full)
                              + (code.ToString() == string.Empty || code.ToString() == "-1" ? string.Empty : ";code:" + code);
-            JSCore.Api("places.getCountries", parameters, methodName.Substring(0, methodName.IndexOf('(')));
+            JSCore.Api("places.getCountries", parameters.TrimStart(';'), methodName.Substring(0, methodName.IndexOf('(')));
         }
 
         //Возвращает список городов. 
