@@ -63,6 +63,7 @@ public class SocialVK : ISocialFactory
 	public void ErrorCallback(string response)
 	{
 		Debug.Log("********************** ErrorCallback " + response);
+		if(OnLoginError!=null) OnLoginError(response);
 	}
 	public void GetUserDataCallback(string response)
 	{

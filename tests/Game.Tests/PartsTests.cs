@@ -124,6 +124,18 @@ public class PartsTests
 	}
 
 	[Fact]
+	public void NativeVKErrorRaisesTheLoginErrorEvent()
+	{
+		using var scene = new Scene();
+		var vk = new SocialVK();
+		string error = null;
+		vk.OnLoginError += e => error = e;
+		vk.Login();
+		vk.ErrorCallback("{\"error\":\"canceled\"}");
+		Assert.Equal("{\"error\":\"canceled\"}", error);
+	}
+
+	[Fact]
 	public void TileGridBuildsNamedTileObjectsAndTheMapFadesTheRingAroundTheLowCell()
 	{
 		using var scene = new Scene();
