@@ -88,9 +88,10 @@ public class SocialVK : ISocialFactory
 			if(DateTime.TryParse(date, out birthday))
 			{
 				DateTime now = DateTime.Now;
-				// Age is the year difference only, so it is one too high before this year's
-				// birthday; an unparsable or empty date gives 0.
+				// Age is the year difference, less one before this year's birthday; an unparsable
+				// or empty date gives 0.
 				mCurrentUser.Age = now.Year - birthday.Year;
+				if(now < birthday.AddYears(mCurrentUser.Age)) mCurrentUser.Age--;
 			}
 			else
 			{
@@ -132,6 +133,7 @@ public class SocialVK : ISocialFactory
 				{
 					DateTime now = DateTime.Now;
 					user.Age = now.Year - birthday.Year;
+					if(now < birthday.AddYears(user.Age)) user.Age--;
 				}
 				else
 				{
