@@ -24,7 +24,7 @@ internal class LocalNotification {
 
 	public static void SendNotification(int id, long delay, string title, string message, Color32 bgColor, bool sound = true, bool vibrate = false, bool lights = false,
 	                                    NotificationExecuteMode executeMode = NotificationExecuteMode.Inexact) {
-		AndroidJavaClass pluginClass = new AndroidJavaClass(fullClassName);
+		using AndroidJavaClass pluginClass = new AndroidJavaClass(fullClassName);
 		if (pluginClass != null) {
 			// The delay goes in as milliseconds. The color is packed as 0xRRGGBB, e.g. (255, 128,
 			// 0) -> 255*65536 + 128*256 + 0 = 16744448.
@@ -34,7 +34,7 @@ internal class LocalNotification {
 	}
 	
 	public static void SendRepeatingNotification(int id, long delay, long timeout, string title, string message, Color32 bgColor, bool sound = true, bool vibrate = true, bool lights = true) {
-		AndroidJavaClass pluginClass = new AndroidJavaClass(fullClassName);
+		using AndroidJavaClass pluginClass = new AndroidJavaClass(fullClassName);
 		if (pluginClass != null) {
 			// Delay and repeat timeout are both given in seconds and sent as milliseconds. Unlike
 			// SendNotification, vibration and lights default to on.
@@ -44,14 +44,14 @@ internal class LocalNotification {
 	}
 
 	public static void CancelNotification(int id) {
-		AndroidJavaClass pluginClass = new AndroidJavaClass(fullClassName);
+		using AndroidJavaClass pluginClass = new AndroidJavaClass(fullClassName);
 		if (pluginClass != null) {
 			pluginClass.CallStatic("CancelNotification", id);
 		}
 	}
 
 	public static void CancelAllNotifications() {
-		AndroidJavaClass pluginClass = new AndroidJavaClass(fullClassName);
+		using AndroidJavaClass pluginClass = new AndroidJavaClass(fullClassName);
 		if (GUIManager.testVersion)
 			Debug.Log("pluginClass is null: " + (pluginClass == null));
 		if (pluginClass != null) {

@@ -8,7 +8,7 @@ public class SocialVKWrapper : MonoBehaviour {
 	
 	public static void Init(string appID)
 	{
-		AndroidJavaClass jc = new AndroidJavaClass("com.VKPlugin.SocialVKPlugin.SocialVKWrapper");
+		using AndroidJavaClass jc = new AndroidJavaClass("com.VKPlugin.SocialVKPlugin.SocialVKWrapper");
 		// Argument count and order must match the Java static method signatures exactly, or the
 		// call fails at runtime.
 		jc.CallStatic("Init", appID);
@@ -16,56 +16,56 @@ public class SocialVKWrapper : MonoBehaviour {
 
 	public static void GetUserData()
 	{
-		AndroidJavaClass jc = new AndroidJavaClass("com.VKPlugin.SocialVKPlugin.SocialVKWrapper");
+		using AndroidJavaClass jc = new AndroidJavaClass("com.VKPlugin.SocialVKPlugin.SocialVKWrapper");
 		jc.CallStatic("GetUserData");
 	}
 
 	public static void GetFriends()
 	{
-		AndroidJavaClass jc = new AndroidJavaClass("com.VKPlugin.SocialVKPlugin.SocialVKWrapper");
+		using AndroidJavaClass jc = new AndroidJavaClass("com.VKPlugin.SocialVKPlugin.SocialVKWrapper");
 		jc.CallStatic("GetFriends");
 	}
 
 	public static void Login()
 	{
-		AndroidJavaClass jc = new AndroidJavaClass("com.VKPlugin.SocialVKPlugin.SocialVKWrapper");
+		using AndroidJavaClass jc = new AndroidJavaClass("com.VKPlugin.SocialVKPlugin.SocialVKWrapper");
 		jc.CallStatic("Login");
 	}
 
 	public static void Logout()
 	{
-		AndroidJavaClass jc = new AndroidJavaClass("com.VKPlugin.SocialVKPlugin.SocialVKWrapper");
+		using AndroidJavaClass jc = new AndroidJavaClass("com.VKPlugin.SocialVKPlugin.SocialVKWrapper");
 		jc.CallStatic("Logout");
 	}
 
 	public static void PostTextToWall(string text)
 	{
-		AndroidJavaClass jc = new AndroidJavaClass("com.VKPlugin.SocialVKPlugin.SocialVKWrapper");
+		using AndroidJavaClass jc = new AndroidJavaClass("com.VKPlugin.SocialVKPlugin.SocialVKWrapper");
 		jc.CallStatic("PostTextToWall", text);
 	}
 	
 	public static void PostPictureNamedToWall(string pathToFile)
 	{
-		AndroidJavaClass jc = new AndroidJavaClass("com.VKPlugin.SocialVKPlugin.SocialVKWrapper");
+		using AndroidJavaClass jc = new AndroidJavaClass("com.VKPlugin.SocialVKPlugin.SocialVKWrapper");
 		jc.CallStatic("PostPictureNamedToWall", pathToFile);
 	}
 	
 	public static void PostPictureURLToWall(string urlToFile)
 	{
-		AndroidJavaClass jc = new AndroidJavaClass("com.VKPlugin.SocialVKPlugin.SocialVKWrapper");
+		using AndroidJavaClass jc = new AndroidJavaClass("com.VKPlugin.SocialVKPlugin.SocialVKWrapper");
 		jc.CallStatic("PostPictureURLToWall", urlToFile);
 	}
 	
 	public static void PostMessageToWall(string text, string pathToFile)
 	{
-		AndroidJavaClass jc = new AndroidJavaClass("com.VKPlugin.SocialVKPlugin.SocialVKWrapper");
+		using AndroidJavaClass jc = new AndroidJavaClass("com.VKPlugin.SocialVKPlugin.SocialVKWrapper");
 		// Text goes first and the file path second, matching the order of the Java method.
 		jc.CallStatic("PostMessageToWall", text, pathToFile);
 	}
 
 	public static void InviteFriend(string ID)
 	{
-		AndroidJavaClass jc = new AndroidJavaClass("com.VKPlugin.SocialVKPlugin.SocialVKWrapper");
+		using AndroidJavaClass jc = new AndroidJavaClass("com.VKPlugin.SocialVKPlugin.SocialVKWrapper");
 		jc.CallStatic("InviteFriend", ID);
 	}
 
@@ -75,13 +75,13 @@ public class SocialVKWrapper : MonoBehaviour {
 	/// </summary>
 	public static void InviteFriends(string[] listID, int idCount)
 	{
-		AndroidJavaClass jc = new AndroidJavaClass("com.VKPlugin.SocialVKPlugin.SocialVKWrapper");
+		using AndroidJavaClass jc = new AndroidJavaClass("com.VKPlugin.SocialVKPlugin.SocialVKWrapper");
 		Debug.Log("Not implemented for this platform");
 	}
 
 	public static void InviteAllFriends(string[] listID, int listLength)
 	{
-		AndroidJavaClass jc = new AndroidJavaClass("com.VKPlugin.SocialVKPlugin.SocialVKWrapper");
+		using AndroidJavaClass jc = new AndroidJavaClass("com.VKPlugin.SocialVKPlugin.SocialVKWrapper");
 		// The ID list and length are ignored; the Java side is called with no arguments.
 		jc.CallStatic("InviteAllFriends");
 	}

@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public class AndroidJavaObject
+	public class AndroidJavaObject : System.IDisposable
 	{
 		// Every call, as "Class.method(arg, arg)".
 		public static readonly List<string> Calls = new List<string>();
@@ -30,6 +30,11 @@ namespace UnityEngine
 		public T Call<T>(string methodName, params object[] args)
 		{
 			return Record<T>(methodName, args);
+		}
+
+		// Releases the Java reference; here there is none.
+		public void Dispose()
+		{
 		}
 
 		public void CallStatic(string methodName, params object[] args)
