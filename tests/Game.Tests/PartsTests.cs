@@ -71,6 +71,23 @@ public class PartsTests
 		finally { VKRequests.Initted = false; }
 	}
 
+	// The app's own wrappers are internal to the game, so they are reached by name.
+	static void CallVK(string type, string method, params object[] args) => typeof(VKUsers).Assembly.GetType("VK.VKApi." + type).GetMethod(method).Invoke(null, args);
+
+	[Fact]
+	public void VKApiWrappersLeaveOutAnEmptyFirstFieldWithoutALeadingSeparator()
+	{
+		using var scene = new Scene();
+		var receiver = Make<VKReceiver>();
+		ResponseCallback back = receiver.OnProfiles;
+		CallVK("VKPlaces", "PlacesGetCheckins", -1, 30, "", -1, -1, 5, "", "", "", back);
+		CallVK("VKPlaces", "PlacesGetCountries", "", "RU", back);
+		CallVK("VKApp", "GetMessages", -1, 3, back);
+		CallVK("VKApp", "GetAds", -1, AdsType.AllAds, "", 10, back);
+		Assert.Equal(new[] { "VKApi(places.getCheckins, longitude:30;count:5, OnProfiles)", "VKApi(places.getCountries, code:RU, OnProfiles)",
+			"VKApi(getMessages, session:3, OnProfiles)", "VKApi(getAds, type:AllAds;min_price:10, OnProfiles)" }, EngineHost.ExternalCalls);
+	}
+
 	[Fact]
 	public void NativeVKBridgeCallsThePluginAndRaisesEventsFromItsAnswers()
 	{
@@ -104,6 +121,18 @@ public class PartsTests
 		Assert.Equal(new[] { "Init(YOUR_VK_APP_ID)", "Login()", "GetUserData()", "GetFriends()", "InviteAllFriends()", "PostTextToWall(I dug 100 blocks)" }.Select(c => java + c), AndroidJavaObject.Calls);
 		listener.SendMessage("GetFriendsCallback", "[{\"id\":7,\"first_name\":\"Pavel\"}]");
 		Assert.Equal(new[] { "Pavel" }, friends.Select(f => f.Name));
+	}
+
+	[Fact]
+	public void NativeVKErrorRaisesTheLoginErrorEvent()
+	{
+		using var scene = new Scene();
+		var vk = new SocialVK();
+		string error = null;
+		vk.OnLoginError += e => error = e;
+		vk.Login();
+		vk.ErrorCallback("{\"error\":\"canceled\"}");
+		Assert.Equal("{\"error\":\"canceled\"}", error);
 	}
 
 	[Fact]
