@@ -125,19 +125,20 @@ public class UIChatController : MonoBehaviour
                 newRow.Message.text = msg.Message;
 
                 // A sender who already has a row gets the name and avatar copied from that first
-                // row. The copy waits until the first row's avatar texture exists.
+                // row. The copy waits until the first row's avatar texture exists, unless that row
+                // has no avatar to load.
                 UIMessageRow exist = null;
                 if (curretRows.TryGetValue(msg.UId, out exist))
                 {
                     // Copied here so the deferred callback shows this message's text.
                     var closuredMsg = msg.Message;
-                    StartCoroutine(CheckAndDo(() => { return exist.Avatar.mainTexture != null; }, () =>
+                    StartCoroutine(CheckAndDo(() => { return exist.Avatar.mainTexture != null || string.IsNullOrEmpty(exist.urlAvatar); }, () =>
                     {
                         // Names longer than 8 characters are cut for the name label, e.g.
                         // "Alexander1" becomes "Alexande". The message line keeps the full name.
                         newRow.Name.text = exist.Name.text.Length > 8 ? exist.Name.text.Remove(8) : exist.Name.text;
                         // [E0E0E0]…[-] is NGUI colour markup that tints only the name.
-                        newRow.Message.text = string.Format("[E0E0E0]{0}:[-]  {1}", exist.Name.text, closuredMsg);
+                        newRow.Message.text = string.Format("[E0E0E0]{0}:[-]  {1}", msg.uname, closuredMsg);
                         newRow.Avatar.mainTexture = exist.Avatar.mainTexture;
                         newRow.Avatar.aspectRatio = exist.Avatar.aspectRatio;
                         newRow.Avatar.height = exist.Avatar.height;

@@ -212,6 +212,21 @@ public class SocialTests : IDisposable
 	}
 
 	[Fact]
+	public void ChatLinesFollowingASendersFirstShowEvenWithoutAvatar()
+	{
+		using var s = new Session();
+		using var miner = new Other(s, "x", null);
+		SignInVk(s);
+		Session.Get<ShowHideiTweenPanelChat>().panelStatToggle.value = true;
+		s.Until(() => s.Saw("show ShowHideiTweenPanelChat/panelStat/EnabledPanel"));
+		miner.Send("{\"msgid\":\"chatmessage\",\"text\":\"first\"}");
+		miner.Send("{\"msgid\":\"chatmessage\",\"text\":\"second\"}");
+		const string msg = "label ShowHideiTweenPanelChat/panelStat/Grid/MessageRow(Clone)/";
+		s.Until(() => s.Saw(msg + "Message: [E0E0E0]Miner dev-x:[-]  first") && s.Saw(msg + "Message: [E0E0E0]Miner dev-x:[-]  second"));
+		Assert.Equal(2, Session.Get<UIChatController>().Grid.GetComponentsInChildren<UIMessageRow>().Length);
+	}
+
+	[Fact]
 	public void WithoutANetworkChatIsOfferedAndSocialScreensOpenSignIn()
 	{
 		using var s = new Session();
