@@ -8,8 +8,8 @@ public class UIScrollStore : MonoBehaviour
     public UILabel labelPageCount;
     public int countPage;
     /// <summary>
-    /// Pages are 1-based. Child index = (page-1)*(countItem/countPage); e.g. 7 items, 3 per page
-    /// gives countPage 3, step 2, and page 3 starts at child 4.
+    /// Pages are 1-based. Child index = (page-1)*countItemOnPage; e.g. 7 items, 3 per page gives
+    /// countPage 3, and page 3 starts at child 6.
     /// </summary>
     public int currentPage=1;
     public int countItem;
@@ -102,7 +102,7 @@ public class UIScrollStore : MonoBehaviour
         {
             Debug.Log("scroll store, cur page: "+ currentPage);
         }
-        // Guards against the division by countPage in the index math.
+        // Nothing to page until Init has counted the pages.
         if (countPage == 0)
             return;
 
@@ -110,8 +110,8 @@ public class UIScrollStore : MonoBehaviour
         {
             currentPage++;
             posEnd = transform.localPosition;
-            posEnd.x = -parentItems.GetChild((currentPage - 1) * (countItem/countPage)).localPosition.x + startPosition;
-            posEnd.y = -parentItems.GetChild((currentPage - 1) * (countItem/countPage)).localPosition.y + startPositionY;
+            posEnd.x = -parentItems.GetChild((currentPage - 1) * countItemOnPage).localPosition.x + startPosition;
+            posEnd.y = -parentItems.GetChild((currentPage - 1) * countItemOnPage).localPosition.y + startPositionY;
             // The spring strength of 8 sets how fast the panel settles on the page.
             SpringPanel.Begin(this.gameObject, posEnd, 8f);
             CheckShowHideButton();
@@ -130,17 +130,17 @@ public class UIScrollStore : MonoBehaviour
             {
                 Debug.Log(currentPage+"   "+parentItems.childCount);
             }
-            // When the child count differs from countItem, the x step uses the actual child count
-            // instead, so the horizontal target follows the items that exist.
+            // A page starts countItemOnPage children after the one before, as in NextPage, also
+            // when the child count differs from countItem (a list padded to whole pages).
             if (countItem == parentItems.childCount)
             {
-                posEnd.x = -parentItems.GetChild((currentPage - 1) * (countItem / countPage)).localPosition.x + startPosition;
-                posEnd.y = -parentItems.GetChild((currentPage - 1) * (countItem / countPage)).localPosition.y + startPositionY;                
+                posEnd.x = -parentItems.GetChild((currentPage - 1) * countItemOnPage).localPosition.x + startPosition;
+                posEnd.y = -parentItems.GetChild((currentPage - 1) * countItemOnPage).localPosition.y + startPositionY;                
             }
             else
             {
-                posEnd.x = -parentItems.GetChild((currentPage - 1) * (parentItems.childCount / countPage)).localPosition.x + startPosition;
-                posEnd.y = -parentItems.GetChild((currentPage - 1) * (countItem / countPage)).localPosition.y + startPositionY;
+                posEnd.x = -parentItems.GetChild((currentPage - 1) * countItemOnPage).localPosition.x + startPosition;
+                posEnd.y = -parentItems.GetChild((currentPage - 1) * countItemOnPage).localPosition.y + startPositionY;
             }
             SpringPanel.Begin(gameObject, posEnd, 8f);
             CheckShowHideButton();                       

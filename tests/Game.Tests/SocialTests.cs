@@ -191,6 +191,10 @@ public class SocialTests : IDisposable
 		top.TabChanged(top.dayTabButton, true);
 		s.Until(() => top.dayScroll.countPage == 4);
 		for (int i = 0; i < 3; i++) top.dayScroll.NextPage();
+		// Five rows a page: the last page begins with row 15, the one before with row 10.
+		Assert.Equal(-top.dayGrid.transform.GetChild(15).localPosition, top.dayScroll.transform.localPosition);
+		top.dayScroll.PrevPage();
+		Assert.Equal(-top.dayGrid.transform.GetChild(10).localPosition, top.dayScroll.transform.localPosition);
 		top.ShowMyPossition();
 		Assert.Equal((1, Vector3.zero), (top.dayScroll.currentPage, top.dayScroll.transform.localPosition));
 	}
