@@ -55,7 +55,7 @@ public class UIWindowsUserInfo : MonoBehaviour
 
     }
 
-    public void SetDataWindows(Texture2D imageAvatar, int levelUser, string urlAvatar, string udid)
+    public void SetDataWindows(Texture2D imageAvatar, int levelUser, string nameUser, string udid)
     {
         this.udid = udid;
         this.nameUser = nameUser;

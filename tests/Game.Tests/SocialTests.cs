@@ -153,6 +153,9 @@ public class SocialTests : IDisposable
 		Gui.FBLogin();
 		card.OpenPageSocial();
 		Assert.Contains("open url https://facebook.com/1002", s.Seen);
+		// A card opened with a texture already at hand shows that player's name.
+		Gui.ShowWindowsUserInfo(new Texture2D(50, 50), "Boris Orlov", 2, "1003");
+		s.Until(() => s.Saw("label GUIManager/windowsUserInfo/Name: Boris Orlov"));
 	}
 
 	[Fact]
