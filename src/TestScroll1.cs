@@ -44,9 +44,9 @@ public class TestScroll1 : MonoBehaviour {
 	
 	void ChangeVisibleScore(float i)
 	{
+		// A plain scroll view adds each move to the last, so it is moved by the change since the
+		// last update and comes to rest at the stop position.
+		uiSV.MoveRelative(new Vector3(0f, (i - visibleProgressBarLevel) * -1, 0f));
 		visibleProgressBarLevel = i;
-		// Moves by the full tweened value on every update, so the view travels much further than
-		// the stop position.
-		uiSV.MoveRelative(new Vector3(0f, visibleProgressBarLevel * -1, 0f));
 	}
 }

@@ -347,6 +347,7 @@ public class PartsTests
 		EngineHost.Run(0.5f);
 		Assert.Equal(-172f, scroll.uiSV.transform.localPosition.y, 2);
 		Assert.Equal(172f, scroll1.visibleProgressBarLevel, 2);
+		Assert.Equal(-172f, scroll1.uiSV.transform.localPosition.y, 2);
 	}
 
 	[Fact]
