@@ -39,11 +39,12 @@ public class TestSpinWheel : MonoBehaviour {
 
 			float timeRotate = 5f;
 
-			// 5 × 360 + 37 = 1837 degrees: five full turns that stop at 37.
+			// 5 × 360 + 37 = 1837 degrees: five full turns that stop at 37. RotateTo would go to
+			// that angle the nearer way round and lose turns, so the wheel adds what it lacks.
 			float number = (float)Mathf.Round(( timeRotate * 360f) +(float)37);
 
-			iTween.RotateTo(gameObject, iTween.Hash(
-				"rotation",  new Vector3(0,0, number),
+			iTween.RotateAdd(gameObject, iTween.Hash(
+				"amount",  new Vector3(0,0, number - transform.localEulerAngles.z),
 				"time", timeRotate,
 				"isLocal", true,
 				"easeType", iTween.EaseType.easeOutQuad,

@@ -38,6 +38,8 @@ public class iTween : MonoBehaviour
 
 	public static void RotateTo(GameObject target, Hashtable args) { Launch(target, args, "rotateto"); }
 
+	public static void RotateAdd(GameObject target, Hashtable args) { Launch(target, args, "rotateadd"); }
+
 	public static void ValueTo(GameObject target, Hashtable args)
 	{
 		iTween tw = Launch(target, args, "valueto");
@@ -134,13 +136,25 @@ public class iTween : MonoBehaviour
 				break;
 			case "rotateto":
 				from = local ? t.localEulerAngles : t.eulerAngles;
-				to = args["rotation"];
+				Vector3 r = (Vector3)args["rotation"], f = (Vector3)from;
+				to = new Vector3(Nearer(f.x, r.x), Nearer(f.y, r.y), Nearer(f.z, r.z));
+				break;
+			case "rotateadd":
+				local = true;
+				from = t.localEulerAngles;
+				to = (Vector3)from + (Vector3)args["amount"];
 				break;
 			case "camerafadeto":
 				from = fadeAmount;
 				to = Number("amount", 0f);
 				break;
 		}
+	}
+
+	// As the plug-in does for RotateTo: an angle more than half a turn away is taken one turn nearer.
+	static float Nearer(float start, float end)
+	{
+		return end - start < -180f ? end + 360f : end - start > 180f ? end - 360f : end;
 	}
 
 	void Update()
@@ -180,7 +194,7 @@ public class iTween : MonoBehaviour
 				if (local) t.localPosition = v;
 				else t.position = v;
 			}
-			else if (kind == "rotateto")
+			else if (kind == "rotateto" || kind == "rotateadd")
 			{
 				if (local) t.localEulerAngles = v;
 				else t.eulerAngles = v;

@@ -297,14 +297,25 @@ public class PartsTests
 	{
 		using var scene = new Scene();
 		var wheel = Make<TestSpinWheel>();
-		EngineHost.SetMouse(Vector3.zero, down: true);
-		EngineHost.Step();
-		EngineHost.SetMouse(Vector3.zero, up: true);
-		EngineHost.Step();
-		Assert.True(wheel.spinning);
-		EngineHost.Run(5.2f);
-		Assert.False(wheel.spinning);
-		Assert.Equal(37f, wheel.transform.localEulerAngles.z, 2);
+		// Each release turns the wheel five full turns on to 37 degrees, counted frame by frame.
+		foreach (float turns in new[] { 1837f, 1800f })
+		{
+			EngineHost.SetMouse(Vector3.zero, down: true);
+			EngineHost.Step();
+			EngineHost.SetMouse(Vector3.zero, up: true);
+			EngineHost.Step();
+			Assert.True(wheel.spinning);
+			float turned = 0f;
+			for (int i = 0; i < 156; i++)
+			{
+				float z = wheel.transform.localEulerAngles.z;
+				EngineHost.Step();
+				turned += (wheel.transform.localEulerAngles.z - z + 540f) % 360f - 180f;
+			}
+			Assert.False(wheel.spinning);
+			Assert.Equal(37f, wheel.transform.localEulerAngles.z, 2);
+			Assert.Equal(turns, turned, 0);
+		}
 
 		var window = Make<UIShowHideWindows>();
 		var seen = window.gameObject.AddComponent<Recorder>();
