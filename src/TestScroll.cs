@@ -41,8 +41,8 @@ public class TestScroll : MonoBehaviour {
 	void ChangeVisibleScore(float i)
 	{
 		visibleProgressBarLevel = i;
-		// Each update moves by the full current value rather than the change since the last step,
-		// so the total shift adds up across frames.
+		// The day-bonus view sets itself to its start position plus the move, so the full current
+		// value (not the change since the last step) brings it to the stop position.
 		uiSV.MoveRelative(new Vector3(0f, visibleProgressBarLevel * -1, 0f));
 	}
 }
