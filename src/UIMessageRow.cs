@@ -15,6 +15,8 @@ public class UIMessageRow : MonoBehaviour
         // OnEnable will not reload it.
         urlAvatar = url;
         if (url == string.Empty) return;
+        // A row keeps one downloader, so the one OnDisable removes is the last.
+        if (dt != null) Destroy(dt);
         dt = Avatar.gameObject.AddComponent<DownloadTexture>();
         dt.url = url;
         dt.pixelPerfect = false;
