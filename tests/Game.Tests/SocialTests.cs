@@ -153,6 +153,9 @@ public class SocialTests : IDisposable
 		Gui.FBLogin();
 		card.OpenPageSocial();
 		Assert.Contains("open url https://facebook.com/1002", s.Seen);
+		// A card opened with a texture already at hand shows that player's name.
+		Gui.ShowWindowsUserInfo(new Texture2D(50, 50), "Boris Orlov", 2, "1003");
+		s.Until(() => s.Saw("label GUIManager/windowsUserInfo/Name: Boris Orlov"));
 	}
 
 	[Fact]
@@ -191,6 +194,10 @@ public class SocialTests : IDisposable
 		top.TabChanged(top.dayTabButton, true);
 		s.Until(() => top.dayScroll.countPage == 4);
 		for (int i = 0; i < 3; i++) top.dayScroll.NextPage();
+		// Five rows a page: the last page begins with row 15, the one before with row 10.
+		Assert.Equal(-top.dayGrid.transform.GetChild(15).localPosition, top.dayScroll.transform.localPosition);
+		top.dayScroll.PrevPage();
+		Assert.Equal(-top.dayGrid.transform.GetChild(10).localPosition, top.dayScroll.transform.localPosition);
 		top.ShowMyPossition();
 		Assert.Equal((1, Vector3.zero), (top.dayScroll.currentPage, top.dayScroll.transform.localPosition));
 	}
@@ -209,6 +216,21 @@ public class SocialTests : IDisposable
 		s.Until(() => s.Server.Find("1001") != null);
 		Session.Get<UIChatController>().OnSendMessage("hi all");
 		s.Until(() => s.Saw(msg + "Message: [E0E0E0]Ivan:[-]  hi all"));
+	}
+
+	[Fact]
+	public void ChatLinesFollowingASendersFirstShowEvenWithoutAvatar()
+	{
+		using var s = new Session();
+		using var miner = new Other(s, "x", null);
+		SignInVk(s);
+		Session.Get<ShowHideiTweenPanelChat>().panelStatToggle.value = true;
+		s.Until(() => s.Saw("show ShowHideiTweenPanelChat/panelStat/EnabledPanel"));
+		miner.Send("{\"msgid\":\"chatmessage\",\"text\":\"first\"}");
+		miner.Send("{\"msgid\":\"chatmessage\",\"text\":\"second\"}");
+		const string msg = "label ShowHideiTweenPanelChat/panelStat/Grid/MessageRow(Clone)/";
+		s.Until(() => s.Saw(msg + "Message: [E0E0E0]Miner dev-x:[-]  first") && s.Saw(msg + "Message: [E0E0E0]Miner dev-x:[-]  second"));
+		Assert.Equal(2, Session.Get<UIChatController>().Grid.GetComponentsInChildren<UIMessageRow>().Length);
 	}
 
 	[Fact]
