@@ -651,12 +651,12 @@ public class SocketScript : Singleton<SocketScript>
                 Singleton<SampleInfiniteWorldGame>.Instance.TempMapStorage.ClearMap();
 
                 var position = (List<object>)jsonParse["position"];
-                int column = (int)(long)position[1];
+                int tileId = (int)(long)position[1];
                 Point point = Utils.ConvertServerChankToLocal((int)(long)position[0]);
-                int y = column / StaticData.ColumnsInAMap;
-                int y2 = column - (y * StaticData.RowsInAMap);
-                Vector2 lastChank = new Vector2(StaticData.TileSize * StaticData.ColumnsInAMap * point.X, StaticData.TileSize * StaticData.RowsInAMap * point.Y);
-                Vector2 newPosition = new Vector2(lastChank.x + y2 * StaticData.TileSize, lastChank.y + y * StaticData.TileSize);
+                int y = tileId / StaticData.ColumnsInAMap;
+                int x = tileId - (y * StaticData.RowsInAMap);
+                Vector2 chunkOrigin = new Vector2(StaticData.TileSize * StaticData.ColumnsInAMap * point.X, StaticData.TileSize * StaticData.RowsInAMap * point.Y);
+                Vector2 newPosition = new Vector2(chunkOrigin.x + x * StaticData.TileSize, chunkOrigin.y + y * StaticData.TileSize);
                 newPosition.x /= StaticData.PixelsPreMeter;
                 newPosition.y /= StaticData.PixelsPreMeter;
                 Singleton<CameraController>.Instance.StartPosition(newPosition);
@@ -718,14 +718,14 @@ public class SocketScript : Singleton<SocketScript>
             {
                 Singleton<SampleInfiniteWorldGame>.Instance.TempMapStorage.ClearMap();
                 idChank = ((string)jsonParse["position"]).Split(new char[] { '-' })[0];
-                int column = int.Parse(((string)jsonParse["position"]).Split(new char[] { '-' })[1]);
+                int tileId = int.Parse(((string)jsonParse["position"]).Split(new char[] { '-' })[1]);
                 if (Singleton<SampleInfiniteWorldGame>.Instance.GameWork)
                 {
                     Point point = Utils.ConvertServerChankToLocal(int.Parse(idChank));
-                    int y = column / 10;
-                    int y2 = column - (y * 10);
-                    Vector2 lastChank = new Vector2(StaticData.TileSize * StaticData.ColumnsInAMap * point.X, StaticData.TileSize * StaticData.RowsInAMap * point.Y);
-                    Vector2 newPosition = new Vector2(lastChank.x + y2 * StaticData.TileSize, lastChank.y + y * StaticData.TileSize);
+                    int y = tileId / 10;
+                    int x = tileId - (y * 10);
+                    Vector2 chunkOrigin = new Vector2(StaticData.TileSize * StaticData.ColumnsInAMap * point.X, StaticData.TileSize * StaticData.RowsInAMap * point.Y);
+                    Vector2 newPosition = new Vector2(chunkOrigin.x + x * StaticData.TileSize, chunkOrigin.y + y * StaticData.TileSize);
                     newPosition.x /= StaticData.PixelsPreMeter;
                     newPosition.y /= StaticData.PixelsPreMeter;
                     Singleton<PlayerStat>.Instance.PlayerPosition = newPosition;
@@ -1014,15 +1014,15 @@ public class SocketScript : Singleton<SocketScript>
             {
                 var position = (List<object>)jsonParse["position"];
                 int chunkId = (int)(long)position[0];
-                int column = (int)(long)position[1];
+                int tileId = (int)(long)position[1];
                 int depth = 0;
                 if (position.Count > 2)
                     depth = (int)(long)position[2];
                 Point point = Utils.ConvertServerChankToLocal((int)(long)position[0]);
-                int y = column / 10;
-                int y2 = column - (y * 10);
-                Vector2 lastChank = new Vector2(StaticData.TileSize * StaticData.ColumnsInAMap * point.X, StaticData.TileSize * StaticData.RowsInAMap * point.Y);
-                Vector2 newPosition = new Vector2(lastChank.x + y2 * StaticData.TileSize, lastChank.y + y * StaticData.TileSize);
+                int y = tileId / 10;
+                int x = tileId - (y * 10);
+                Vector2 chunkOrigin = new Vector2(StaticData.TileSize * StaticData.ColumnsInAMap * point.X, StaticData.TileSize * StaticData.RowsInAMap * point.Y);
+                Vector2 newPosition = new Vector2(chunkOrigin.x + x * StaticData.TileSize, chunkOrigin.y + y * StaticData.TileSize);
                 newPosition.x /= StaticData.PixelsPreMeter;
                 newPosition.y /= StaticData.PixelsPreMeter;
 
@@ -1036,13 +1036,13 @@ public class SocketScript : Singleton<SocketScript>
                 var bomb = Singleton<GUIManager>.Instance.GetConsumableManager();
                 if (bomb)
                 {
-                    bomb.SetTreasure(newPosition, id, amountElement, chunkId, column, depth);
+                    bomb.SetTreasure(newPosition, id, amountElement, chunkId, tileId, depth);
                 }
                 else
                 {
                     if (amountElement == 1)
                     {
-                        Singleton<ManagerObjectInMap>.Instance.AddDiamondBox(newPosition, id, chunkId, column, depth);
+                        Singleton<ManagerObjectInMap>.Instance.AddDiamondBox(newPosition, id, chunkId, tileId, depth);
                     }
                     else if (amountElement == 2)
                     {
@@ -1064,7 +1064,7 @@ public class SocketScript : Singleton<SocketScript>
                 bool found = (bool)jsonParse["found"];
 
                 int chunkId = (int)(long)position[0];
-                int column = (int)(long)position[1];
+                int tileId = (int)(long)position[1];
                 int lvl = (int)(long)position[2];
 
                 var stuFound = GameObject.FindGameObjectsWithTag("Items");
@@ -1075,7 +1075,7 @@ public class SocketScript : Singleton<SocketScript>
                     diamondBox = item.GetComponent<DiamondBoxItem>();
                     if (diamondBox != null)
                     {
-                        if (diamondBox.EqualPosition(chunkId, column, lvl))
+                        if (diamondBox.EqualPosition(chunkId, tileId, lvl))
                         {
                             isExist = true;
                             break;
@@ -1132,14 +1132,14 @@ public class SocketScript : Singleton<SocketScript>
             if ((string)jsonParse["msgid"] == "finddiamond")
             {
                 var position = (List<object>)jsonParse["position"];
-                int column = (int)(long)position[1];
+                int tileId = (int)(long)position[1];
                 Point point = Utils.ConvertServerChankToLocal((int)(long)position[0]);
-                int y = column / 10;
-                int y2 = column - (y * 10);
+                int y = tileId / 10;
+                int x = tileId - (y * 10);
                 int countTile = (int)(long)jsonParse["count"];
 
-                Vector2 lastChank = new Vector2(StaticData.TileSize * StaticData.ColumnsInAMap * point.X, StaticData.TileSize * StaticData.RowsInAMap * point.Y);
-                Vector2 newPosition = new Vector2(lastChank.x + y2 * StaticData.TileSize, lastChank.y + y * StaticData.TileSize);
+                Vector2 chunkOrigin = new Vector2(StaticData.TileSize * StaticData.ColumnsInAMap * point.X, StaticData.TileSize * StaticData.RowsInAMap * point.Y);
+                Vector2 newPosition = new Vector2(chunkOrigin.x + x * StaticData.TileSize, chunkOrigin.y + y * StaticData.TileSize);
                 newPosition.x /= StaticData.PixelsPreMeter;
                 newPosition.y /= StaticData.PixelsPreMeter;
 
@@ -1162,7 +1162,7 @@ public class SocketScript : Singleton<SocketScript>
             if ((string)jsonParse["msgid"] == "joingame")
             {
                 idChank = ((string)jsonParse["position"]).Split(new char[] { '-' })[0];
-                int column = int.Parse(((string)jsonParse["position"]).Split(new char[] { '-' })[1]);
+                int tileId = int.Parse(((string)jsonParse["position"]).Split(new char[] { '-' })[1]);
                 if (jsonParse.ContainsKey("mapid"))
                 {
                     int resIdMap = (int)(long)jsonParse["mapid"];
@@ -1180,10 +1180,10 @@ public class SocketScript : Singleton<SocketScript>
                     Singleton<SampleInfiniteWorldGame>.Instance.StartGame();
                     Singleton<GUIManager>.Instance.HideScreenSelectLevel();
                     Point point = Utils.ConvertServerChankToLocal(int.Parse(idChank));
-                    int y = column / 10;
-                    int y2 = column - (y * 10);
-                    Vector2 lastChank = new Vector2(StaticData.TileSize * StaticData.ColumnsInAMap * point.X, StaticData.TileSize * StaticData.RowsInAMap * point.Y);
-                    Vector2 newPosition = new Vector2(lastChank.x + y2 * StaticData.TileSize, lastChank.y + y * StaticData.TileSize);
+                    int y = tileId / 10;
+                    int x = tileId - (y * 10);
+                    Vector2 chunkOrigin = new Vector2(StaticData.TileSize * StaticData.ColumnsInAMap * point.X, StaticData.TileSize * StaticData.RowsInAMap * point.Y);
+                    Vector2 newPosition = new Vector2(chunkOrigin.x + x * StaticData.TileSize, chunkOrigin.y + y * StaticData.TileSize);
                     newPosition.x /= StaticData.PixelsPreMeter;
                     newPosition.y /= StaticData.PixelsPreMeter;
                     Singleton<PlayerStat>.Instance.PlayerPosition = newPosition;
@@ -1464,18 +1464,18 @@ public class SocketScript : Singleton<SocketScript>
                 var position = (List<object>)jsonParse["position"];
                 int idChunk = (int)(long)position[0];
                 Point point = Utils.ConvertServerChankToLocal(idChunk);
-                int column = (int)(long)position[1];
-                int y2 = column % 10;
-                int y = column / 10;
-                Vector2 lastChank = new Vector2(StaticData.TileSize * StaticData.ColumnsInAMap * point.X, StaticData.TileSize * StaticData.RowsInAMap * point.Y);
-                Vector2 newPosition = new Vector2(lastChank.x + y2 * StaticData.TileSize, lastChank.y + y * StaticData.TileSize);
+                int tileId = (int)(long)position[1];
+                int x = tileId % 10;
+                int y = tileId / 10;
+                Vector2 chunkOrigin = new Vector2(StaticData.TileSize * StaticData.ColumnsInAMap * point.X, StaticData.TileSize * StaticData.RowsInAMap * point.Y);
+                Vector2 newPosition = new Vector2(chunkOrigin.x + x * StaticData.TileSize, chunkOrigin.y + y * StaticData.TileSize);
                 newPosition.x /= StaticData.PixelsPreMeter;
                 newPosition.x += 0.8f;
                 newPosition.y /= StaticData.PixelsPreMeter;
                 newPosition.y += 0.8f;
 
                 var map = sampleInfiniteWorldGame.TempMapStorage.GetMapAt(point);
-                var tile = map.GetTile(y2,y);
+                var tile = map.GetTile(x,y);
 
                 var bomb = Singleton<GUIManager>.Instance.GetConsumableManager();
                 if (bomb)
