@@ -1031,24 +1031,24 @@ public class SocketScript : Singleton<SocketScript>
                 newPosition.y += 0.75f;
 
                 int id = (int)(long)jsonParse["info"];
-                int amountElement = (int)(long)jsonParse["type"];
+                int treasureType = (int)(long)jsonParse["type"];
 
                 var bomb = Singleton<GUIManager>.Instance.GetConsumableManager();
                 if (bomb)
                 {
-                    bomb.SetTreasure(newPosition, id, amountElement, chunkId, tileId, depth);
+                    bomb.SetTreasure(newPosition, id, treasureType, chunkId, tileId, depth);
                 }
                 else
                 {
-                    if (amountElement == 1)
+                    if (treasureType == 1)
                     {
                         Singleton<ManagerObjectInMap>.Instance.AddDiamondBox(newPosition, id, chunkId, tileId, depth);
                     }
-                    else if (amountElement == 2)
+                    else if (treasureType == 2)
                     {
                         Singleton<ManagerObjectInMap>.Instance.AddArtefactGame(newPosition, id);
                     }
-                    else if (amountElement == 3)
+                    else if (treasureType == 3)
                     {
                         if (GUIManager.testVersion)
                             Debug.Log("Relics responce: " + id);
@@ -1065,17 +1065,17 @@ public class SocketScript : Singleton<SocketScript>
 
                 int chunkId = (int)(long)position[0];
                 int tileId = (int)(long)position[1];
-                int lvl = (int)(long)position[2];
+                int depth = (int)(long)position[2];
 
-                var stuFound = GameObject.FindGameObjectsWithTag("Items");
+                var taggedItems = GameObject.FindGameObjectsWithTag("Items");
                 bool isExist = false;
                 DiamondBoxItem diamondBox = null;
-                foreach (var item in stuFound)
+                foreach (var item in taggedItems)
                 {
                     diamondBox = item.GetComponent<DiamondBoxItem>();
                     if (diamondBox != null)
                     {
-                        if (diamondBox.EqualPosition(chunkId, tileId, lvl))
+                        if (diamondBox.EqualPosition(chunkId, tileId, depth))
                         {
                             isExist = true;
                             break;
@@ -1484,9 +1484,9 @@ public class SocketScript : Singleton<SocketScript>
                 }
                 else
                 {
-                    GameObject go = (GameObject)Instantiate(Resources.Load("Prefabs/WormObject"), new Vector3(newPosition.x, newPosition.y, -1), Quaternion.identity);
+                    GameObject worm = (GameObject)Instantiate(Resources.Load("Prefabs/WormObject"), new Vector3(newPosition.x, newPosition.y, -1), Quaternion.identity);
 
-                    tile.wormObject = go; 
+                    tile.wormObject = worm; 
                 }
             }
 
