@@ -365,13 +365,13 @@ public class SocketScript : Singleton<SocketScript>
 
     public void DestroyTile(Tile tile)
     {
-        int row = Utils.ConvertLocalChankToServer(tile.Chank.WorldQuadrant);
+        int chunkId = Utils.ConvertLocalChankToServer(tile.Chank.WorldQuadrant);
         Vector2 position = tile.Index;
         int x = (int)(position.x * 10 / 10);
         int y = (int)(position.y * 10 / 10);
-        int column = x + 10 * y;
-        string str = row + "," + column + "," + tile.CurrentLayerIndex;
-        string message = string.Format(@"{{""msgid"" : ""destroytile"", ""position"" : [{0}]}}", str);
+        int tileId = x + 10 * y;
+        string serverPosition = chunkId + "," + tileId + "," + tile.CurrentLayerIndex;
+        string message = string.Format(@"{{""msgid"" : ""destroytile"", ""position"" : [{0}]}}", serverPosition);
         SendToServer(message);
 
         Singleton<GameState>.Instance.Blocks--;
