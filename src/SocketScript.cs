@@ -102,7 +102,6 @@ public class SocketScript : Singleton<SocketScript>
             RetryAfterTime -= Time.deltaTime;
         }
         SocketResponse();
-        return;
     }
 
     public void GetNewBonus()
