@@ -74,8 +74,8 @@ public class TCPConnection : MonoBehaviour
 				}
 				while (reader != null)
 				{
-					Message m = Message.ReadFromStream(reader);
-					addItemToQueue(m);
+					Message message = Message.ReadFromStream(reader);
+					addItemToQueue(message);
 				}
 				lock (networkThread)
 				{
