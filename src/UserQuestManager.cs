@@ -33,43 +33,43 @@ public class UserQuestManager : MonoBehaviour
             Debug.Log("User Quest manager, поиск ссылок на объекты");
         }
 
-        UILabel[] childs = base.gameObject.GetComponentsInChildren<UILabel>();
+        UILabel[] labels = base.gameObject.GetComponentsInChildren<UILabel>();
 
-        foreach (UILabel child in childs)
+        foreach (UILabel label in labels)
         {
-            if (child.name.Equals("LabelWindows"))
+            if (label.name.Equals("LabelWindows"))
             {
-                labelWindows = child;
+                labelWindows = label;
             }
-            else if (child.name.Equals("LabelRewardTitle"))
+            else if (label.name.Equals("LabelRewardTitle"))
             {
-                labelRewardTitle = child;
+                labelRewardTitle = label;
             }
-            else if (child.name.Equals("LabelReward"))
+            else if (label.name.Equals("LabelReward"))
             {
-                labelReward = child;
+                labelReward = label;
             }
-            else if (child.name.Equals("LabelRewardButton"))
+            else if (label.name.Equals("LabelRewardButton"))
             {
-                labelRewardButton = child;
+                labelRewardButton = label;
             }
-            else if (child.name.Equals("Text1"))
+            else if (label.name.Equals("Text1"))
             {
-                labelQuest = child;
+                labelQuest = label;
             }
         }
 
-        UISprite[] childs1 = base.gameObject.GetComponentsInChildren<UISprite>();
+        UISprite[] sprites = base.gameObject.GetComponentsInChildren<UISprite>();
 
-        foreach (UISprite child1 in childs1)
+        foreach (UISprite sprite in sprites)
         {
-            if (child1.name.Equals("NPCIcon"))
+            if (sprite.name.Equals("NPCIcon"))
             {
-                iconNPC = child1;
+                iconNPC = sprite;
             }
-            else if (child1.name.Equals("RewardIcon"))
+            else if (sprite.name.Equals("RewardIcon"))
             {
-                iconReward = child1;
+                iconReward = sprite;
             }
 
         }
