@@ -19,7 +19,7 @@ namespace Fabric.Answers.Internal
             // as its single argument.
             this.javaObject.Call(methodName, new object[1]
             {
-                (object) eventInstance.javaObject
+                eventInstance.javaObject
             });
         }
     }
