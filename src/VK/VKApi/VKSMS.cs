@@ -10,16 +10,16 @@ namespace VK.VKApi
     {
         public static void SetSMSPrefix(string prefix, VK.Core.ResponseCallback callback)
         {
-            string apiMethodName = callback.Method.ToString().Remove(0, 5);
+            string methodName = callback.Method.ToString().Remove(0, 5);
             string request = "prefix:" + prefix;
-            VK.Core.JSCore.Api("setSMSPrefix", request, apiMethodName.Substring(0, apiMethodName.IndexOf('(')));
+            VK.Core.JSCore.Api("setSMSPrefix", request, methodName.Substring(0, methodName.IndexOf('(')));
         }
 
         public static void GetSMSPrefix(VK.Core.ResponseCallback callback)
         {
-            string apiMethodName = callback.Method.ToString().Remove(0, 5);
+            string methodName = callback.Method.ToString().Remove(0, 5);
             string request = string.Empty;
-            VK.Core.JSCore.Api("getSMSPrefix", request, apiMethodName.Substring(0, apiMethodName.IndexOf('(')));
+            VK.Core.JSCore.Api("getSMSPrefix", request, methodName.Substring(0, methodName.IndexOf('(')));
         }
     }
 }

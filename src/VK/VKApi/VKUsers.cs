@@ -17,14 +17,14 @@ namespace VK.VKApi
         {
             // Taken before the uid check so both branches pass the same bare callback name, e.g.
             // "Void OnUser(System.String)" becomes "OnUser".
-            string apiMethodName = callback.Method.ToString().Remove(0, 5);
+            string methodName = callback.Method.ToString().Remove(0, 5);
             if (uid == -1)
             {
-                JSCore.Api("isAppUser", string.Empty, apiMethodName.Substring(0, apiMethodName.IndexOf('(')));
+                JSCore.Api("isAppUser", string.Empty, methodName.Substring(0, methodName.IndexOf('(')));
             }
             else
             {
-                JSCore.Api("isAppUser", "uid:" + uid, apiMethodName.Substring(0, apiMethodName.IndexOf('(')));
+                JSCore.Api("isAppUser", "uid:" + uid, methodName.Substring(0, methodName.IndexOf('(')));
             }
         }
 
@@ -38,13 +38,13 @@ namespace VK.VKApi
         /// <param name="useDomains">For use domains to true</param>
         public static void GetProfiles(string users, UsrFields fields, NameCase nameCase, ResponseCallback callback, params bool[] useDomains)
         {
-            string apiMethodName = callback.Method.ToString().Remove(0, 5);
+            string methodName = callback.Method.ToString().Remove(0, 5);
 
             // Only the first useDomains flag counts: none or false sends the list as uids, true
             // sends it as domains. fields is dropped at none; otherwise its text loses spaces, so
             // a combined value printed as "x, y" goes out as "x,y". name_case is dropped at none.
             string request = ((useDomains.Length == 0 || (useDomains.Length != 0 && useDomains[0] == false)) ? "uids:" : "domains:") + users + (fields == UsrFields.none ? string.Empty : ";fields:" + fields.ToString().Replace(" ", string.Empty)) + (nameCase == NameCase.nom_Default ? string.Empty : ";name_case:" + nameCase);
-            JSCore.Api("getProfiles", request, apiMethodName.Substring(0, apiMethodName.IndexOf('(')));
+            JSCore.Api("getProfiles", request, methodName.Substring(0, methodName.IndexOf('(')));
         }
 
         /// <summary>
@@ -52,26 +52,26 @@ namespace VK.VKApi
         /// </summary>
         public static void GetUserBalance(ResponseCallback callback)
         {
-            string apiMethodName = callback.Method.ToString().Remove(0, 5);
-            JSCore.Api("getUserBalance", string.Empty, apiMethodName.Substring(0, apiMethodName.IndexOf('(')));
+            string methodName = callback.Method.ToString().Remove(0, 5);
+            JSCore.Api("getUserBalance", string.Empty, methodName.Substring(0, methodName.IndexOf('(')));
         }
 
         public static void GetUserSettings(ResponseCallback callback)
         {
-            string apiMethodName = callback.Method.ToString().Remove(0, 5);
-            JSCore.Api("getUserSettings", string.Empty, apiMethodName.Substring(0, apiMethodName.IndexOf('(')));
+            string methodName = callback.Method.ToString().Remove(0, 5);
+            JSCore.Api("getUserSettings", string.Empty, methodName.Substring(0, methodName.IndexOf('(')));
         }
 
         public static void GetGroups(ResponseCallback callback)
         {
-            string apiMethodName = callback.Method.ToString().Remove(0, 5);
-            JSCore.Api("getGroups", string.Empty, apiMethodName.Substring(0, apiMethodName.IndexOf('(')));
+            string methodName = callback.Method.ToString().Remove(0, 5);
+            JSCore.Api("getGroups", string.Empty, methodName.Substring(0, methodName.IndexOf('(')));
         }
 
         public static void GetGroupsFull(ResponseCallback callback)
         {
-            string apiMethodName = callback.Method.ToString().Remove(0, 5);
-            JSCore.Api("getGroupsFull", string.Empty, apiMethodName.Substring(0, apiMethodName.IndexOf('(')));
+            string methodName = callback.Method.ToString().Remove(0, 5);
+            JSCore.Api("getGroupsFull", string.Empty, methodName.Substring(0, methodName.IndexOf('(')));
         }
     }
     #endregion
