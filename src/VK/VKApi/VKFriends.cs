@@ -47,8 +47,8 @@ namespace VK.VKApi
 			//Достаём имя отправляемое метода для ответа
 			var back = callback.Method.ToString().Remove(0, 5);
 			// When uid is -1 an empty string is sent.
-			var Send = $"{(uid == -1 ? string.Empty : "uid:" + uid)}";
-			JSCore.Api("friends.getOnline", Send, back.Substring(0, back.IndexOf('(')));
+			var send = $"{(uid == -1 ? string.Empty : "uid:" + uid)}";
+			JSCore.Api("friends.getOnline", send, back.Substring(0, back.IndexOf('(')));
 		}
 		/**
          * GetMutual (API-метод)
