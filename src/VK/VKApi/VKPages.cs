@@ -37,11 +37,11 @@ namespace VK.VKApi
         }
 
         //Изменяет настройки доступа к странице.
-        public static void PagesSaveAccess(int pid, int gid, Privacy2 view, Privacy2 edit, ResponseCallback callback)
+        public static void PagesSaveAccess(int pid, int gid, PagePrivacy view, PagePrivacy edit, ResponseCallback callback)
         {
             // The callback name is derived the same way as in the other wrappers.
             var methodName = callback.Method.ToString().Remove(0, 5);
-            // Privacy2 values are written through enum ToString(), so the member name is sent, not
+            // PagePrivacy values are written through enum ToString(), so the member name is sent, not
             // its number.
             var parameters = "pid:" + pid + ";gid:" + gid + ";view:" + view + ";edit:" + edit;
             JSCore.Api("pages.saveAccess", parameters, methodName.Substring(0, methodName.IndexOf('(')));

@@ -3,10 +3,10 @@ using VK.VKApi;
 
 namespace VK.VKApi
 {
-	public enum Privacy2
+	public enum PagePrivacy
 	{
 		/// <summary>
-		/// OnlyLeaders is 0, so default(Privacy2) selects it rather than All, which is 2.
+		/// OnlyLeaders is 0, so default(PagePrivacy) selects it rather than All, which is 2.
 		/// </summary>
 		OnlyLeaders,
 		OnlyMembers,
