@@ -56,10 +56,10 @@ namespace VK.VKApi
         }
 
         //Осуществляет поиск вопросов по заданным параметрам.
-        public static void QuestionsSearch(string text, QSortType2 sort, int type, int need_profiles, NameCase name_case, int count, int offset, ResponseCallback callback)
+        public static void QuestionsSearch(string text, QSearchSortType sort, int type, int need_profiles, NameCase name_case, int count, int offset, ResponseCallback callback)
         {
             var methodName = callback.Method.ToString().Remove(0, 5);
-            // This has the same skip rules as QuestionsGet, but uses QSortType2 for sort and adds
+            // This has the same skip rules as QuestionsGet, but uses QSearchSortType for sort and adds
             // an int type.
             var parameters = (text.ToString() == string.Empty || text.ToString() == "-1" ? string.Empty : "text:" + text) +
                              (sort.ToString() == string.Empty || sort.ToString() == "-1" ? string.Empty : ";sort:" + sort) +

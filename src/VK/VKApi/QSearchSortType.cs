@@ -3,10 +3,10 @@ using VK.VKApi;
 
 namespace VK.VKApi
 {
-	public enum QSortType2
+	public enum QSearchSortType
 	{
 		/// <summary>
-		/// Date is 0, so an unset QSortType2 value means Date.
+		/// Date is 0, so an unset QSearchSortType value means Date.
 		/// </summary>
 		Date,
 		Comments
