@@ -1,6 +1,6 @@
 namespace VK.VKApi
 {
-	public enum VKs
+	public enum VKDefault
 	{
 		/// <summary>
 		/// All three names share -1, so ToString cannot tell which one was meant.
