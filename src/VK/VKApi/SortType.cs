@@ -1,6 +1,3 @@
-using System.Runtime.CompilerServices;
-using VK.VKApi;
-
 namespace VK.VKApi
 {
 	public enum SortType

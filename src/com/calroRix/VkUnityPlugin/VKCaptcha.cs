@@ -1,5 +1,4 @@
 using VK.Core;
-using com.calroRix.VkUnityPlugin;
 
 namespace com.calroRix.VkUnityPlugin
 {
