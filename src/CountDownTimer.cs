@@ -24,29 +24,29 @@ public class CountDownTimer : MonoBehaviour
 			{
 				myTimer -= Time.deltaTime;
 				// Whole days left; this is the default display.
-				var d = Mathf.FloorToInt(myTimer/86400);
-				var text = string.Empty;
+				var days = Mathf.FloorToInt(myTimer/86400);
+				var timeText = string.Empty;
 				if (showMinSec)
 				{
 					var minutes = Mathf.FloorToInt(myTimer/60f);
 					var seconds = Mathf.FloorToInt(myTimer - minutes*60);
-					text = string.Format("{0:0}:{1:00}", minutes, seconds);
+					timeText = string.Format("{0:0}:{1:00}", minutes, seconds);
 				}
 				else if (showHMS)
 				{
 					var hours = Mathf.FloorToInt(myTimer/3600f);
-					var minutes2 = Mathf.FloorToInt(myTimer/60f);
-					var seconds2 = Mathf.FloorToInt(myTimer - minutes2*60);
+					var totalMinutes = Mathf.FloorToInt(myTimer/60f);
+					var seconds = Mathf.FloorToInt(myTimer - totalMinutes*60);
 					// Minutes are total minus whole hours, e.g. 3725 s shows as 01:02:05.
-					text = string.Format("{0:00}:{1:00}:{2:00}", hours, minutes2 - hours*60,
-						seconds2);
+					timeText = string.Format("{0:00}:{1:00}:{2:00}", hours, totalMinutes - hours*60,
+						seconds);
 				}
 				else
 				{
-					text = string.Format("{0:0} {1}", d, 
-						Utils.GetDeclension(d, Localization.Get("countdown_day1"), Localization.Get("countdown_day2"), Localization.Get("countdown_day3")));
+					timeText = string.Format("{0:0} {1}", days, 
+						Utils.GetDeclension(days, Localization.Get("countdown_day1"), Localization.Get("countdown_day2"), Localization.Get("countdown_day3")));
 				}
-				NguiTimeLabel.text = text;
+				NguiTimeLabel.text = timeText;
 			}
 			// Triggerflag makes onFinished fire just once per start.
 			if ((myTimer <= 0.1) && (Triggerflag == 1))
