@@ -41,10 +41,10 @@ public class TestSpinWheel : MonoBehaviour {
 
 			// 5 × 360 + 37 = 1837 degrees: five full turns that stop at 37. RotateTo would go to
 			// that angle the nearer way round and lose turns, so the wheel adds what it lacks.
-			float number = (float)Mathf.Round(( timeRotate * 360f) +(float)37);
+			float targetAngle = Mathf.Round(( timeRotate * 360f) +37f);
 
 			iTween.RotateAdd(gameObject, iTween.Hash(
-				"amount",  new Vector3(0,0, number - transform.localEulerAngles.z),
+				"amount",  new Vector3(0,0, targetAngle - transform.localEulerAngles.z),
 				"time", timeRotate,
 				"isLocal", true,
 				"easeType", iTween.EaseType.easeOutQuad,
