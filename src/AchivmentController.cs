@@ -59,22 +59,22 @@ public class AchivmentController : MonoBehaviour {
 				// Each entry is "id-level-progress-target[-prize]"; for example "2-1-3-10-50"
 				// gives id 2, level 1, progress 3 of 10 and prize 50. Because '-' is the
 				// separator, no field can hold a negative number.
-				string[] elem = item.Split(new char[1] {'-'},StringSplitOptions.RemoveEmptyEntries);
+				string[] fields = item.Split(new char[1] {'-'},StringSplitOptions.RemoveEmptyEntries);
 				
 				// Entries with fewer than four fields are skipped without a row.
-				if (elem.Length >= 4) {
+				if (fields.Length >= 4) {
 					AchivmentRow itemRow = AddChild(AchivmentGrid, Template);
 					
-					itemRow.Name.text 				= IntToName			(int.Parse(elem[0]));
-					itemRow.Description.text 		= IntToDescription	(int.Parse(elem[0]), int.Parse(elem[3]));
+					itemRow.Name.text 				= IntToName			(int.Parse(fields[0]));
+					itemRow.Description.text 		= IntToDescription	(int.Parse(fields[0]), int.Parse(fields[3]));
 					
-					itemRow.Level.text				= elem[1];
-					itemRow.ProgressCountLabel.text = elem[2];
+					itemRow.Level.text				= fields[1];
+					itemRow.ProgressCountLabel.text = fields[2];
 					// Fill ratio of progress to target, so 3 and 10 give 0.3.
-					itemRow.Progress.value			= (float.Parse(elem[2]))/(float.Parse(elem[3]));
+					itemRow.Progress.value			= (float.Parse(fields[2]))/(float.Parse(fields[3]));
 					
-					itemRow.PrizeLabel.text			= elem.Length > 4 ? elem[4] : "";		
-					itemRow.Icon.spriteName			= "ach_"+elem[0];
+					itemRow.PrizeLabel.text			= fields.Length > 4 ? fields[4] : "";		
+					itemRow.Icon.spriteName			= "ach_"+fields[0];
 				}
 			}
 			
@@ -96,7 +96,7 @@ public class AchivmentController : MonoBehaviour {
 	/// Clones the inactive template under the grid, activates it and resets its scale to 1.
 	/// </summary>
 	private AchivmentRow AddChild(UIGrid parent, AchivmentRow instance) {
-		GameObject go = Instantiate(instance.gameObject) as GameObject;
+		GameObject go = Instantiate(instance.gameObject);
 		parent.AddChild(go.transform);
 		go.SetActive (true);
 		go.transform.localScale = Vector3.one;
