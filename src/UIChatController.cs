@@ -181,8 +181,8 @@ public class UIChatController : MonoBehaviour
         // Remove old rows
         for (int i = 0; i < Grid.transform.childCount; i++)
         {
-            Transform go = Grid.transform.GetChild(i);
-            Destroy(go.gameObject);
+            Transform child = Grid.transform.GetChild(i);
+            Destroy(child.gameObject);
         }
 
         curretRows.Clear();
@@ -191,14 +191,14 @@ public class UIChatController : MonoBehaviour
         if (Singleton<PlayerStat>.Instance != null)
         {
             // reset flags messageProcessed
-            foreach (var ms in Singleton<PlayerStat>.Instance.ChatMessages)
-            { ms.messageProcessed = false; }
+            foreach (var message in Singleton<PlayerStat>.Instance.ChatMessages)
+            { message.messageProcessed = false; }
         }
     }
 
     private UIMessageRow AddChild(UIGrid parent, UIMessageRow instance)
     {
-        GameObject go = (GameObject)Instantiate(instance.gameObject);
+        GameObject go = Instantiate(instance.gameObject);
         parent.AddChild(go.transform);
         go.transform.localScale = Vector3.one;
         return go.GetComponent<UIMessageRow>();
