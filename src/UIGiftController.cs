@@ -72,17 +72,17 @@ public class UIGiftController : MonoBehaviour
         // Destroy is deferred to the end of the frame, so childCount stays fixed while iterating.
         for (int i = 0; i < Grid.transform.childCount; i++)
         {
-            Transform go = Grid.transform.GetChild(i);
-            Destroy(go.gameObject);
+            Transform child = Grid.transform.GetChild(i);
+            Destroy(child.gameObject);
         }
     }
 
     public void GetCurrentGift(GameObject row)
     {
-        UIGiftRow newRow = row.GetComponent<UIGiftRow>();
-        if (newRow != null)
+        UIGiftRow giftRow = row.GetComponent<UIGiftRow>();
+        if (giftRow != null)
         {
-            long bonusId = Convert.ToInt64(newRow.giftId);
+            long bonusId = Convert.ToInt64(giftRow.giftId);
             Singleton<SocketScript>.Instance.GetGift(bonusId);
             // Rows are cleared now and rebuilt when the gift status response arrives.
             OnDisable();
@@ -140,7 +140,7 @@ public class UIGiftController : MonoBehaviour
 
     private UIGiftRow AddChild(UIGrid parent, UIGiftRow instance)
     {
-        GameObject go = (GameObject)Instantiate(instance.gameObject);
+        GameObject go = Instantiate(instance.gameObject);
         parent.AddChild(go.transform);
         go.SetActive(true);
         go.transform.localScale = Vector3.one;
