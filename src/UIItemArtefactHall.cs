@@ -36,11 +36,11 @@ public class UIItemArtefactHall : MonoBehaviour {
 
 		for (int i = 0; i < artefacts.Split('-').Length; i++) {
 
-			int countString = int.Parse(artefacts.Split('-')[i]);
+			int itemCount = int.Parse(artefacts.Split('-')[i]);
 
 
 			// Items with a count of zero are dimmed to 0.3 and are not counted as owned.
-			if (countString == 0)
+			if (itemCount == 0)
 			{
 				labelsItemsCount[i].alpha = 0.3f;
 				spritesItems[i].alpha = 0.3f;
@@ -54,14 +54,14 @@ public class UIItemArtefactHall : MonoBehaviour {
 
 			}
 
-			labelsItemsCount[i].text = countString.ToString();
+			labelsItemsCount[i].text = itemCount.ToString();
 			
 			//если текущее количество какого либо предмета меньше чем у прежде посчитанного, то минимальное количество
 			//артефактов меняется в меньшую сторону
 			
-			if (countString < minCount)
+			if (itemCount < minCount)
 			{
-				minCount = countString;
+				minCount = itemCount;
 			}
 			
 			
@@ -101,9 +101,9 @@ public class UIItemArtefactHall : MonoBehaviour {
 		
 		for (int i = 0; i < labelsItemsCount.Length; i++) {
 			
-			int countString = int.Parse(labelsItemsCount[i].text);
+			int itemCount = int.Parse(labelsItemsCount[i].text);
 			
-			if (countString == 0)
+			if (itemCount == 0)
 			{
 				labelsItemsCount[i].alpha = 0.3f;
 				spritesItems[i].alpha = 0.3f;
@@ -120,9 +120,9 @@ public class UIItemArtefactHall : MonoBehaviour {
 		
 			//если текущее количество какого либо предмета меньше чем у прежде посчитанного, то минимальное количество
 			//артефактов меняется в меньшую сторону
-			if (countString < minCount)
+			if (itemCount < minCount)
 			{
-				minCount = countString;
+				minCount = itemCount;
 			}
 	
 			
