@@ -159,10 +159,10 @@ public class ShowHideiTweenPanelZoom : Singleton<ShowHideiTweenPanelZoom> {
 
         // For oldstate 2 and newstate 3 this reads "global_event2_message1", "global_event2_name",
         // "global_event_message2" and "global_event3_name".
-        string text = Localization.Get("global_event_someone") + " " + Localization.Get("global_event" + oldstate + "_message1");
+        string message = Localization.Get("global_event_someone") + " " + Localization.Get("global_event" + oldstate + "_message1");
 
         if (newstate < 7) {
-            text += Localization.Get ("global_event" + oldstate + "_name") + Localization.Get ("global_event_message2") +
+            message += Localization.Get ("global_event" + oldstate + "_name") + Localization.Get ("global_event_message2") +
             Localization.Get ("global_event" + newstate + "_name") + "!";
         }
         // State 8 also starts a countdown of timerTime seconds, 60 by default.
@@ -171,10 +171,10 @@ public class ShowHideiTweenPanelZoom : Singleton<ShowHideiTweenPanelZoom> {
             labelTimer.gameObject.SetActive (true);
             labelTimer.text = timerTime.ToString ();
             visibleTimerTime = timerTime;
-            text += Localization.Get ("global_event" + newstate + "_message1");
+            message += Localization.Get ("global_event" + newstate + "_message1");
 
         }
-        labelQuestComplete.text = text;
+        labelQuestComplete.text = message;
         labelQuestComplete.gameObject.SetActive (true);
         // A new message restarts the 5 second display; StealDiamondsMessage shares this label and
         // timer.
