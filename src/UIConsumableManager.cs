@@ -72,9 +72,9 @@ public class UIConsumableManager : Singleton<UIConsumableManager> {
 			if (GetConsumableCount().Equals("0")) {
 				Singleton<GUIManager>.Instance.ShowScreenStorePicks(2);
 			} else {
-				GameObject[] consumableobject = GameObject.FindGameObjectsWithTag("Consumable");
+				GameObject[] consumables = GameObject.FindGameObjectsWithTag("Consumable");
 				
-				if (consumableobject.Length == 0) {
+				if (consumables.Length == 0) {
 					isActive = true;
 					
 				}
@@ -164,9 +164,9 @@ public class UIConsumableManager : Singleton<UIConsumableManager> {
 	/// </summary>
 	public bool CanUseConsumable(){
 
-		GameObject[] consumableobject = GameObject.FindGameObjectsWithTag("Consumable");
+		GameObject[] consumables = GameObject.FindGameObjectsWithTag("Consumable");
 		
-		if (isActive == true && (consumableobject.Length == 0 ))
+		if (isActive == true && (consumables.Length == 0 ))
 		{
 	
 			return true;
