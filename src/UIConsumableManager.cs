@@ -111,7 +111,7 @@ public class UIConsumableManager : Singleton<UIConsumableManager> {
 
 			int id = int.Parse(itemstring.Split('-')[1]);
 			
-			if (type == 5 && id == currentConsumable) {
+			if (type == (int)ItemsType.CONSUMABLE && id == currentConsumable) {
 				return itemstring.Split('-')[2];
 			}
 			
