@@ -55,8 +55,8 @@ public class ButtonBrightness : MonoBehaviour
         // A button that is already fully bright does not restart the hover tween.
         if (!Mathf.Approximately(shininess, shininessEnd))
         {
-            foreach (var obj in objects)
-                obj.atlas = materialHover;
+            foreach (var sprite in objects)
+                sprite.atlas = materialHover;
 			isHover = true;
             HoverAnimation();
         }
@@ -97,9 +97,9 @@ public class ButtonBrightness : MonoBehaviour
     {
 		if (isHover){
 			shininess = i;
-			foreach (var obj in objects)
-			    if (obj.drawCall != null && obj.drawCall.dynamicMaterial != null)
-			        obj.drawCall.dynamicMaterial.SetFloat("_Bright", shininess);
+			foreach (var sprite in objects)
+			    if (sprite.drawCall != null && sprite.drawCall.dynamicMaterial != null)
+			        sprite.drawCall.dynamicMaterial.SetFloat("_Bright", shininess);
 		}
     }
 }
