@@ -49,10 +49,10 @@ public class UIScrollStore : MonoBehaviour
             transform.localPosition = after;
             // NGUI scroll panels must move clipOffset opposite to the transform, or the content
             // slides out of the clip rect.
-            Vector3 constraint = after - before;
+            Vector3 move = after - before;
             Vector2 co = gameObject.GetComponent<UIPanel>().clipOffset;
-            co.x -= constraint.x;
-            co.y -= constraint.y;
+            co.x -= move.x;
+            co.y -= move.y;
             gameObject.GetComponent<UIPanel>().clipOffset = co;
         }
     }
