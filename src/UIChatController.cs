@@ -127,22 +127,22 @@ public class UIChatController : MonoBehaviour
                 // A sender who already has a row gets the name and avatar copied from that first
                 // row. The copy waits until the first row's avatar texture exists, unless that row
                 // has no avatar to load.
-                UIMessageRow exist = null;
-                if (curretRows.TryGetValue(msg.UId, out exist))
+                UIMessageRow firstRow = null;
+                if (curretRows.TryGetValue(msg.UId, out firstRow))
                 {
                     // Copied here so the deferred callback shows this message's text.
-                    var closuredMsg = msg.Message;
-                    StartCoroutine(CheckAndDo(() => { return exist.Avatar.mainTexture != null || string.IsNullOrEmpty(exist.urlAvatar); }, () =>
+                    var messageText = msg.Message;
+                    StartCoroutine(CheckAndDo(() => { return firstRow.Avatar.mainTexture != null || string.IsNullOrEmpty(firstRow.urlAvatar); }, () =>
                     {
                         // Names longer than 8 characters are cut for the name label, e.g.
                         // "Alexander1" becomes "Alexande". The message line keeps the full name.
-                        newRow.Name.text = exist.Name.text.Length > 8 ? exist.Name.text.Remove(8) : exist.Name.text;
+                        newRow.Name.text = firstRow.Name.text.Length > 8 ? firstRow.Name.text.Remove(8) : firstRow.Name.text;
                         // [E0E0E0]…[-] is NGUI colour markup that tints only the name.
-                        newRow.Message.text = string.Format("[E0E0E0]{0}:[-]  {1}", msg.uname, closuredMsg);
-                        newRow.Avatar.mainTexture = exist.Avatar.mainTexture;
-                        newRow.Avatar.aspectRatio = exist.Avatar.aspectRatio;
-                        newRow.Avatar.height = exist.Avatar.height;
-                        newRow.Avatar.width = exist.Avatar.width;
+                        newRow.Message.text = string.Format("[E0E0E0]{0}:[-]  {1}", msg.uname, messageText);
+                        newRow.Avatar.mainTexture = firstRow.Avatar.mainTexture;
+                        newRow.Avatar.aspectRatio = firstRow.Avatar.aspectRatio;
+                        newRow.Avatar.height = firstRow.Avatar.height;
+                        newRow.Avatar.width = firstRow.Avatar.width;
                         newRow.gameObject.SetActive(true);
                         Grid.Reposition();
                         Debug.Log("exist msg");
