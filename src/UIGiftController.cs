@@ -82,20 +82,20 @@ public class UIGiftController : MonoBehaviour
         UIGiftRow giftRow = row.GetComponent<UIGiftRow>();
         if (giftRow != null)
         {
-            long bonusId = Convert.ToInt64(giftRow.giftId);
-            Singleton<SocketScript>.Instance.GetGift(bonusId);
+            long giftId = Convert.ToInt64(giftRow.giftId);
+            Singleton<SocketScript>.Instance.GetGift(giftId);
             // Rows are cleared now and rebuilt when the gift status response arrives.
             OnDisable();
 
-            SocketScript.ResponseStatusGifts OnResponseStatusGifts = null;
-            OnResponseStatusGifts = (long timeleftsend, List<object> gifts) =>
+            SocketScript.ResponseStatusGifts rebuildRows = null;
+            rebuildRows = (long timeleftsend, List<object> gifts) =>
             {
                 OnEnable();
                 // One-shot: this sets the whole delegate to null, which removes every subscriber,
                 // not just this one.
                 Singleton<SocketScript>.Instance.OnResponseStatusGifts = null;
             };
-            Singleton<SocketScript>.Instance.OnResponseStatusGifts += OnResponseStatusGifts;
+            Singleton<SocketScript>.Instance.OnResponseStatusGifts += rebuildRows;
             Singleton<SocketScript>.Instance.GetGiftStatus();
         }
     }
