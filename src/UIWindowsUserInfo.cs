@@ -21,18 +21,18 @@ public class UIWindowsUserInfo : MonoBehaviour
             inVK = true;
         }
 
-        UIButtonScale[] childs = base.gameObject.GetComponentsInChildren<UIButtonScale>();
-        foreach (UIButtonScale child in childs)
+        UIButtonScale[] buttons = base.gameObject.GetComponentsInChildren<UIButtonScale>();
+        foreach (UIButtonScale button in buttons)
         {
             // Only the first matching button is hidden, so at most one is turned off.
-            if (child.gameObject.name.Contains("ButtonFbPage") && inVK)
+            if (button.gameObject.name.Contains("ButtonFbPage") && inVK)
             {
-                child.gameObject.SetActive(false);
+                button.gameObject.SetActive(false);
                 break;
             }
-            else if (child.gameObject.name.Contains("ButtonVkPage") && !inVK)
+            else if (button.gameObject.name.Contains("ButtonVkPage") && !inVK)
             {
-                child.gameObject.SetActive(false);
+                button.gameObject.SetActive(false);
                 break;
             }
         }
