@@ -87,9 +87,9 @@ namespace game.battle
                 {
                     if (listFightingMonsters[i].GetInt(PersonParamType.HIT_POINT) <= 0)
                     {
-                        IMonster temp = listFightingMonsters[i];
-                        listFightingMonsters.Remove(temp);
-                        temp.DeleteMonster();
+                        IMonster monster = listFightingMonsters[i];
+                        listFightingMonsters.Remove(monster);
+                        monster.DeleteMonster();
                     }
                 }
                 //you win
@@ -176,7 +176,7 @@ namespace game.battle
         /* конструктор монстров */
         private void GetMonster(int idMonster, int countMonster)
         {
-            GameObject monsterPref = Instantiate(prefabsList[idMonster], groupOfMonsters);
+            GameObject monsterObject = Instantiate(prefabsList[idMonster], groupOfMonsters);
             float x = 0f;
             // Slots 0, 1 and 2 sit at x 0, -2 and 2. Any further monster also lands at x 0.
             switch (countMonster)
@@ -197,9 +197,9 @@ namespace game.battle
                         break;
                     }
             }
-            monsterPref.transform.localPosition = new Vector3(x, 0f, 0f);
+            monsterObject.transform.localPosition = new Vector3(x, 0f, 0f);
 
-            IMonster monster = monsterPref.GetComponent<IMonster>();
+            IMonster monster = monsterObject.GetComponent<IMonster>();
             listFightingMonsters.Add(monster);
             monster.SetParam(listFightingMonsters.Count - 1, idMonster);
         }
