@@ -16,10 +16,10 @@ namespace game.battle
         private BattleManager battleManager;
         void Awake()
         {
-            GameObject tempGameObj = GameObject.FindGameObjectWithTag("GameController");
-            if (tempGameObj != null)
+            GameObject gameControllerObject = GameObject.FindGameObjectWithTag("GameController");
+            if (gameControllerObject != null)
             {
-                battleManager = tempGameObj.GetComponent<BattleManager>();
+                battleManager = gameControllerObject.GetComponent<BattleManager>();
             }
         }
 

@@ -200,8 +200,8 @@ namespace game.battle
             animator = this.GetComponent<Animator>();
             timeDelay = timePeriod;
             partSys = this.GetComponent<ParticleSystem>();
-            GameObject tempGameObj = GameObject.FindGameObjectWithTag("GameController");
-            gameController = tempGameObj.GetComponent<BattleCliker2Manager>();
+            GameObject gameControllerObject = GameObject.FindGameObjectWithTag("GameController");
+            gameController = gameControllerObject.GetComponent<BattleCliker2Manager>();
             if (gameController != null)
             {
                 playerObject = gameController.player;
