@@ -11,9 +11,9 @@ namespace game.battle
     {
         private Dictionary<PersonParamType, int> playerParam = new Dictionary<PersonParamType, int>();
         private bool destroy = false;
-        private float deltaTime = 1.0f;
+        private float timeSinceAttack = 1.0f;
         private Animator anim;
-        private Animation anim2;
+        private Animation legacyAnim;
         #region PlayerParam
 
         public void ChangeParam(PersonParamType type, bool value)
@@ -81,7 +81,7 @@ namespace game.battle
         void Awake()
         {
             anim = this.GetComponent<Animator>();
-            anim2 = this.GetComponent<Animation>();
+            legacyAnim = this.GetComponent<Animation>();
         }
 
         // Update is called once per frame
@@ -94,9 +94,9 @@ namespace game.battle
                 destroy = true;
                 DestroyObject(this.gameObject);
             }
-            if (deltaTime < 1f)
+            if (timeSinceAttack < 1f)
             {
-                deltaTime += Time.deltaTime;
+                timeSinceAttack += Time.deltaTime;
             }
         }
 
@@ -108,9 +108,9 @@ namespace game.battle
             if (anim != null && anim.GetBool("attack") == false)
             {
                 anim.SetBool("attack", true);
-                deltaTime = 0f;
+                timeSinceAttack = 0f;
             }
-            else if (anim != null && anim.GetBool("attack") == true && deltaTime >= 1)
+            else if (anim != null && anim.GetBool("attack") == true && timeSinceAttack >= 1)
             {
                 AnimateAttackEnd();
             }
