@@ -255,16 +255,16 @@ namespace game.battle
             string path = string.Empty;
             switch (itemType)
             {
-                case 1:
+                case (int)ItemsType.MOVE:
                     path = "moves_";
                     break;
-                case 2:
+                case (int)ItemsType.PICK:
                     path = "pick_";
                     break;
-                case 3:
+                case (int)ItemsType.BUFF:
                     path = "buff_";
                     break;
-                case 5:
+                case (int)ItemsType.CONSUMABLE:
                     path = "ri_";
                     break;
             }
