@@ -6,7 +6,7 @@ namespace game.battle
 		void EndDamageAnimation ();
 		void SetParam (int index, int lvl);
 		
-		void SetDamage (int attack);
+		void SetDamage (int damage);
 		
 		/// <summary>
 		/// These Get methods return void, so any result has to arrive another way.
