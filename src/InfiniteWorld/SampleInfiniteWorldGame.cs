@@ -92,7 +92,7 @@ namespace InfiniteWorld
 
       StaticData.prefabShadowB = prefabShadowB;
       StaticData.prefabShadowL = prefabShadowL;
-      StaticData.prefabsHadowU = prefabsHadowU;
+      StaticData.prefabShadowU = prefabsHadowU;
 
 
 

@@ -38,7 +38,7 @@ namespace InfiniteWorld
 
     public static GameObject prefabShadowL { get; set; }
 
-    public static GameObject prefabsHadowU { get; set; }
+    public static GameObject prefabShadowU { get; set; }
 
     public static GameObject[] prefabsObjectInTile { get; set; }
 
