@@ -132,7 +132,7 @@ namespace InfiniteWorld
 
         public tk2dBatchedSprite _spriteShadowBR;
 
-        public tk2dBatchedSprite _spriteSHadowBL;
+        public tk2dBatchedSprite _spriteShadowBL;
 
         public bool noDigIcon;
 
@@ -1770,18 +1770,18 @@ namespace InfiniteWorld
                     this._spriteShadowBR.position = _buttomLeftSprite;
                     this._map.spritesShadow.Add(_spriteShadowBR);
 
-                    _spriteSHadowBL = new tk2dBatchedSprite();
-                    this._spriteSHadowBL.name = (int)Index.x + "_" + (int)Index.y;
-                    this._spriteSHadowBL.type = tk2dBatchedSprite.Type.EmptyGameObject;
-                    this._spriteSHadowBL.spriteCollection = StaticData.CollectionData;
-                    this._spriteSHadowBL.position = _buttomLeftSprite;
-                    this._map.spritesShadow.Add(_spriteSHadowBL);
+                    _spriteShadowBL = new tk2dBatchedSprite();
+                    this._spriteShadowBL.name = (int)Index.x + "_" + (int)Index.y;
+                    this._spriteShadowBL.type = tk2dBatchedSprite.Type.EmptyGameObject;
+                    this._spriteShadowBL.spriteCollection = StaticData.CollectionData;
+                    this._spriteShadowBL.position = _buttomLeftSprite;
+                    this._map.spritesShadow.Add(_spriteShadowBL);
                 }
 
                 // The edge cases stretch the sprite by 7.5 on y. Resetting here keeps the corner
                 // and inner-corner cases from inheriting that stretch.
                 this._spriteShadowTL.baseScale.Set(1f, 1f, 1);
-                this._spriteSHadowBL.baseScale.Set(1f, 1f, 1);
+                this._spriteShadowBL.baseScale.Set(1f, 1f, 1);
                 this._spriteShadowBR.baseScale.Set(1f, 1f, 1);
                 this._spriteShadowTR.baseScale.Set(1f, 1f, 1);
 
@@ -1792,45 +1792,45 @@ namespace InfiniteWorld
                     // 3 (both sides open, diagonal not) uses the inner-corner sprite.
                     if (CalculateTransistionButtomLeft(this._currentLayerIndex, isLava) == 7)
                     {
-                        _spriteSHadowBL.type = tk2dBatchedSprite.Type.EmptyGameObject;
+                        _spriteShadowBL.type = tk2dBatchedSprite.Type.EmptyGameObject;
                     }
 
                     // Each check calls the mask function again. The mask reads only neighbour
                     // state, so repeated calls give the same value within this pass.
                     if (CalculateTransistionButtomLeft(this._currentLayerIndex, isLava) == -1 || CalculateTransistionButtomLeft(this._currentLayerIndex, isLava) == 4)
                     {
-                        _spriteSHadowBL.type = tk2dBatchedSprite.Type.Sprite;
-                        _spriteSHadowBL.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_b");
-                        _spriteSHadowBL.position = _buttomLeftSprite;
+                        _spriteShadowBL.type = tk2dBatchedSprite.Type.Sprite;
+                        _spriteShadowBL.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_b");
+                        _spriteShadowBL.position = _buttomLeftSprite;
 
-                        (_spriteSHadowBL.rotation.eulerAngles) = new Vector3(0f, 0f, 90);
+                        (_spriteShadowBL.rotation.eulerAngles) = new Vector3(0f, 0f, 90);
                     }
 
                     if (CalculateTransistionButtomLeft(this._currentLayerIndex, isLava) == 1 || CalculateTransistionButtomLeft(this._currentLayerIndex, isLava) == 5)
                     {
-                        _spriteSHadowBL.type = tk2dBatchedSprite.Type.Sprite;
-                        _spriteSHadowBL.position = new Vector3(_buttomLeftSprite.x + 0.25f, _buttomLeftSprite.y + 0.75f, 0f);
-                        _spriteSHadowBL.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_l");
-                        _spriteSHadowBL.baseScale = new Vector3(1f, 7.5f, 1f);
-                        (_spriteSHadowBL.rotation.eulerAngles) = new Vector3(0f, 0f, 0);
+                        _spriteShadowBL.type = tk2dBatchedSprite.Type.Sprite;
+                        _spriteShadowBL.position = new Vector3(_buttomLeftSprite.x + 0.25f, _buttomLeftSprite.y + 0.75f, 0f);
+                        _spriteShadowBL.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_l");
+                        _spriteShadowBL.baseScale = new Vector3(1f, 7.5f, 1f);
+                        (_spriteShadowBL.rotation.eulerAngles) = new Vector3(0f, 0f, 0);
                     }
 
                     if (CalculateTransistionButtomLeft(this._currentLayerIndex, isLava) == 6 || CalculateTransistionButtomLeft(this._currentLayerIndex, isLava) == 2)
                     {
-                        _spriteSHadowBL.type = tk2dBatchedSprite.Type.Sprite;
-                        _spriteSHadowBL.position = new Vector3(_buttomLeftSprite.x, _buttomLeftSprite.y + 0.25f, 0f);
-                        _spriteSHadowBL.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_l");
-                        _spriteSHadowBL.baseScale = new Vector3(1f, 7.5f, 1f);
-                        (_spriteSHadowBL.rotation.eulerAngles) = new Vector3(0f, 0f, 90);
+                        _spriteShadowBL.type = tk2dBatchedSprite.Type.Sprite;
+                        _spriteShadowBL.position = new Vector3(_buttomLeftSprite.x, _buttomLeftSprite.y + 0.25f, 0f);
+                        _spriteShadowBL.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_l");
+                        _spriteShadowBL.baseScale = new Vector3(1f, 7.5f, 1f);
+                        (_spriteShadowBL.rotation.eulerAngles) = new Vector3(0f, 0f, 90);
                     }
 
                     if (CalculateTransistionButtomLeft(this._currentLayerIndex, isLava) == 3)
                     {
-                        _spriteSHadowBL.type = tk2dBatchedSprite.Type.Sprite;
-                        _spriteSHadowBL.position = _buttomLeftSprite;
-                        _spriteSHadowBL.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_u");
+                        _spriteShadowBL.type = tk2dBatchedSprite.Type.Sprite;
+                        _spriteShadowBL.position = _buttomLeftSprite;
+                        _spriteShadowBL.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_u");
 
-                        (_spriteSHadowBL.rotation.eulerAngles) = new Vector3(0f, 0f, 90);
+                        (_spriteShadowBL.rotation.eulerAngles) = new Vector3(0f, 0f, 90);
                     }
 
                 }
@@ -1977,8 +1977,8 @@ namespace InfiniteWorld
                 if (_spriteShadowTL != null)
                     _spriteShadowTL.relativeMatrix.SetTRS(_spriteShadowTL.position, _spriteShadowTL.rotation, Vector3.one);
 
-                if (_spriteSHadowBL != null)
-                    _spriteSHadowBL.relativeMatrix.SetTRS(_spriteSHadowBL.position, _spriteSHadowBL.rotation, Vector3.one);
+                if (_spriteShadowBL != null)
+                    _spriteShadowBL.relativeMatrix.SetTRS(_spriteShadowBL.position, _spriteShadowBL.rotation, Vector3.one);
 
                 if (_spriteShadowBR != null)
                     _spriteShadowBR.relativeMatrix.SetTRS(_spriteShadowBR.position, _spriteShadowBR.rotation, Vector3.one);
