@@ -343,8 +343,8 @@ namespace InfiniteWorld
 
                 // TileData is laid out row by row, 10 tiles wide. For example, tile (3, 2) is
                 // entry 3 + 10 * 2 = 23.
-                int countS = absX + 10 * absY;
-                List<object> tileArray = (List<object>)_map.TileData[countS];
+                int idTile = absX + 10 * absY;
+                List<object> tileArray = (List<object>)_map.TileData[idTile];
 
                 if (GUIManager.testVersion)
                     Debug.Log("size: " + tileArray.Count + "; " + tileArray.ToString());
@@ -403,8 +403,8 @@ namespace InfiniteWorld
                 int absX = (int)(Index.x * 10 / 10);
                 int absY = (int)(Index.y * 10 / 10);
 
-                int countS = absX + 10 * absY;
-                List<object> tileArray = (List<object>)_map.TileData[countS];
+                int idTile = absX + 10 * absY;
+                List<object> tileArray = (List<object>)_map.TileData[idTile];
 
                 long type = (long)tileArray[3] * 10 + (long)tileArray[4];
                 type--;
@@ -518,18 +518,18 @@ namespace InfiniteWorld
             // chunk and tile slot, and no damage is applied here.
             if (Singleton<UIConsumableManager>.Instance.CanUseConsumable())
             {
-                int WorldQuadrant = Utils.ConvertLocalChankToServer(Chank.WorldQuadrant);
+                int idChank = Utils.ConvertLocalChankToServer(Chank.WorldQuadrant);
                 Vector2 index = this.Index;
 
                 int absX = (int)(index.x * 10 / 10);
                 int absY = (int)(index.y * 10/10);
                 
                 // Same row-by-row slot as TileData: x + 10 * y.
-                int countS = absX + 10 * absY;
+                int idTile = absX + 10 * absY;
 
                 int idConsumable = Singleton<UIConsumableManager>.Instance.GetIDConsumable();
 
-                Singleton<SocketScript>.Instance.UseEquipment(WorldQuadrant, countS, idConsumable);
+                Singleton<SocketScript>.Instance.UseEquipment(idChank, idTile, idConsumable);
                 return true;
             }
 
@@ -543,7 +543,7 @@ namespace InfiniteWorld
                 this._currentStateDestruction += forceOfDestruction;
             bool result = false;
             // Config entry 9 holds the ten crack stages, indexed 0 to 9.
-            byte id = 9;
+            byte crackConfigId = 9;
 
             // & binds tighter than &&, so this reads (CanDig() & no object) && _showCrack. With
             // the non-short-circuit &, CanDig runs on every hit.
@@ -556,7 +556,7 @@ namespace InfiniteWorld
                     this._spriteCrack.type = tk2dBatchedSprite.Type.Sprite;
                     // Stage = damage * floor(10 / cost). For example, with cost 3 and damage 2:
                     // floor(3.33) = 3, so stage 6.
-                    this._spriteCrack.spriteId = Singleton<ConfigObject>.Instance.ListDetailOnTilesConfig[id].idSpriteSate[this._currentStateDestruction * Mathf.FloorToInt(10 / (float)AmountOfDestruction)];
+                    this._spriteCrack.spriteId = Singleton<ConfigObject>.Instance.ListDetailOnTilesConfig[crackConfigId].idSpriteSate[this._currentStateDestruction * Mathf.FloorToInt(10 / (float)AmountOfDestruction)];
                     Singleton<EffectManager>.Instance.AddEffectHit(Type, (Vector2)this._spriteCrack.position);
                 }
                 else
@@ -583,7 +583,7 @@ namespace InfiniteWorld
                 int state = _currentStateDestruction * Mathf.FloorToInt(10 / (float)AmountOfDestruction);
                 if (state > 9)
                     state = 9;
-                this._spriteCrack.spriteId = Singleton<ConfigObject>.Instance.ListDetailOnTilesConfig[id].idSpriteSate[state];
+                this._spriteCrack.spriteId = Singleton<ConfigObject>.Instance.ListDetailOnTilesConfig[crackConfigId].idSpriteSate[state];
 
                 this._spriteCrack.position = new Vector3(_centerSprite.x, _centerSprite.y, 0);
                 this._spriteCrack.relativeMatrix.SetTRS(this._spriteCrack.position, this._spriteCrack.rotation, Vector3.one);
