@@ -634,7 +634,7 @@ namespace InfiniteWorld
         {
             // A neighbour counts when its layer is at least this tile's, when it is at the surface
             // while this tile is on layer 1, or when its type byte is 0 or 1 (the empty kinds).
-            int countClick = 0;
+            int openNeighbours = 0;
             int x = (int)Index.x;
             int y = (int)Index.y;
             // Tiles is indexed [x, y] while h and w come from dimensions 0 and 1. The bounds
@@ -647,13 +647,13 @@ namespace InfiniteWorld
             if (x - 1 >= 0 && x - 1 < w && y + 1 >= 0 && y + 1 < h)
             {
                 if (_map.Tiles[x - 1, y + 1].CurrentLayerIndex >= this._currentLayerIndex)
-                    countClick++;
+                    openNeighbours++;
                 else if (_map.Tiles[x - 1, y + 1].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                    countClick++;
+                    openNeighbours++;
                 else if ((byte)_map.Tiles[x - 1, y + 1].Type == 0)
-                    countClick++;
+                    openNeighbours++;
                 else if ((byte)_map.Tiles[x - 1, y + 1].Type == 1)
-                    countClick++;
+                    openNeighbours++;
             }
             else if (x - 1 == -1 && y + 1 == h)
             {
@@ -664,13 +664,13 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 + (x - 1), 10 - (y + 1)].CurrentLayerIndex >= this._currentLayerIndex)
-                        countClick++;
+                        openNeighbours++;
                     else if (target.Tiles[10 + (x - 1), 10 - (y + 1)].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 + (x - 1), 10 - (y + 1)].Type == 0)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 + (x - 1), 10 - (y + 1)].Type == 1)
-                        countClick++;
+                        openNeighbours++;
                 }
             }
             else if (y + 1 == h)
@@ -680,13 +680,13 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[x - 1, 10 - (y + 1)].CurrentLayerIndex >= this._currentLayerIndex)
-                        countClick++;
+                        openNeighbours++;
                     else if (target.Tiles[x - 1, 10 - (y + 1)].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[x - 1, 10 - (y + 1)].Type == 0)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[x - 1, 10 - (y + 1)].Type == 1)
-                        countClick++;
+                        openNeighbours++;
                 }
             }
             else
@@ -696,13 +696,13 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 + (x - 1), (y + 1)].CurrentLayerIndex >= this._currentLayerIndex)
-                        countClick++;
+                        openNeighbours++;
                     else if (target.Tiles[10 + (x - 1), (y + 1)].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 + (x - 1), (y + 1)].Type == 0)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 + (x - 1), (y + 1)].Type == 1)
-                        countClick++;
+                        openNeighbours++;
                 }
             }
 
@@ -710,13 +710,13 @@ namespace InfiniteWorld
             {
 
                 if (_map.Tiles[x, y + 1].CurrentLayerIndex >= this._currentLayerIndex)
-                    countClick++;
+                    openNeighbours++;
                 else if (_map.Tiles[x, y + 1].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                    countClick++;
+                    openNeighbours++;
                 else if ((byte)_map.Tiles[x, y + 1].Type == 0)
-                    countClick++;
+                    openNeighbours++;
                 else if ((byte)_map.Tiles[x, y + 1].Type == 1)
-                    countClick++;
+                    openNeighbours++;
             }
             else
             {
@@ -725,26 +725,26 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[x, 10 - (y + 1)].CurrentLayerIndex >= this._currentLayerIndex)
-                        countClick++;
+                        openNeighbours++;
                     else if (target.Tiles[x, 10 - (y + 1)].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[x, 10 - (y + 1)].Type == 0)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[x, 10 - (y + 1)].Type == 1)
-                        countClick++;
+                        openNeighbours++;
                 }
             }
             if (x + 1 >= 0 && x + 1 < w && y + 1 >= 0 && y + 1 < h)
             {
 
                 if (_map.Tiles[x + 1, y + 1].CurrentLayerIndex >= this._currentLayerIndex)
-                    countClick++;
+                    openNeighbours++;
                 else if (_map.Tiles[x + 1, y + 1].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                    countClick++;
+                    openNeighbours++;
                 else if ((byte)_map.Tiles[x + 1, y + 1].Type == 0)
-                    countClick++;
+                    openNeighbours++;
                 else if ((byte)_map.Tiles[x + 1, y + 1].Type == 1)
-                    countClick++;
+                    openNeighbours++;
             }
             else if (x + 1 == w && y + 1 == h)
             {
@@ -753,13 +753,13 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 - (x + 1), 10 - (y + 1)].CurrentLayerIndex >= this._currentLayerIndex)
-                        countClick++;
+                        openNeighbours++;
                     else if (target.Tiles[10 - (x + 1), 10 - (y + 1)].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 - (x + 1), 10 - (y + 1)].Type == 0)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 - (x + 1), 10 - (y + 1)].Type == 1)
-                        countClick++;
+                        openNeighbours++;
                 }
             }
             else if (x + 1 == w)
@@ -769,13 +769,13 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 - (x + 1), y + 1].CurrentLayerIndex >= this._currentLayerIndex)
-                        countClick++;
+                        openNeighbours++;
                     else if (target.Tiles[10 - (x + 1), y + 1].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 - (x + 1), y + 1].Type == 0)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 - (x + 1), y + 1].Type == 1)
-                        countClick++;
+                        openNeighbours++;
                 }
             }
             else
@@ -785,26 +785,26 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[x + 1, 10 - (y + 1)].CurrentLayerIndex >= this._currentLayerIndex)
-                        countClick++;
+                        openNeighbours++;
                     else if (target.Tiles[x + 1, 10 - (y + 1)].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[x + 1, 10 - (y + 1)].Type == 0)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[x + 1, 10 - (y + 1)].Type == 1)
-                        countClick++;
+                        openNeighbours++;
                 }
             }
 
             if (x + 1 >= 0 && x + 1 < w)
             {
                 if (_map.Tiles[x + 1, y].CurrentLayerIndex >= this._currentLayerIndex)
-                    countClick++;
+                    openNeighbours++;
                 else if (_map.Tiles[x + 1, y].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                    countClick++;
+                    openNeighbours++;
                 else if ((byte)_map.Tiles[x + 1, y].Type == 0)
-                    countClick++;
+                    openNeighbours++;
                 else if ((byte)_map.Tiles[x + 1, y].Type == 1)
-                    countClick++;
+                    openNeighbours++;
             }
             else
             {
@@ -813,13 +813,13 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 - (x + 1), y].CurrentLayerIndex >= this._currentLayerIndex)
-                        countClick++;
+                        openNeighbours++;
                     else if (target.Tiles[10 - (x + 1), y].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 - (x + 1), y].Type == 0)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 - (x + 1), y].Type == 1)
-                        countClick++;
+                        openNeighbours++;
                 }
             }
 
@@ -827,13 +827,13 @@ namespace InfiniteWorld
             {
 
                 if (_map.Tiles[x + 1, y - 1].CurrentLayerIndex >= this._currentLayerIndex)
-                    countClick++;
+                    openNeighbours++;
                 else if (_map.Tiles[x + 1, y - 1].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                    countClick++;
+                    openNeighbours++;
                 else if ((byte)_map.Tiles[x + 1, y - 1].Type == 0)
-                    countClick++;
+                    openNeighbours++;
                 else if ((byte)_map.Tiles[x + 1, y - 1].Type == 1)
-                    countClick++;
+                    openNeighbours++;
             }
             else if (x + 1 == w && y - 1 == -1)
             {
@@ -842,13 +842,13 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 - (x + 1), 10 + (y - 1)].CurrentLayerIndex >= this._currentLayerIndex)
-                        countClick++;
+                        openNeighbours++;
                     else if (target.Tiles[10 - (x + 1), 10 + (y - 1)].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 - (x + 1), 10 + (y - 1)].Type == 0)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 - (x + 1), 10 + (y - 1)].Type == 1)
-                        countClick++;
+                        openNeighbours++;
                 }
             }
             else if (y - 1 == -1)
@@ -858,13 +858,13 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[x + 1, 10 + (y - 1)].CurrentLayerIndex >= this._currentLayerIndex)
-                        countClick++;
+                        openNeighbours++;
                     else if (target.Tiles[x + 1, 10 + (y - 1)].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[x + 1, 10 + (y - 1)].Type == 0)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[x + 1, 10 + (y - 1)].Type == 1)
-                        countClick++;
+                        openNeighbours++;
                 }
             }
             else
@@ -874,26 +874,26 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 - (x + 1), y - 1].CurrentLayerIndex >= this._currentLayerIndex)
-                        countClick++;
+                        openNeighbours++;
                     else if (target.Tiles[10 - (x + 1), y - 1].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 - (x + 1), y - 1].Type == 0)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 - (x + 1), y - 1].Type == 1)
-                        countClick++;
+                        openNeighbours++;
                 }
             }
 
             if (y - 1 >= 0 && y - 1 < h)
             {
                 if (_map.Tiles[x, y - 1].CurrentLayerIndex >= this._currentLayerIndex)
-                    countClick++;
+                    openNeighbours++;
                 else if (_map.Tiles[x, y - 1].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                    countClick++;
+                    openNeighbours++;
                 else if ((byte)_map.Tiles[x, y - 1].Type == 0)
-                    countClick++;
+                    openNeighbours++;
                 else if ((byte)_map.Tiles[x, y - 1].Type == 1)
-                    countClick++;
+                    openNeighbours++;
             }
             else
             {
@@ -902,26 +902,26 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[x, 10 + (y - 1)].CurrentLayerIndex >= this._currentLayerIndex)
-                        countClick++;
+                        openNeighbours++;
                     else if (target.Tiles[x, 10 + (y - 1)].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[x, 10 + (y - 1)].Type == 0)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[x, 10 + (y - 1)].Type == 1)
-                        countClick++;
+                        openNeighbours++;
                 }
             }
 
             if (x - 1 >= 0 && x - 1 < w && y - 1 >= 0 && y - 1 < h)
             {
                 if (_map.Tiles[x - 1, y - 1].CurrentLayerIndex >= this._currentLayerIndex)
-                    countClick++;
+                    openNeighbours++;
                 else if (_map.Tiles[x - 1, y - 1].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                    countClick++;
+                    openNeighbours++;
                 else if ((byte)_map.Tiles[x - 1, y - 1].Type == 0)
-                    countClick++;
+                    openNeighbours++;
                 else if ((byte)_map.Tiles[x - 1, y - 1].Type == 1)
-                    countClick++;
+                    openNeighbours++;
             }
             else if (x - 1 == -1 && y - 1 == -1)
             {
@@ -930,13 +930,13 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 + (x - 1), 10 + (y - 1)].CurrentLayerIndex >= this._currentLayerIndex)
-                        countClick++;
+                        openNeighbours++;
                     else if (target.Tiles[10 + (x - 1), 10 + (y - 1)].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 + (x - 1), 10 + (y - 1)].Type == 0)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 + (x - 1), 10 + (y - 1)].Type == 1)
-                        countClick++;
+                        openNeighbours++;
                 }
             }
             else if (y - 1 == -1)
@@ -946,13 +946,13 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[x - 1, 10 + (y - 1)].CurrentLayerIndex >= this._currentLayerIndex)
-                        countClick++;
+                        openNeighbours++;
                     else if (target.Tiles[x - 1, 10 + (y - 1)].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[x - 1, 10 + (y - 1)].Type == 0)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[x - 1, 10 + (y - 1)].Type == 1)
-                        countClick++;
+                        openNeighbours++;
                 }
             }
             else
@@ -962,26 +962,26 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 + (x - 1), y - 1].CurrentLayerIndex >= this._currentLayerIndex)
-                        countClick++;
+                        openNeighbours++;
                     else if (target.Tiles[10 + (x - 1), y - 1].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 + (x - 1), y - 1].Type == 0)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 + (x - 1), y - 1].Type == 1)
-                        countClick++;
+                        openNeighbours++;
                 }
             }
 
             if (x - 1 >= 0 && x - 1 < w)
             {
                 if (_map.Tiles[x - 1, y].CurrentLayerIndex >= this._currentLayerIndex)
-                    countClick++;
+                    openNeighbours++;
                 else if (_map.Tiles[x - 1, y].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                    countClick++;
+                    openNeighbours++;
                 else if ((byte)_map.Tiles[x - 1, y].Type == 0)
-                    countClick++;
+                    openNeighbours++;
                 else if ((byte)_map.Tiles[x - 1, y].Type == 1)
-                    countClick++;
+                    openNeighbours++;
             }
             else
             {
@@ -990,18 +990,18 @@ namespace InfiniteWorld
                 if (target!=null)
                 {
                       if (target.Tiles[10 + (x - 1), y].CurrentLayerIndex >= this._currentLayerIndex)
-                        countClick++;
+                        openNeighbours++;
                     else if (target.Tiles[10 + (x - 1), y].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 + (x - 1), y].Type == 0)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 + (x - 1), y].Type == 1)
-                        countClick++;
+                        openNeighbours++;
                 }
             }
 #endregion
             // All eight neighbours must pass. One blocked or missing neighbour prevents digging.
-            if (countClick == 8)
+            if (openNeighbours == 8)
                 return true;
             else
                 return false;
@@ -1017,7 +1017,7 @@ namespace InfiniteWorld
         /// </summary>
         private int CalculateTransistionTopRight(int layer, bool isLava)
         {
-            int countClick = 0;
+            int mask = 0;
             int x = (int)Index.x;
             int y = (int)Index.y;
             int h = _map.Tiles.GetLength(0);
@@ -1031,15 +1031,15 @@ namespace InfiniteWorld
                 if (!isLava)
                 {
                     if (_map.Tiles[x, y + 1].CurrentLayerIndex == layer)
-                        countClick++;
+                        mask++;
                     else  if (_map.Tiles[x, y + 1].CurrentLayerIndex >= layer + 1)
-                        countClick++;
+                        mask++;
                     else if ((byte)_map.Tiles[x, y + 1].Type == 0)
-                        countClick++;
+                        mask++;
                 }
                 else if ((byte)_map.Tiles[x, y + 1].Type == 0)
                 {
-                    countClick++;
+                    mask++;
                 }
             }
             else
@@ -1051,15 +1051,15 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[x, 10 - (y + 1)].CurrentLayerIndex == layer)
-                            countClick++;
+                            mask++;
                         else if (target.Tiles[x, 10 - (y + 1)].CurrentLayerIndex >= layer + 1)
-                            countClick++;
+                            mask++;
                         else if ((byte)target.Tiles[x, 10 - (y + 1)].Type == 0)
-                            countClick++;
+                            mask++;
                     }
                     else if ((byte)target.Tiles[x, 10 - (y + 1)].Type == 0)
                     {
-                        countClick++;
+                        mask++;
                     }
                 }
             }
@@ -1070,15 +1070,15 @@ namespace InfiniteWorld
                 if (!isLava)
                 {
                     if (_map.Tiles[x + 1, y].CurrentLayerIndex == layer)
-                        countClick+=2;
+                        mask+=2;
                     else if (_map.Tiles[x + 1, y].CurrentLayerIndex >= layer + 1)
-                        countClick+=2;
+                        mask+=2;
                     else if ((byte)_map.Tiles[x + 1, y].Type == 0)
-                        countClick+=2;
+                        mask+=2;
                 }
                 else if ((byte)_map.Tiles[x + 1, y].Type == 0)
                 {
-                    countClick+=2;
+                    mask+=2;
                 }
             }
             else
@@ -1090,15 +1090,15 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[10 - (x + 1), y].CurrentLayerIndex == layer)
-                            countClick += 2;
+                            mask += 2;
                         else if (target.Tiles[10 - (x + 1), y].CurrentLayerIndex >= layer + 1)
-                            countClick += 2;
+                            mask += 2;
                         else if ((byte)target.Tiles[10 - (x + 1), y].Type == 0)
-                            countClick += 2;
+                            mask += 2;
                     }
                     else if ((byte)target.Tiles[10 - (x + 1), y].Type == 0)
                     {
-                        countClick += 2;
+                        mask += 2;
                     }
                 }
             }
@@ -1109,15 +1109,15 @@ namespace InfiniteWorld
                 if (!isLava)
                 {
                     if (_map.Tiles[x + 1, y + 1].CurrentLayerIndex == layer)
-                        countClick+=4;
+                        mask+=4;
                     else if (_map.Tiles[x + 1, y + 1].CurrentLayerIndex >= layer + 1)
-                        countClick+=4;
+                        mask+=4;
                     else if ((byte)_map.Tiles[x + 1, y + 1].Type == 0)
-                        countClick+=4;
+                        mask+=4;
                 }
                 else if ((byte)_map.Tiles[x + 1, y + 1].Type == 0)
                 {
-                    countClick+=4;
+                    mask+=4;
                 }
             }
             else if (x + 1 == w && y + 1 == h)
@@ -1129,15 +1129,15 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[10 - (x + 1), 10 - (y + 1)].CurrentLayerIndex == layer)
-                            countClick += 4;
+                            mask += 4;
                         else if (target.Tiles[10 - (x + 1), 10 - (y + 1)].CurrentLayerIndex >= layer + 1)
-                            countClick += 4;
+                            mask += 4;
                         else if ((byte)target.Tiles[10 - (x + 1), 10 - (y + 1)].Type == 0)
-                            countClick += 4;
+                            mask += 4;
                     }
                     else if ((byte)target.Tiles[10 - (x + 1), 10 - (y + 1)].Type == 0)
                     {
-                        countClick += 4;
+                        mask += 4;
                     }
                 }
             }
@@ -1150,15 +1150,15 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[10 - (x + 1), y + 1].CurrentLayerIndex == layer)
-                            countClick += 4;
+                            mask += 4;
                         else if (target.Tiles[10 - (x + 1), y + 1].CurrentLayerIndex >= layer + 1)
-                            countClick += 4;
+                            mask += 4;
                         else if ((byte)target.Tiles[10 - (x + 1), y + 1].Type == 0)
-                            countClick += 4;
+                            mask += 4;
                     }
                     else if ((byte)target.Tiles[10 - (x + 1), y + 1].Type == 0)
                     {
-                        countClick += 4;
+                        mask += 4;
                     }
                 }
             }
@@ -1171,22 +1171,22 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[x + 1, 10 - (y + 1)].CurrentLayerIndex == layer)
-                            countClick += 4;
+                            mask += 4;
                         else if (target.Tiles[x + 1, 10 - (y + 1)].CurrentLayerIndex >= layer + 1)
-                            countClick += 4;
+                            mask += 4;
                         else if ((byte)target.Tiles[x + 1, 10 - (y + 1)].Type == 0)
-                            countClick += 4;
+                            mask += 4;
                     }
                     else if ((byte)target.Tiles[x + 1, 10 - (y + 1)].Type == 0)
                     {
-                        countClick += 4;
+                        mask += 4;
                     }
                 }
             }
             #endregion
 
-            if (countClick > 0)
-                return countClick;
+            if (mask > 0)
+                return mask;
             else
                 return -1;
         }
@@ -1197,7 +1197,7 @@ namespace InfiniteWorld
         /// </summary>
         private int CalculateTransistionTopLeft(int layer, bool isLava)
         {
-            int countClick = 0;
+            int mask = 0;
             int x = (int)Index.x;
             int y = (int)Index.y;
             int h = _map.Tiles.GetLength(0);
@@ -1209,15 +1209,15 @@ namespace InfiniteWorld
                 if (!isLava)
                 {
                     if (_map.Tiles[x, y + 1].CurrentLayerIndex == layer)
-                        countClick++;
+                        mask++;
                     else if (_map.Tiles[x, y + 1].CurrentLayerIndex >= layer + 1)
-                        countClick++;
+                        mask++;
                     else if ((byte)_map.Tiles[x, y + 1].Type == 0)
-                        countClick++;
+                        mask++;
                 }
                 else if ((byte)_map.Tiles[x, y + 1].Type == 0)
                 {
-                    countClick++;
+                    mask++;
                 }
             }
             else
@@ -1229,15 +1229,15 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[x, 10 - (y + 1)].CurrentLayerIndex == layer)
-                            countClick++;
+                            mask++;
                         else if (target.Tiles[x, 10 - (y + 1)].CurrentLayerIndex >= layer + 1)
-                            countClick++;
+                            mask++;
                         else if ((byte)target.Tiles[x, 10 - (y + 1)].Type == 0)
-                            countClick++;
+                            mask++;
                     }
                     else if ((byte)target.Tiles[x, 10 - (y + 1)].Type == 0)
                     {
-                        countClick++;
+                        mask++;
                     }
                 }
             }
@@ -1248,15 +1248,15 @@ namespace InfiniteWorld
                 if (!isLava)
                 {
                     if (_map.Tiles[x - 1, y].CurrentLayerIndex == layer)
-                        countClick+=2;
+                        mask+=2;
                     else if (_map.Tiles[x - 1, y].CurrentLayerIndex >= layer + 1)
-                        countClick+=2;
+                        mask+=2;
                     else if ((byte)_map.Tiles[x - 1, y].Type == 0)
-                        countClick+=2;
+                        mask+=2;
                 }
                 else if ((byte)_map.Tiles[x - 1, y].Type == 0)
                 {
-                    countClick+=2;
+                    mask+=2;
                 }
             }
             else
@@ -1268,15 +1268,15 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[10 + (x - 1), y].CurrentLayerIndex == layer)
-                            countClick += 2;
+                            mask += 2;
                         else if (target.Tiles[10 + (x - 1), y].CurrentLayerIndex >= layer + 1)
-                            countClick += 2;
+                            mask += 2;
                         else if ((byte)target.Tiles[10 + (x - 1), y].Type == 0)
-                            countClick += 2;
+                            mask += 2;
                     }
                     else if ((byte)target.Tiles[10 + (x - 1), y].Type == 0)
                     {
-                        countClick += 2;
+                        mask += 2;
                     }
                 }
             }
@@ -1287,15 +1287,15 @@ namespace InfiniteWorld
                 if (!isLava)
                 {
                     if (_map.Tiles[x - 1, y + 1].CurrentLayerIndex == layer)
-                        countClick+=4;
+                        mask+=4;
                     else if (_map.Tiles[x - 1, y + 1].CurrentLayerIndex >= layer + 1)
-                        countClick+=4;
+                        mask+=4;
                     else if ((byte)_map.Tiles[x - 1, y + 1].Type == 0)
-                        countClick+=4;
+                        mask+=4;
                 }
                 else if ((byte)_map.Tiles[x - 1, y + 1].Type == 0)
                 {
-                    countClick+=4;
+                    mask+=4;
                 }
             }
             else if (x - 1 == -1 && y + 1 == h)
@@ -1307,15 +1307,15 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[10 + (x - 1), 10 - (y + 1)].CurrentLayerIndex == layer)
-                            countClick += 4;
+                            mask += 4;
                         else if (target.Tiles[10 + (x - 1), 10 - (y + 1)].CurrentLayerIndex >= layer + 1)
-                            countClick += 4;
+                            mask += 4;
                         else if ((byte)target.Tiles[10 + (x - 1), 10 - (y + 1)].Type == 0)
-                            countClick += 4;
+                            mask += 4;
                     }
                     else if ((byte)target.Tiles[10 + (x - 1), 10 - (y + 1)].Type == 0)
                     {
-                        countClick += 4;
+                        mask += 4;
                     }
                 }
             }
@@ -1328,15 +1328,15 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[x - 1, 10 - (y + 1)].CurrentLayerIndex == layer)
-                            countClick += 4;
+                            mask += 4;
                         else if (target.Tiles[x - 1, 10 - (y + 1)].CurrentLayerIndex >= layer + 1)
-                            countClick += 4;
+                            mask += 4;
                         else if ((byte)target.Tiles[x - 1, 10 - (y + 1)].Type == 0)
-                            countClick += 4;
+                            mask += 4;
                     }
                     else if ((byte)target.Tiles[x - 1, 10 - (y + 1)].Type == 0)
                     {
-                        countClick += 4;
+                        mask += 4;
                     }
                 }
             }
@@ -1349,22 +1349,22 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[10 + (x - 1), y + 1].CurrentLayerIndex == layer)
-                            countClick += 4;
+                            mask += 4;
                         else if (target.Tiles[10 + (x - 1), y + 1].CurrentLayerIndex >= layer + 1)
-                            countClick += 4;
+                            mask += 4;
                         else if ((byte)target.Tiles[10 + (x - 1), y + 1].Type == 0)
-                            countClick += 4;
+                            mask += 4;
                     }
                     else if ((byte)target.Tiles[10 + (x - 1), y + 1].Type == 0)
                     {
-                        countClick += 4;
+                        mask += 4;
                     }
                 }
             }
             #endregion
             
-            if (countClick > 0)
-                return countClick;
+            if (mask > 0)
+                return mask;
             else
                 return -1;
         }
@@ -1375,7 +1375,7 @@ namespace InfiniteWorld
         /// </summary>
         private int CalculateTransistionButtomRight(int layer, bool isLava)
         {
-            int countClick = 0;
+            int mask = 0;
             int x = (int)Index.x;
             int y = (int)Index.y;
             int h = _map.Tiles.GetLength(0);
@@ -1387,15 +1387,15 @@ namespace InfiniteWorld
                 if (!isLava)
                 {
                     if (_map.Tiles[x, y - 1].CurrentLayerIndex == layer)
-                        countClick++;
+                        mask++;
                     else if (_map.Tiles[x, y - 1].CurrentLayerIndex >= layer + 1)
-                        countClick++;
+                        mask++;
                     else if ((byte)_map.Tiles[x, y - 1].Type == 0)
-                        countClick++;
+                        mask++;
                 }
                 else if ((byte)_map.Tiles[x, y - 1].Type == 0)
                 {
-                    countClick++;
+                    mask++;
                 }
             }
             else
@@ -1407,15 +1407,15 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[x, 10 + (y - 1)].CurrentLayerIndex == layer)
-                            countClick++;
+                            mask++;
                         else if (target.Tiles[x, 10 + (y - 1)].CurrentLayerIndex >= layer + 1)
-                            countClick++;
+                            mask++;
                         else if ((byte)target.Tiles[x, 10 + (y - 1)].Type == 0)
-                            countClick++;
+                            mask++;
                     }
                     else if ((byte)target.Tiles[x, 10 + (y - 1)].Type == 0)
                     {
-                        countClick++;
+                        mask++;
                     }
                 }
             }
@@ -1426,15 +1426,15 @@ namespace InfiniteWorld
                 if (!isLava)
                 {
                     if (_map.Tiles[x + 1, y].CurrentLayerIndex == layer)
-                        countClick+=2;
+                        mask+=2;
                     else if (_map.Tiles[x + 1, y].CurrentLayerIndex >= layer + 1)
-                        countClick+=2;
+                        mask+=2;
                     else if ((byte)_map.Tiles[x + 1, y].Type == 0)
-                        countClick+=2;
+                        mask+=2;
                 }
                 else if ((byte)_map.Tiles[x + 1, y].Type == 0)
                 {
-                    countClick+=2;
+                    mask+=2;
                 }
             }
             else
@@ -1446,15 +1446,15 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[10 - (x + 1), y].CurrentLayerIndex == layer)
-                            countClick +=2;
+                            mask +=2;
                         else if (target.Tiles[10 - (x + 1), y].CurrentLayerIndex >= layer + 1)
-                            countClick +=2;
+                            mask +=2;
                         else if ((byte)target.Tiles[10 - (x + 1), y].Type == 0)
-                            countClick +=2;
+                            mask +=2;
                     }
                     else if ((byte)target.Tiles[10 - (x + 1), y].Type == 0)
                     {
-                        countClick +=2;
+                        mask +=2;
                     }
                 }
             }
@@ -1465,15 +1465,15 @@ namespace InfiniteWorld
                 if (!isLava)
                 {
                     if (_map.Tiles[x + 1, y - 1].CurrentLayerIndex == layer)
-                        countClick += 4;
+                        mask += 4;
                     else if (_map.Tiles[x + 1, y - 1].CurrentLayerIndex >= layer + 1)
-                        countClick += 4;
+                        mask += 4;
                     else if ((byte)_map.Tiles[x + 1, y - 1].Type == 0)
-                        countClick += 4;
+                        mask += 4;
                 }
                 else if ((byte)_map.Tiles[x + 1, y - 1].Type == 0)
                 {
-                    countClick += 4;
+                    mask += 4;
                 }
             }
             else if (x+1 == w && y-1 == -1)
@@ -1485,15 +1485,15 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[10 - (x + 1), 10 + (y - 1)].CurrentLayerIndex == layer)
-                            countClick += 4;
+                            mask += 4;
                         else if (target.Tiles[10 - (x + 1), 10 + (y - 1)].CurrentLayerIndex >= layer + 1)
-                            countClick += 4;
+                            mask += 4;
                         else if ((byte)target.Tiles[10 - (x + 1), 10 + (y - 1)].Type == 0)
-                            countClick += 4;
+                            mask += 4;
                     }
                     else if ((byte)target.Tiles[10 - (x + 1), 10 + (y - 1)].Type == 0)
                     {
-                        countClick += 4;
+                        mask += 4;
                     }
                 }
             }
@@ -1506,15 +1506,15 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[x + 1, 10 + (y - 1)].CurrentLayerIndex == layer)
-                            countClick += 4;
+                            mask += 4;
                         else if (target.Tiles[x + 1, 10 + (y - 1)].CurrentLayerIndex >= layer + 1)
-                            countClick += 4;
+                            mask += 4;
                         else if ((byte)target.Tiles[x + 1, 10 + (y - 1)].Type == 0)
-                            countClick += 4;
+                            mask += 4;
                     }
                     else if ((byte)target.Tiles[x + 1, 10 + (y - 1)].Type == 0)
                     {
-                        countClick += 4;
+                        mask += 4;
                     }
                 }
             }
@@ -1527,22 +1527,22 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[10 - (x + 1), y - 1].CurrentLayerIndex == layer)
-                            countClick += 4;
+                            mask += 4;
                         else if (target.Tiles[10 - (x + 1), y - 1].CurrentLayerIndex >= layer + 1)
-                            countClick += 4;
+                            mask += 4;
                         else if ((byte)target.Tiles[10 - (x + 1), y - 1].Type == 0)
-                            countClick += 4;
+                            mask += 4;
                     }
                     else if ((byte)target.Tiles[10 - (x + 1), y - 1].Type == 0)
                     {
-                        countClick += 4;
+                        mask += 4;
                     }
                 }
             }
             #endregion
 
-            if (countClick > 0)
-                return countClick;
+            if (mask > 0)
+                return mask;
             else
                 return -1;
         }
@@ -1553,7 +1553,7 @@ namespace InfiniteWorld
         /// </summary>
         private int CalculateTransistionButtomLeft(int layer, bool isLava)
         {
-            int countClick = 0;
+            int mask = 0;
             int x = (int)Index.x;
             int y = (int)Index.y;
             int h = _map.Tiles.GetLength(0);
@@ -1565,15 +1565,15 @@ namespace InfiniteWorld
                 if (!isLava)
                 {
                     if (_map.Tiles[x, y - 1].CurrentLayerIndex == layer)
-                        countClick++;
+                        mask++;
                     else if (_map.Tiles[x, y - 1].CurrentLayerIndex >= layer + 1)
-                        countClick++;
+                        mask++;
                     else if ((byte)_map.Tiles[x, y - 1].Type == 0)
-                        countClick++;
+                        mask++;
                 }
                 else if ((byte)_map.Tiles[x, y - 1].Type == 0)
                 {
-                    countClick++;
+                    mask++;
                 }
             }
             else
@@ -1585,15 +1585,15 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[x, 10 + (y - 1)].CurrentLayerIndex == layer)
-                            countClick++;
+                            mask++;
                         else if (target.Tiles[x, 10 + (y - 1)].CurrentLayerIndex >= layer + 1)
-                            countClick++;
+                            mask++;
                         else if ((byte)target.Tiles[x, 10 + (y - 1)].Type == 0)
-                            countClick++;
+                            mask++;
                     }
                     else if ((byte)target.Tiles[x, 10 + (y - 1)].Type == 0)
                     {
-                        countClick++;
+                        mask++;
                     }
                 }
             }
@@ -1604,15 +1604,15 @@ namespace InfiniteWorld
                 if (!isLava)
                 {
                     if (_map.Tiles[x - 1, y].CurrentLayerIndex == layer)
-                        countClick+=2;
+                        mask+=2;
                     else if (_map.Tiles[x - 1, y].CurrentLayerIndex >= layer + 1)
-                        countClick+=2;
+                        mask+=2;
                     else if ((byte)_map.Tiles[x - 1, y].Type == 0)
-                        countClick+=2;
+                        mask+=2;
                 }
                 else if ((byte)_map.Tiles[x - 1, y].Type == 0)
                 {
-                    countClick+=2;
+                    mask+=2;
                 }
             }
             else
@@ -1624,15 +1624,15 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[10 + (x - 1), y].CurrentLayerIndex == layer)
-                            countClick +=2;
+                            mask +=2;
                         else if (target.Tiles[10 + (x - 1), y].CurrentLayerIndex >= layer+1)
-                            countClick +=2;
+                            mask +=2;
                         else if ((byte)target.Tiles[10 + (x - 1), y].Type == 0)
-                            countClick +=2;
+                            mask +=2;
                     }
                     else if ((byte)target.Tiles[10 + (x - 1), y].Type == 0)
                     {
-                        countClick +=2;
+                        mask +=2;
                     }
                 }
             }
@@ -1643,15 +1643,15 @@ namespace InfiniteWorld
                 if (!isLava)
                 {
                     if (_map.Tiles[x - 1, y - 1].CurrentLayerIndex == layer)
-                        countClick += 4;
+                        mask += 4;
                     else if (_map.Tiles[x - 1, y - 1].CurrentLayerIndex >= layer + 1)
-                        countClick += 4;
+                        mask += 4;
                     else if ((byte)_map.Tiles[x - 1, y - 1].Type == 0)
-                        countClick += 4;
+                        mask += 4;
                 }
                 else if ((byte)_map.Tiles[x - 1, y - 1].Type == 0)
                 {
-                    countClick += 4;
+                    mask += 4;
                 }
             }
             else if (x - 1 == -1 && y - 1 == -1)
@@ -1663,15 +1663,15 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[10 + (x - 1), 10 + (y - 1)].CurrentLayerIndex == layer)
-                            countClick += 4;
+                            mask += 4;
                         else if (target.Tiles[10 + (x - 1), 10 + (y - 1)].CurrentLayerIndex >= layer + 1)
-                            countClick += 4;
+                            mask += 4;
                         else if ((byte)target.Tiles[10 + (x - 1), 10 + (y - 1)].Type == 0)
-                            countClick += 4;
+                            mask += 4;
                     }
                     else if ((byte)target.Tiles[10 + (x - 1), 10 + (y - 1)].Type == 0)
                     {
-                        countClick += 4;
+                        mask += 4;
                     }
                 }
             }
@@ -1684,15 +1684,15 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[x - 1, 10 + (y - 1)].CurrentLayerIndex == layer)
-                            countClick += 4;
+                            mask += 4;
                         else if (target.Tiles[x - 1, 10 + (y - 1)].CurrentLayerIndex >= layer + 1)
-                            countClick += 4;
+                            mask += 4;
                         else if ((byte)target.Tiles[x - 1, 10 + (y - 1)].Type == 0)
-                            countClick += 4;
+                            mask += 4;
                     }
                     else if ((byte)target.Tiles[x - 1, 10 + (y - 1)].Type == 0)
                     {
-                        countClick += 4;
+                        mask += 4;
                     }
                 }
             }
@@ -1705,22 +1705,22 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[10 + (x - 1), y - 1].CurrentLayerIndex == layer)
-                            countClick += 4;
+                            mask += 4;
                         else if (target.Tiles[10 + (x - 1), y - 1].CurrentLayerIndex >= layer + 1)
-                            countClick += 4;
+                            mask += 4;
                         else if ((byte)target.Tiles[10 + (x - 1), y - 1].Type == 0)
-                            countClick += 4;
+                            mask += 4;
                     }
                     else if ((byte)target.Tiles[10 + (x - 1), y - 1].Type == 0)
                     {
-                        countClick += 4;
+                        mask += 4;
                     }
                 }
             }
             #endregion
 
-            if (countClick > 0)
-                return countClick;
+            if (mask > 0)
+                return mask;
             else
                 return -1;
         }
@@ -1992,7 +1992,7 @@ namespace InfiniteWorld
         /// </summary>
         private int CalculateTransistionLavaTopRight(int layer)
         {
-            int countClick = 0;
+            int mask = 0;
             int x = (int)Index.x;
             int y = (int)Index.y;
             int h = _map.Tiles.GetLength(0);
@@ -2002,11 +2002,11 @@ namespace InfiniteWorld
             if (y + 1 >= 0 && y + 1 < h)
             {
                 if (_map.Tiles[x, y + 1].CurrentLayerIndex == layer)
-                    countClick++;
+                    mask++;
                 else if (_map.Tiles[x, y + 1].CurrentLayerIndex >= layer + 1)
-                    countClick++;
+                    mask++;
                 else if ((byte)_map.Tiles[x, y + 1].Type == 0)
-                    countClick++;
+                    mask++;
             }
             else
             {
@@ -2015,11 +2015,11 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[x, 10 - (y + 1)].CurrentLayerIndex == layer)
-                        countClick++;
+                        mask++;
                     else if (target.Tiles[x, 10 - (y + 1)].CurrentLayerIndex >= layer + 1)
-                        countClick++;
+                        mask++;
                     else if ((byte)target.Tiles[x, 10 - (y + 1)].Type == 0)
-                        countClick++;
+                        mask++;
                 }
             }
 
@@ -2027,11 +2027,11 @@ namespace InfiniteWorld
             if (x + 1 >= 0 && x + 1 < w)
             {
                 if (_map.Tiles[x + 1, y].CurrentLayerIndex == layer)
-                    countClick += 2;
+                    mask += 2;
                 else if (_map.Tiles[x + 1, y].CurrentLayerIndex >= layer + 1)
-                    countClick += 2;
+                    mask += 2;
                 else if ((byte)_map.Tiles[x + 1, y].Type == 0)
-                    countClick += 2;
+                    mask += 2;
             }
             else
             {
@@ -2040,11 +2040,11 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 - (x + 1), y].CurrentLayerIndex == layer)
-                        countClick += 2;
+                        mask += 2;
                     else if (target.Tiles[10 - (x + 1), y].CurrentLayerIndex >= layer + 1)
-                        countClick += 2;
+                        mask += 2;
                     else if ((byte)target.Tiles[10 - (x + 1), y].Type == 0)
-                        countClick += 2;
+                        mask += 2;
                 }
             }
 
@@ -2052,11 +2052,11 @@ namespace InfiniteWorld
             if (x + 1 >= 0 && x + 1 < w && y + 1 >= 0 && y + 1 < h)
             {
                 if (_map.Tiles[x + 1, y + 1].CurrentLayerIndex == layer)
-                    countClick += 4;
+                    mask += 4;
                 else if (_map.Tiles[x + 1, y + 1].CurrentLayerIndex >= layer + 1)
-                    countClick += 4;
+                    mask += 4;
                 else if ((byte)_map.Tiles[x + 1, y + 1].Type == 0)
-                    countClick += 4;
+                    mask += 4;
             }
             else if (x + 1 == w && y + 1 == h)
             {
@@ -2065,11 +2065,11 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 - (x + 1), 10 - (y + 1)].CurrentLayerIndex == layer)
-                        countClick += 4;
+                        mask += 4;
                     else if (target.Tiles[10 - (x + 1), 10 - (y + 1)].CurrentLayerIndex >= layer + 1)
-                        countClick += 4;
+                        mask += 4;
                     else if ((byte)target.Tiles[10 - (x + 1), 10 - (y + 1)].Type == 0)
-                        countClick += 4;
+                        mask += 4;
                 }
             }
             else if (x + 1 == w)
@@ -2079,11 +2079,11 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 - (x + 1), y + 1].CurrentLayerIndex == layer)
-                        countClick += 4;
+                        mask += 4;
                     else if (target.Tiles[10 - (x + 1), y + 1].CurrentLayerIndex >= layer + 1)
-                        countClick += 4;
+                        mask += 4;
                     else if ((byte)target.Tiles[10 - (x + 1), y + 1].Type == 0)
-                        countClick += 4;
+                        mask += 4;
                 }
             }
             else
@@ -2093,17 +2093,17 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[x + 1, 10 - (y + 1)].CurrentLayerIndex == layer)
-                        countClick += 4;
+                        mask += 4;
                     else if (target.Tiles[x + 1, 10 - (y + 1)].CurrentLayerIndex >= layer + 1)
-                        countClick += 4;
+                        mask += 4;
                     else if ((byte)target.Tiles[x + 1, 10 - (y + 1)].Type == 0)
-                        countClick += 4;
+                        mask += 4;
                 }
             }
             #endregion
 
-            if (countClick > 0)
-                return countClick;
+            if (mask > 0)
+                return mask;
             else
                 return -1;
         }
@@ -2114,7 +2114,7 @@ namespace InfiniteWorld
         /// </summary>
         private int CalculateTransistionLavaTopLeft(int layer)
         {
-            int countClick = 0;
+            int mask = 0;
             int x = (int)Index.x;
             int y = (int)Index.y;
             int h = _map.Tiles.GetLength(0);
@@ -2124,11 +2124,11 @@ namespace InfiniteWorld
             if (y + 1 >= 0 && y + 1 < h)
             {
                 if (_map.Tiles[x, y + 1].CurrentLayerIndex == layer)
-                    countClick++;
+                    mask++;
                 else if (_map.Tiles[x, y + 1].CurrentLayerIndex >= layer + 1)
-                    countClick++;
+                    mask++;
                 else if ((byte)_map.Tiles[x, y + 1].Type == 0)
-                    countClick++;
+                    mask++;
             }
             else
             {
@@ -2137,11 +2137,11 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[x, 10 - (y + 1)].CurrentLayerIndex == layer)
-                        countClick++;
+                        mask++;
                     else if (target.Tiles[x, 10 - (y + 1)].CurrentLayerIndex >= layer + 1)
-                        countClick++;
+                        mask++;
                     else if ((byte)target.Tiles[x, 10 - (y + 1)].Type == 0)
-                        countClick++;
+                        mask++;
                 }
             }
 
@@ -2149,11 +2149,11 @@ namespace InfiniteWorld
             if (x - 1 >= 0 && x - 1 < w)
             {
                 if (_map.Tiles[x - 1, y].CurrentLayerIndex == layer)
-                    countClick += 2;
+                    mask += 2;
                 else if (_map.Tiles[x - 1, y].CurrentLayerIndex >= layer + 1)
-                    countClick += 2;
+                    mask += 2;
                 else if ((byte)_map.Tiles[x - 1, y].Type == 0)
-                    countClick += 2;
+                    mask += 2;
             }
             else
             {
@@ -2162,11 +2162,11 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 + (x - 1), y].CurrentLayerIndex == layer)
-                        countClick += 2;
+                        mask += 2;
                     else if (target.Tiles[10 + (x - 1), y].CurrentLayerIndex >= layer + 1)
-                        countClick += 2;
+                        mask += 2;
                     else if ((byte)target.Tiles[10 + (x - 1), y].Type == 0)
-                        countClick += 2;
+                        mask += 2;
                 }
             }
 
@@ -2174,11 +2174,11 @@ namespace InfiniteWorld
             if (x - 1 >= 0 && x - 1 < w && y + 1 >= 0 && y + 1 < h)
             {
                 if (_map.Tiles[x - 1, y + 1].CurrentLayerIndex == layer)
-                    countClick += 4;
+                    mask += 4;
                 else if (_map.Tiles[x - 1, y + 1].CurrentLayerIndex >= layer + 1)
-                    countClick += 4;
+                    mask += 4;
                 else if ((byte)_map.Tiles[x - 1, y + 1].Type == 0)
-                    countClick += 4;
+                    mask += 4;
             }
             else if (x - 1 == -1 && y + 1 == h)
             {
@@ -2187,11 +2187,11 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 + (x - 1), 10 - (y + 1)].CurrentLayerIndex == layer)
-                        countClick += 4;
+                        mask += 4;
                     else if (target.Tiles[10 + (x - 1), 10 - (y + 1)].CurrentLayerIndex >= layer + 1)
-                        countClick += 4;
+                        mask += 4;
                     else if ((byte)target.Tiles[10 + (x - 1), 10 - (y + 1)].Type == 0)
-                        countClick += 4;
+                        mask += 4;
                 }
             }
             else if (y + 1 == h)
@@ -2201,11 +2201,11 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[x - 1, 10 - (y + 1)].CurrentLayerIndex == layer)
-                        countClick += 4;
+                        mask += 4;
                     else if (target.Tiles[x - 1, 10 - (y + 1)].CurrentLayerIndex >= layer + 1)
-                        countClick += 4;
+                        mask += 4;
                     else if ((byte)target.Tiles[x - 1, 10 - (y + 1)].Type == 0)
-                        countClick += 4;
+                        mask += 4;
                 }
             }
             else
@@ -2215,17 +2215,17 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 + (x - 1), y + 1].CurrentLayerIndex == layer)
-                        countClick += 4;
+                        mask += 4;
                     else if (target.Tiles[10 + (x - 1), y + 1].CurrentLayerIndex >= layer + 1)
-                        countClick += 4;
+                        mask += 4;
                     else if ((byte)target.Tiles[10 + (x - 1), y + 1].Type == 0)
-                        countClick += 4;
+                        mask += 4;
                 }
             }
             #endregion
 
-            if (countClick > 0)
-                return countClick;
+            if (mask > 0)
+                return mask;
             else
                 return -1;
         }
@@ -2236,7 +2236,7 @@ namespace InfiniteWorld
         /// </summary>
         private int CalculateTransistionLavaButtomRight(int layer)
         {
-            int countClick = 0;
+            int mask = 0;
             int x = (int)Index.x;
             int y = (int)Index.y;
             int h = _map.Tiles.GetLength(0);
@@ -2246,11 +2246,11 @@ namespace InfiniteWorld
             if (y - 1 >= 0 && y - 1 < h)
             {
                 if (_map.Tiles[x, y - 1].CurrentLayerIndex == layer)
-                    countClick++;
+                    mask++;
                 else if (_map.Tiles[x, y - 1].CurrentLayerIndex >= layer + 1)
-                    countClick++;
+                    mask++;
                 else if ((byte)_map.Tiles[x, y - 1].Type == 0)
-                    countClick++;
+                    mask++;
             }
             else
             {
@@ -2259,11 +2259,11 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[x, 10 + (y - 1)].CurrentLayerIndex == layer)
-                        countClick++;
+                        mask++;
                     else if (target.Tiles[x, 10 + (y - 1)].CurrentLayerIndex >= layer + 1)
-                        countClick++;
+                        mask++;
                     else if ((byte)target.Tiles[x, 10 + (y - 1)].Type == 0)
-                        countClick++;
+                        mask++;
                 }
             }
 
@@ -2271,11 +2271,11 @@ namespace InfiniteWorld
             if (x + 1 >= 0 && x + 1 < w)
             {
                 if (_map.Tiles[x + 1, y].CurrentLayerIndex == layer)
-                    countClick += 2;
+                    mask += 2;
                 else if (_map.Tiles[x + 1, y].CurrentLayerIndex >= layer + 1)
-                    countClick += 2;
+                    mask += 2;
                 else if ((byte)_map.Tiles[x + 1, y].Type == 0)
-                    countClick += 2;
+                    mask += 2;
             }
             else
             {
@@ -2284,11 +2284,11 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 - (x + 1), y].CurrentLayerIndex == layer)
-                        countClick += 2;
+                        mask += 2;
                     else if (target.Tiles[10 - (x + 1), y].CurrentLayerIndex >= layer + 1)
-                        countClick += 2;
+                        mask += 2;
                     else if ((byte)target.Tiles[10 - (x + 1), y].Type == 0)
-                        countClick += 2;
+                        mask += 2;
                 }
             }
 
@@ -2296,11 +2296,11 @@ namespace InfiniteWorld
             if (x + 1 >= 0 && x + 1 < w && y - 1 >= 0 && y - 1 < h)
             {
                 if (_map.Tiles[x + 1, y - 1].CurrentLayerIndex == layer)
-                    countClick += 4;
+                    mask += 4;
                 else if (_map.Tiles[x + 1, y - 1].CurrentLayerIndex >= layer + 1)
-                    countClick += 4;
+                    mask += 4;
                 else if ((byte)_map.Tiles[x + 1, y - 1].Type == 0)
-                    countClick += 4;
+                    mask += 4;
             }
             else if (x + 1 == w && y - 1 == -1)
             {
@@ -2309,11 +2309,11 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 - (x + 1), 10 + (y - 1)].CurrentLayerIndex == layer)
-                        countClick += 4;
+                        mask += 4;
                     else if (target.Tiles[10 - (x + 1), 10 + (y - 1)].CurrentLayerIndex >= layer + 1)
-                        countClick += 4;
+                        mask += 4;
                     else if ((byte)target.Tiles[10 - (x + 1), 10 + (y - 1)].Type == 0)
-                        countClick += 4;
+                        mask += 4;
                 }
             }
             else if (y - 1 == -1)
@@ -2323,11 +2323,11 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[x + 1, 10 + (y - 1)].CurrentLayerIndex == layer)
-                        countClick += 4;
+                        mask += 4;
                     else if (target.Tiles[x + 1, 10 + (y - 1)].CurrentLayerIndex >= layer + 1)
-                        countClick += 4;
+                        mask += 4;
                     else if ((byte)target.Tiles[x + 1, 10 + (y - 1)].Type == 0)
-                        countClick += 4;
+                        mask += 4;
                 }
             }
             else
@@ -2337,17 +2337,17 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 - (x + 1), y - 1].CurrentLayerIndex == layer)
-                        countClick += 4;
+                        mask += 4;
                     else if (target.Tiles[10 - (x + 1), y - 1].CurrentLayerIndex >= layer + 1)
-                        countClick += 4;
+                        mask += 4;
                     else if ((byte)target.Tiles[10 - (x + 1), y - 1].Type == 0)
-                        countClick += 4;
+                        mask += 4;
                 }
             }
             #endregion
 
-            if (countClick > 0)
-                return countClick;
+            if (mask > 0)
+                return mask;
             else
                 return -1;
         }
@@ -2358,7 +2358,7 @@ namespace InfiniteWorld
         /// </summary>
         private int CalculateTransistionLavaButtomLeft(int layer)
         {
-            int countClick = 0;
+            int mask = 0;
             int x = (int)Index.x;
             int y = (int)Index.y;
             int h = _map.Tiles.GetLength(0);
@@ -2368,11 +2368,11 @@ namespace InfiniteWorld
             if (y - 1 >= 0 && y - 1 < h)
             {
                 if (_map.Tiles[x, y - 1].CurrentLayerIndex == layer)
-                    countClick++;
+                    mask++;
                 else if (_map.Tiles[x, y - 1].CurrentLayerIndex >= layer + 1)
-                    countClick++;
+                    mask++;
                 else if ((byte)_map.Tiles[x, y - 1].Type == 0)
-                    countClick++;
+                    mask++;
             }
             else
             {
@@ -2381,11 +2381,11 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[x, 10 + (y - 1)].CurrentLayerIndex == layer)
-                        countClick++;
+                        mask++;
                     else if (target.Tiles[x, 10 + (y - 1)].CurrentLayerIndex >= layer + 1)
-                        countClick++;
+                        mask++;
                     else if ((byte)target.Tiles[x, 10 + (y - 1)].Type == 0)
-                        countClick++;
+                        mask++;
                 }
             }
 
@@ -2393,11 +2393,11 @@ namespace InfiniteWorld
             if (x - 1 >= 0 && x - 1 < w)
             {
                 if (_map.Tiles[x - 1, y].CurrentLayerIndex == layer)
-                    countClick += 2;
+                    mask += 2;
                 else if (_map.Tiles[x - 1, y].CurrentLayerIndex >= layer + 1)
-                    countClick += 2;
+                    mask += 2;
                 else if ((byte)_map.Tiles[x - 1, y].Type == 0)
-                    countClick += 2;
+                    mask += 2;
             }
             else
             {
@@ -2406,11 +2406,11 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 + (x - 1), y].CurrentLayerIndex == layer)
-                        countClick += 2;
+                        mask += 2;
                     else if (target.Tiles[10 + (x - 1), y].CurrentLayerIndex >= layer + 1)
-                        countClick += 2;
+                        mask += 2;
                     else if ((byte)target.Tiles[10 + (x - 1), y].Type == 0)
-                        countClick += 2;
+                        mask += 2;
                 }
             }
 
@@ -2418,11 +2418,11 @@ namespace InfiniteWorld
             if (x - 1 >= 0 && x - 1 < w && y - 1 >= 0 && y - 1 < h)
             {
                 if (_map.Tiles[x - 1, y - 1].CurrentLayerIndex == layer)
-                    countClick += 4;
+                    mask += 4;
                 else if (_map.Tiles[x - 1, y - 1].CurrentLayerIndex >= layer + 1)
-                    countClick += 4;
+                    mask += 4;
                 else if ((byte)_map.Tiles[x - 1, y - 1].Type == 0)
-                    countClick += 4;
+                    mask += 4;
             }
             else if (x - 1 == -1 && y - 1 == -1)
             {
@@ -2431,11 +2431,11 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 + (x - 1), 10 + (y - 1)].CurrentLayerIndex == layer)
-                        countClick += 4;
+                        mask += 4;
                     else if (target.Tiles[10 + (x - 1), 10 + (y - 1)].CurrentLayerIndex >= layer + 1)
-                        countClick += 4;
+                        mask += 4;
                     else if ((byte)target.Tiles[10 + (x - 1), 10 + (y - 1)].Type == 0)
-                        countClick += 4;
+                        mask += 4;
                 }
             }
             else if (y - 1 == -1)
@@ -2445,11 +2445,11 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[x - 1, 10 + (y - 1)].CurrentLayerIndex == layer)
-                        countClick += 4;
+                        mask += 4;
                     else if (target.Tiles[x - 1, 10 + (y - 1)].CurrentLayerIndex >= layer + 1)
-                        countClick += 4;
+                        mask += 4;
                     else if ((byte)target.Tiles[x - 1, 10 + (y - 1)].Type == 0)
-                        countClick += 4;
+                        mask += 4;
                 }
             }
             else
@@ -2459,17 +2459,17 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 + (x - 1), y - 1].CurrentLayerIndex == layer)
-                        countClick += 4;
+                        mask += 4;
                     else if (target.Tiles[10 + (x - 1), y - 1].CurrentLayerIndex >= layer + 1)
-                        countClick += 4;
+                        mask += 4;
                     else if ((byte)target.Tiles[10 + (x - 1), y - 1].Type == 0)
-                        countClick += 4;
+                        mask += 4;
                 }
             }
             #endregion
 
-            if (countClick > 0)
-                return countClick;
+            if (mask > 0)
+                return mask;
             else
                 return -1;
         }
