@@ -1803,7 +1803,7 @@ namespace InfiniteWorld
                         _spriteShadowBL.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_b");
                         _spriteShadowBL.position = _buttomLeftSprite;
 
-                        (_spriteShadowBL.rotation.eulerAngles) = new Vector3(0f, 0f, 90);
+                        _spriteShadowBL.rotation.eulerAngles = new Vector3(0f, 0f, 90);
                     }
 
                     if (CalculateTransistionButtomLeft(this._currentLayerIndex, isLava) == 1 || CalculateTransistionButtomLeft(this._currentLayerIndex, isLava) == 5)
@@ -1812,7 +1812,7 @@ namespace InfiniteWorld
                         _spriteShadowBL.position = new Vector3(_buttomLeftSprite.x + 0.25f, _buttomLeftSprite.y + 0.75f, 0f);
                         _spriteShadowBL.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_l");
                         _spriteShadowBL.baseScale = new Vector3(1f, 7.5f, 1f);
-                        (_spriteShadowBL.rotation.eulerAngles) = new Vector3(0f, 0f, 0);
+                        _spriteShadowBL.rotation.eulerAngles = new Vector3(0f, 0f, 0);
                     }
 
                     if (CalculateTransistionButtomLeft(this._currentLayerIndex, isLava) == 6 || CalculateTransistionButtomLeft(this._currentLayerIndex, isLava) == 2)
@@ -1821,7 +1821,7 @@ namespace InfiniteWorld
                         _spriteShadowBL.position = new Vector3(_buttomLeftSprite.x, _buttomLeftSprite.y + 0.25f, 0f);
                         _spriteShadowBL.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_l");
                         _spriteShadowBL.baseScale = new Vector3(1f, 7.5f, 1f);
-                        (_spriteShadowBL.rotation.eulerAngles) = new Vector3(0f, 0f, 90);
+                        _spriteShadowBL.rotation.eulerAngles = new Vector3(0f, 0f, 90);
                     }
 
                     if (CalculateTransistionButtomLeft(this._currentLayerIndex, isLava) == 3)
@@ -1830,7 +1830,7 @@ namespace InfiniteWorld
                         _spriteShadowBL.position = _buttomLeftSprite;
                         _spriteShadowBL.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_u");
 
-                        (_spriteShadowBL.rotation.eulerAngles) = new Vector3(0f, 0f, 90);
+                        _spriteShadowBL.rotation.eulerAngles = new Vector3(0f, 0f, 90);
                     }
 
                 }
@@ -1847,7 +1847,7 @@ namespace InfiniteWorld
                         _spriteShadowBR.position = new Vector3(_buttomLeftSprite.x + 1.5f, _buttomLeftSprite.y, 0f);
                         _spriteShadowBR.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_b");
 
-                        (_spriteShadowBR.rotation.eulerAngles) = new Vector3(0f, 0f, 180);
+                        _spriteShadowBR.rotation.eulerAngles = new Vector3(0f, 0f, 180);
                     }
 
                     if (CalculateTransistionButtomRight(this._currentLayerIndex, isLava) == 1 || CalculateTransistionButtomRight(this._currentLayerIndex, isLava) == 5)
@@ -1856,7 +1856,7 @@ namespace InfiniteWorld
                         _spriteShadowBR.position = new Vector3(_buttomLeftSprite.x + 1.25f, _buttomLeftSprite.y, 0f);
                         _spriteShadowBR.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_l");
                         _spriteShadowBR.baseScale = new Vector3(1f, 7.5f, 1f);
-                        (_spriteShadowBR.rotation.eulerAngles) = new Vector3(0f, 0f, 180);
+                        _spriteShadowBR.rotation.eulerAngles = new Vector3(0f, 0f, 180);
                     }
 
                     if (CalculateTransistionButtomRight(this._currentLayerIndex, isLava) == 6 || CalculateTransistionButtomRight(this._currentLayerIndex, isLava) == 2)
@@ -1866,7 +1866,7 @@ namespace InfiniteWorld
                         _spriteShadowBR.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_l");
                         _spriteShadowBR.baseScale = new Vector3(1f, 7.5f, 1f);
 
-                        (_spriteShadowBR.rotation.eulerAngles) = new Vector3(0f, 0f, 90);
+                        _spriteShadowBR.rotation.eulerAngles = new Vector3(0f, 0f, 90);
                     }
 
                     if (CalculateTransistionButtomRight(this._currentLayerIndex, isLava) == 3)
@@ -1875,7 +1875,7 @@ namespace InfiniteWorld
                         _spriteShadowBR.position = new Vector3(_buttomLeftSprite.x + 1.5f, _buttomLeftSprite.y, 0f);
                         _spriteShadowBR.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_u");
 
-                        (_spriteShadowBR.rotation.eulerAngles) = new Vector3(0f, 0f, 180);
+                        _spriteShadowBR.rotation.eulerAngles = new Vector3(0f, 0f, 180);
                     }
                 }
 
@@ -1891,7 +1891,7 @@ namespace InfiniteWorld
                         _spriteShadowTR.position = new Vector3(_buttomLeftSprite.x + 1.5f, _buttomLeftSprite.y + 1.5f, 0f);
                         _spriteShadowTR.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_b");
 
-                        (_spriteShadowTR.rotation.eulerAngles) = new Vector3(0f, 0f, -90);
+                        _spriteShadowTR.rotation.eulerAngles = new Vector3(0f, 0f, -90);
                     }
 
                     if (CalculateTransistionTopRight(this._currentLayerIndex, isLava) == 1 || CalculateTransistionTopRight(this._currentLayerIndex, isLava) == 5)
@@ -1901,7 +1901,7 @@ namespace InfiniteWorld
                         _spriteShadowTR.baseScale = new Vector3(1f, 7.5f, 1f);
                         _spriteShadowTR.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_l");
 
-                        (_spriteShadowTR.rotation.eulerAngles) = new Vector3(0f, 0f, -180);
+                        _spriteShadowTR.rotation.eulerAngles = new Vector3(0f, 0f, -180);
                     }
 
                     if (CalculateTransistionTopRight(this._currentLayerIndex, isLava) == 6 || CalculateTransistionTopRight(this._currentLayerIndex, isLava) == 2)
@@ -1911,7 +1911,7 @@ namespace InfiniteWorld
                         _spriteShadowTR.baseScale = new Vector3(1, 7.5f, 1);
                         _spriteShadowTR.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_l");
 
-                        (_spriteShadowTR.rotation.eulerAngles) = new Vector3(0f, 0f, -90);
+                        _spriteShadowTR.rotation.eulerAngles = new Vector3(0f, 0f, -90);
                     }
 
                     if (CalculateTransistionTopRight(this._currentLayerIndex, isLava) == 3)
@@ -1920,7 +1920,7 @@ namespace InfiniteWorld
                         _spriteShadowTR.position = new Vector3(_buttomLeftSprite.x + 1.5f, _buttomLeftSprite.y + 1.5f, 0f);
                         _spriteShadowTR.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_u");
 
-                        (_spriteShadowTR.rotation.eulerAngles) = new Vector3(0f, 0f, -90);
+                        _spriteShadowTR.rotation.eulerAngles = new Vector3(0f, 0f, -90);
                     }
                 }
 
@@ -1936,7 +1936,7 @@ namespace InfiniteWorld
                         _spriteShadowTL.position = new Vector3(_buttomLeftSprite.x, _buttomLeftSprite.y + 1.5f, 0);
                         _spriteShadowTL.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_b");
 
-                        (_spriteShadowTL.rotation.eulerAngles) = new Vector3(0f, 0f, 0);
+                        _spriteShadowTL.rotation.eulerAngles = new Vector3(0f, 0f, 0);
                     }
 
                     if (CalculateTransistionTopLeft(this._currentLayerIndex, isLava) == 1 || CalculateTransistionTopLeft(this._currentLayerIndex, isLava) == 5)
@@ -1946,7 +1946,7 @@ namespace InfiniteWorld
                         _spriteShadowTL.baseScale = new Vector3(1f, 7.5f, 1f);
                         _spriteShadowTL.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_l");
 
-                        (_spriteShadowTL.rotation.eulerAngles) = new Vector3(0f, 0f, 0);
+                        _spriteShadowTL.rotation.eulerAngles = new Vector3(0f, 0f, 0);
                     }
 
                     if (CalculateTransistionTopLeft(this._currentLayerIndex, isLava) == 6 || CalculateTransistionTopLeft(this._currentLayerIndex, isLava) == 2)
@@ -1956,7 +1956,7 @@ namespace InfiniteWorld
                         _spriteShadowTL.baseScale = new Vector3(1f, 7.5f, 1f);
                         _spriteShadowTL.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_l");
 
-                        (_spriteShadowTL.rotation.eulerAngles) = new Vector3(0f, 0f, -90);
+                        _spriteShadowTL.rotation.eulerAngles = new Vector3(0f, 0f, -90);
                     }
 
                     if (CalculateTransistionTopLeft(this._currentLayerIndex, isLava) == 3)
@@ -1965,7 +1965,7 @@ namespace InfiniteWorld
                         _spriteShadowTL.position = new Vector3(_buttomLeftSprite.x, _buttomLeftSprite.y + 1.5f, 0);
                         _spriteShadowTL.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_u");
 
-                        (_spriteShadowTL.rotation.eulerAngles) = new Vector3(0f, 0f, 0);
+                        _spriteShadowTL.rotation.eulerAngles = new Vector3(0f, 0f, 0);
                     }
                 }
 
