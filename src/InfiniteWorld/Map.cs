@@ -299,20 +299,20 @@ namespace InfiniteWorld
     /// </summary>
     public void UpdateTilesData(bool updatePart)
     {
-      var num = 0;
+      var entryIndex = 0;
       foreach (List<object> row in _tilesData)
       {
         if (row == null) {
 
           // A null entry uses its own position in the list as the cell id, e.g. entry 37 gives
           // j=3, i=7, which is Tiles[7,3].
-          int j = num / 10;
-          int i = num - j * 10;
+          int j = entryIndex / 10;
+          int i = entryIndex - j * 10;
 
           Tiles[i, j].Type = Tile.TileType.L0_LAVA;
           Tiles[i, j].UpdateType();
 
-          num++;
+          entryIndex++;
           continue;
 
         }
@@ -439,7 +439,7 @@ namespace InfiniteWorld
 
 
 
-            num++;
+            entryIndex++;
       }
 
 
@@ -732,14 +732,14 @@ namespace InfiniteWorld
       int tmpXPos = (int)tile.Index.x + tmpNeighbourX;
       int tmpYPos = (int)tile.Index.y + tmpNeighbourY;
 
-      Tile neighbourouN = GetTileNeighbour(tmpXPos, tmpYPos, tmpNeighbourX, tmpNeighbourY);
+      Tile neighbour = GetTileNeighbour(tmpXPos, tmpYPos, tmpNeighbourX, tmpNeighbourY);
 
-      if (neighbourouN == null) return;
-      if (neighbourouN._spriteTile == null) return;
+      if (neighbour == null) return;
+      if (neighbour._spriteTile == null) return;
 
-      if ((((byte)neighbourouN.Type) == 0))
+      if ((((byte)neighbour.Type) == 0))
       {
-        neighbourouN._spriteTile.color.a = 0.8f;
+        neighbour._spriteTile.color.a = 0.8f;
       }
     }
 
@@ -791,13 +791,13 @@ namespace InfiniteWorld
           int tmpX = WorldQuadrant.X;
           int tmpY = WorldQuadrant.Y + 1;
 
-          var getMapAt = Singleton<SampleInfiniteWorldGame>.Instance.TempMapStorage;
-          Map neigbournMap = getMapAt.GetMapAtNoLoad(new Point(tmpX, tmpY));
-          if (neigbournMap == null) return null; // we not accept null
+          var mapStorage = Singleton<SampleInfiniteWorldGame>.Instance.TempMapStorage;
+          Map neighbourMap = mapStorage.GetMapAtNoLoad(new Point(tmpX, tmpY));
+          if (neighbourMap == null) return null; // we not accept null
 
           // With y equal to Rows the mapped row is maxY-localY = 0, which is the bottom row of the
           // chunk above.
-          return neigbournMap.Tiles[localX, maxY - localY];
+          return neighbourMap.Tiles[localX, maxY - localY];
 
         }
       }
@@ -813,13 +813,13 @@ namespace InfiniteWorld
           int tmpX = WorldQuadrant.X + 1;
           int tmpY = WorldQuadrant.Y;
 
-          var getMapAt = Singleton<SampleInfiniteWorldGame>.Instance.TempMapStorage;
-          Map neigbournMap = getMapAt.GetMapAtNoLoad(new Point(tmpX, tmpY));
-          if (neigbournMap == null) return null; // we not accept null
+          var mapStorage = Singleton<SampleInfiniteWorldGame>.Instance.TempMapStorage;
+          Map neighbourMap = mapStorage.GetMapAtNoLoad(new Point(tmpX, tmpY));
+          if (neighbourMap == null) return null; // we not accept null
 
           // With x equal to Columns the mapped column is maxX-localX = 0. This only holds for a
           // step of exactly one tile.
-          return neigbournMap.Tiles[maxX - localX, localY];
+          return neighbourMap.Tiles[maxX - localX, localY];
 
         }
       }
@@ -836,12 +836,12 @@ namespace InfiniteWorld
           int tmpX = WorldQuadrant.X;
           int tmpY = WorldQuadrant.Y - 1;
 
-          var getMapAt = Singleton<SampleInfiniteWorldGame>.Instance.TempMapStorage;
-          Map neigbournMap = getMapAt.GetMapAtNoLoad(new Point(tmpX, tmpY));
-          if (neigbournMap == null) return null; // we not accept null
+          var mapStorage = Singleton<SampleInfiniteWorldGame>.Instance.TempMapStorage;
+          Map neighbourMap = mapStorage.GetMapAtNoLoad(new Point(tmpX, tmpY));
+          if (neighbourMap == null) return null; // we not accept null
 
           // A y of -1 maps to maxY-1, the top row of the chunk below.
-          return neigbournMap.Tiles[localX, maxY + localY];
+          return neighbourMap.Tiles[localX, maxY + localY];
 
         }
       }
@@ -859,11 +859,11 @@ namespace InfiniteWorld
           int tmpX = WorldQuadrant.X - 1;
           int tmpY = WorldQuadrant.Y;
 
-          var getMapAt = Singleton<SampleInfiniteWorldGame>.Instance.TempMapStorage;
-          Map neigbournMap = getMapAt.GetMapAtNoLoad(new Point(tmpX, tmpY));
-          if (neigbournMap == null) return null; // we not accept null
+          var mapStorage = Singleton<SampleInfiniteWorldGame>.Instance.TempMapStorage;
+          Map neighbourMap = mapStorage.GetMapAtNoLoad(new Point(tmpX, tmpY));
+          if (neighbourMap == null) return null; // we not accept null
 
-          return neigbournMap.Tiles[maxX + localX, localY];
+          return neighbourMap.Tiles[maxX + localX, localY];
 
         }
       }
@@ -881,11 +881,11 @@ namespace InfiniteWorld
           int tmpX = WorldQuadrant.X - 1;
           int tmpY = WorldQuadrant.Y + 1;
 
-          var getMapAt = Singleton<SampleInfiniteWorldGame>.Instance.TempMapStorage;
-          Map neigbournMap = getMapAt.GetMapAtNoLoad(new Point(tmpX, tmpY));
-          if (neigbournMap == null) return null; // we not accept null
+          var mapStorage = Singleton<SampleInfiniteWorldGame>.Instance.TempMapStorage;
+          Map neighbourMap = mapStorage.GetMapAtNoLoad(new Point(tmpX, tmpY));
+          if (neighbourMap == null) return null; // we not accept null
 
-          return neigbournMap.Tiles[maxX + localX, maxY - localY];
+          return neighbourMap.Tiles[maxX + localX, maxY - localY];
         }
         // For a diagonal that leaves through one edge only, the neighbour is fetched from the
         // adjacent side chunk, not the diagonal one.
@@ -894,21 +894,21 @@ namespace InfiniteWorld
           int tmpX = WorldQuadrant.X;
           int tmpY = WorldQuadrant.Y + 1;
 
-          var getMapAt = Singleton<SampleInfiniteWorldGame>.Instance.TempMapStorage;
-          Map neigbournMap = getMapAt.GetMapAtNoLoad(new Point(tmpX, tmpY));
-          if (neigbournMap == null) return null; // we not accept null
+          var mapStorage = Singleton<SampleInfiniteWorldGame>.Instance.TempMapStorage;
+          Map neighbourMap = mapStorage.GetMapAtNoLoad(new Point(tmpX, tmpY));
+          if (neighbourMap == null) return null; // we not accept null
 
-          return neigbournMap.Tiles[localX, maxY - localY];
+          return neighbourMap.Tiles[localX, maxY - localY];
         }
         {
           int tmpX = WorldQuadrant.X - 1;
           int tmpY = WorldQuadrant.Y;
 
-          var getMapAt = Singleton<SampleInfiniteWorldGame>.Instance.TempMapStorage;
-          Map neigbournMap = getMapAt.GetMapAtNoLoad(new Point(tmpX, tmpY));
-          if (neigbournMap == null) return null; // we not accept null
+          var mapStorage = Singleton<SampleInfiniteWorldGame>.Instance.TempMapStorage;
+          Map neighbourMap = mapStorage.GetMapAtNoLoad(new Point(tmpX, tmpY));
+          if (neighbourMap == null) return null; // we not accept null
 
-          return neigbournMap.Tiles[maxX + localX, localY];
+          return neighbourMap.Tiles[maxX + localX, localY];
         }
       }
       //right up corner
@@ -923,32 +923,32 @@ namespace InfiniteWorld
           int tmpX = WorldQuadrant.X + 1;
           int tmpY = WorldQuadrant.Y + 1;
 
-          var getMapAt = Singleton<SampleInfiniteWorldGame>.Instance.TempMapStorage;
-          Map neigbournMap = getMapAt.GetMapAtNoLoad(new Point(tmpX, tmpY));
-          if (neigbournMap == null) return null; // we not accept null
+          var mapStorage = Singleton<SampleInfiniteWorldGame>.Instance.TempMapStorage;
+          Map neighbourMap = mapStorage.GetMapAtNoLoad(new Point(tmpX, tmpY));
+          if (neighbourMap == null) return null; // we not accept null
 
-          return neigbournMap.Tiles[maxX - localX, maxY - localY];
+          return neighbourMap.Tiles[maxX - localX, maxY - localY];
         }
         if (localX == maxY)
         {
           int tmpX = WorldQuadrant.X + 1;
           int tmpY = WorldQuadrant.Y;
 
-          var getMapAt = Singleton<SampleInfiniteWorldGame>.Instance.TempMapStorage;
-          Map neigbournMap = getMapAt.GetMapAtNoLoad(new Point(tmpX, tmpY));
-          if (neigbournMap == null) return null; // we not accept null
+          var mapStorage = Singleton<SampleInfiniteWorldGame>.Instance.TempMapStorage;
+          Map neighbourMap = mapStorage.GetMapAtNoLoad(new Point(tmpX, tmpY));
+          if (neighbourMap == null) return null; // we not accept null
 
-          return neigbournMap.Tiles[maxX - localX, localY];
+          return neighbourMap.Tiles[maxX - localX, localY];
         }
         {
           int tmpX = WorldQuadrant.X;
           int tmpY = WorldQuadrant.Y + 1;
 
-          var getMapAt = Singleton<SampleInfiniteWorldGame>.Instance.TempMapStorage;
-          Map neigbournMap = getMapAt.GetMapAtNoLoad(new Point(tmpX, tmpY));
-          if (neigbournMap == null) return null; // we not accept null
+          var mapStorage = Singleton<SampleInfiniteWorldGame>.Instance.TempMapStorage;
+          Map neighbourMap = mapStorage.GetMapAtNoLoad(new Point(tmpX, tmpY));
+          if (neighbourMap == null) return null; // we not accept null
 
-          return neigbournMap.Tiles[localX, maxY - localY];
+          return neighbourMap.Tiles[localX, maxY - localY];
         }
       }
 
@@ -964,32 +964,32 @@ namespace InfiniteWorld
           int tmpX = WorldQuadrant.X + 1;
           int tmpY = WorldQuadrant.Y - 1;
 
-          var getMapAt = Singleton<SampleInfiniteWorldGame>.Instance.TempMapStorage;
-          Map neigbournMap = getMapAt.GetMapAtNoLoad(new Point(tmpX, tmpY));
-          if (neigbournMap == null) return null; // we not accept null
+          var mapStorage = Singleton<SampleInfiniteWorldGame>.Instance.TempMapStorage;
+          Map neighbourMap = mapStorage.GetMapAtNoLoad(new Point(tmpX, tmpY));
+          if (neighbourMap == null) return null; // we not accept null
 
-          return neigbournMap.Tiles[maxX - localX, maxY + localY];
+          return neighbourMap.Tiles[maxX - localX, maxY + localY];
         }
         if (localY == -1)
         {
           int tmpX = WorldQuadrant.X;
           int tmpY = WorldQuadrant.Y - 1;
 
-          var getMapAt = Singleton<SampleInfiniteWorldGame>.Instance.TempMapStorage;
-          Map neigbournMap = getMapAt.GetMapAtNoLoad(new Point(tmpX, tmpY));
-          if (neigbournMap == null) return null; // we not accept null
+          var mapStorage = Singleton<SampleInfiniteWorldGame>.Instance.TempMapStorage;
+          Map neighbourMap = mapStorage.GetMapAtNoLoad(new Point(tmpX, tmpY));
+          if (neighbourMap == null) return null; // we not accept null
 
-          return neigbournMap.Tiles[localX, maxY + localY];
+          return neighbourMap.Tiles[localX, maxY + localY];
         }
         {
           int tmpX = WorldQuadrant.X + 1;
           int tmpY = WorldQuadrant.Y;
 
-          var getMapAt = Singleton<SampleInfiniteWorldGame>.Instance.TempMapStorage;
-          Map neigbournMap = getMapAt.GetMapAtNoLoad(new Point(tmpX, tmpY));
-          if (neigbournMap == null) return null; // we not accept null
+          var mapStorage = Singleton<SampleInfiniteWorldGame>.Instance.TempMapStorage;
+          Map neighbourMap = mapStorage.GetMapAtNoLoad(new Point(tmpX, tmpY));
+          if (neighbourMap == null) return null; // we not accept null
 
-          return neigbournMap.Tiles[maxX - localX, localY];
+          return neighbourMap.Tiles[maxX - localX, localY];
         }
       }
 
@@ -1005,32 +1005,32 @@ namespace InfiniteWorld
           int tmpX = WorldQuadrant.X - 1;
           int tmpY = WorldQuadrant.Y - 1;
 
-          var getMapAt = Singleton<SampleInfiniteWorldGame>.Instance.TempMapStorage;
-          Map neigbournMap = getMapAt.GetMapAtNoLoad(new Point(tmpX, tmpY));
-          if (neigbournMap == null) return null; // we not accept null
+          var mapStorage = Singleton<SampleInfiniteWorldGame>.Instance.TempMapStorage;
+          Map neighbourMap = mapStorage.GetMapAtNoLoad(new Point(tmpX, tmpY));
+          if (neighbourMap == null) return null; // we not accept null
 
-          return neigbournMap.Tiles[maxX + localX, maxY + localY];
+          return neighbourMap.Tiles[maxX + localX, maxY + localY];
         }
         if (localY == -1)
         {
           int tmpX = WorldQuadrant.X;
           int tmpY = WorldQuadrant.Y - 1;
 
-          var getMapAt = Singleton<SampleInfiniteWorldGame>.Instance.TempMapStorage;
-          Map neigbournMap = getMapAt.GetMapAtNoLoad(new Point(tmpX, tmpY));
-          if (neigbournMap == null) return null; // we not accept null
+          var mapStorage = Singleton<SampleInfiniteWorldGame>.Instance.TempMapStorage;
+          Map neighbourMap = mapStorage.GetMapAtNoLoad(new Point(tmpX, tmpY));
+          if (neighbourMap == null) return null; // we not accept null
 
-          return neigbournMap.Tiles[localX, maxY + localY];
+          return neighbourMap.Tiles[localX, maxY + localY];
         }
         {
           int tmpX = WorldQuadrant.X - 1;
           int tmpY = WorldQuadrant.Y;
 
-          var getMapAt = Singleton<SampleInfiniteWorldGame>.Instance.TempMapStorage;
-          Map neigbournMap = getMapAt.GetMapAtNoLoad(new Point(tmpX, tmpY));
-          if (neigbournMap == null) return null; // we not accept null
+          var mapStorage = Singleton<SampleInfiniteWorldGame>.Instance.TempMapStorage;
+          Map neighbourMap = mapStorage.GetMapAtNoLoad(new Point(tmpX, tmpY));
+          if (neighbourMap == null) return null; // we not accept null
 
-          return neigbournMap.Tiles[maxY + localX, localY];
+          return neighbourMap.Tiles[maxY + localX, localY];
         }
       }
 
