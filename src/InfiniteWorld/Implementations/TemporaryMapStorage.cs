@@ -182,21 +182,21 @@ namespace InfiniteWorld.Implementations
             int bottomMostMap = ( int )Math.Floor( ( viewPort.y + viewPort.height ) / ( _mapHeight / StaticData.PixelsPreMeter ) );
             // World edge measured in chunks: half of sizeMap divided by ColumnsInAMap. A view that
             // touches or crosses either edge returns an empty list and loads nothing.
-            int maxx = -(StaticData.sizeMap / 2/StaticData.ColumnsInAMap);
-		    int maray = (StaticData.sizeMap / 2/StaticData.ColumnsInAMap)+1;
-            int maxy = -(StaticData.sizeMap / 2/StaticData.ColumnsInAMap);
-            int miry = (StaticData.sizeMap / 2/StaticData.ColumnsInAMap)+1;
-            if (leftMostMap <= maxx || rightMostMap >= maray)
+            int minMapX = -(StaticData.sizeMap / 2/StaticData.ColumnsInAMap);
+		    int maxMapX = (StaticData.sizeMap / 2/StaticData.ColumnsInAMap)+1;
+            int minMapY = -(StaticData.sizeMap / 2/StaticData.ColumnsInAMap);
+            int maxMapY = (StaticData.sizeMap / 2/StaticData.ColumnsInAMap)+1;
+            if (leftMostMap <= minMapX || rightMostMap >= maxMapX)
                 return visibleMaps;
-            if (topMostMap <= maxy || bottomMostMap >= miry)
+            if (topMostMap <= minMapY || bottomMostMap >= maxMapY)
                 return visibleMaps;
 
             // The outer variable steps through columns and becomes Point.X, and the inner one
             // steps through rows and becomes Point.Y. Every visible chunk is loaded if it is
             // missing.
-            for( int y = leftMostMap; y <= rightMostMap; ++y )
-                for( int x = topMostMap; x <= bottomMostMap; ++x )
-                    visibleMaps.Add( GetMapAt( new Point( y, x ) ) );
+            for( int x = leftMostMap; x <= rightMostMap; ++x )
+                for( int y = topMostMap; y <= bottomMostMap; ++y )
+                    visibleMaps.Add( GetMapAt( new Point( x, y ) ) );
 
             // Buffering and trimming happen only when show is set, so a call with show false never
             // unloads chunks.
