@@ -50,16 +50,16 @@ namespace Scripts.MineEngine
         }
         public void SetDataMap(List<object> tiles, int defaultDepth)
         {
-            int countTitle = 0;
+            int totalDepth = 0;
             foreach (List<object> tile in tiles)
             {
                 int idTile = (int)(long)tile[0];
                 int depthTile = (int)(long)tile[1];
-                countTitle += depthTile;
-                map.CreateTile(MinesController.Instance.parentInstanceTiles, this.tile, (int)idTile, (int)depthTile, defaultDepth);
+                totalDepth += depthTile;
+                map.CreateTile(MinesController.Instance.parentInstanceTiles, this.tile, idTile, depthTile, defaultDepth);
             }
-            SetEndMovesCount = countTitle;
-            Debug.Log(countTitle);
+            SetEndMovesCount = totalDepth;
+            Debug.Log(totalDepth);
             CreateNonTiles();
 
             map.UpdateShadow();
@@ -132,7 +132,7 @@ namespace Scripts.MineEngine
         {
             yield return new WaitForSeconds(0.8f);
             //particle system destroy
-            GameObject effect = ((GameObject)Instantiate(prefabDestroyEffect, new Vector3(transform.localPosition.x, transform.localPosition.y, -1f), Quaternion.identity));
+            GameObject effect = Instantiate(prefabDestroyEffect, new Vector3(transform.localPosition.x, transform.localPosition.y, -1f), Quaternion.identity);
             //ТЗ #21022 Событие: взрыв мины в шахте
             iTweenEvent.GetEvent(Singleton<CameraController>.Instance.gameObject, "Shake").Play();
             effect.SetActive(true);
