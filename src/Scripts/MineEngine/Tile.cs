@@ -224,8 +224,8 @@ namespace Scripts.MineEngine
 
         public void DisabledObjects(GameObject[] objs)
         {
-            foreach (var i in objs)
-                i.SetActive(false);
+            foreach (var obj in objs)
+                obj.SetActive(false);
         }
 
         /// <summary>
@@ -736,7 +736,7 @@ namespace Scripts.MineEngine
             #endregion
 
 
-            return countCheck == 8 ? true : false;
+            return countCheck == 8;
         }
 
         #endregion
