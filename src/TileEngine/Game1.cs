@@ -41,15 +41,15 @@ namespace TileEngine {
                     // indexing throws.
                     foreach (int id in myMap.Rows[i].Columns[j].BaseTiles)
                     {
-                        GameObject Go =
-                        (GameObject)Instantiate(
+                        GameObject tileObject =
+                        Instantiate(
                                                 tile,
                                                 new Vector2(j*1.5f,i*1.5f),
                                                 Quaternion.identity);
                         // With several base tiles, the cell keeps only the sprite of the last one.
-                        myMap.Rows[i].Columns[j].sp = (tk2dSprite)Go.GetComponent<tk2dSprite>();
+                        myMap.Rows[i].Columns[j].sp = tileObject.GetComponent<tk2dSprite>();
                        // Names read column-row-tile id, for example "3-2-0".
-                       Go.name =j +"-" + i + "-" + id;
+                       tileObject.name =j +"-" + i + "-" + id;
                    }
                 }
             }
@@ -71,7 +71,7 @@ namespace TileEngine {
         public int TileID
         {
             // A cell with no base tiles reports tile 0.
-            get { return BaseTiles.Count>0 ? BaseTiles[0] : (int) 0; }
+            get { return BaseTiles.Count>0 ? BaseTiles[0] : 0; }
             set
             {
                 // Setting replaces the first base tile, or adds one when the list is empty.
