@@ -247,34 +247,34 @@ namespace TileEngine
 
 							// World position is column*1.5, row*1.5. The cell at row 4, column 4
 							// lands at (6, 6).
-							GameObject transitionBL_EdgeUp = (GameObject)Object.Instantiate(sBL, new Vector2(y * 1.5f, x * 1.5f), sBL.transform.rotation);
-							transitionBL_EdgeUp.GetComponent<ShadowOnOff>().Visible(0);
+							GameObject shadow = Object.Instantiate(sBL, new Vector2(y * 1.5f, x * 1.5f), sBL.transform.rotation);
+							shadow.GetComponent<ShadowOnOff>().Visible(0);
 						}
 
 						if (CalculateTransistionButtomLeft(x, y, iTestHeight) == 1
 						    || CalculateTransistionButtomLeft(x, y, iTestHeight) == 5)
 						{
-							GameObject transitionBL_EdgeUp = (GameObject)Object.Instantiate(Singleton<Game1>.Instance.sBL,
+							GameObject shadow = Object.Instantiate(Singleton<Game1>.Instance.sBL,
 								new Vector2(y * 1.5f, x * 1.5f),
 								Singleton<Game1>.Instance.sBL.transform.rotation);
-							transitionBL_EdgeUp.GetComponent<ShadowOnOff>().Visible(0 + 3);
+							shadow.GetComponent<ShadowOnOff>().Visible(0 + 3);
 						}
 
 						if (CalculateTransistionButtomLeft(x, y, iTestHeight) == 6
 						    || CalculateTransistionButtomLeft(x, y, iTestHeight) == 2)
 						{
-							GameObject transitionBL_EdgeUp = (GameObject)Object.Instantiate(Singleton<Game1>.Instance.sBL,
+							GameObject shadow = Object.Instantiate(Singleton<Game1>.Instance.sBL,
 								new Vector2(y * 1.5f, x * 1.5f),
 								Singleton<Game1>.Instance.sBL.transform.rotation);
-							transitionBL_EdgeUp.GetComponent<ShadowOnOff>().Visible(0 + 2);
+							shadow.GetComponent<ShadowOnOff>().Visible(0 + 2);
 						}
 
 						if (CalculateTransistionButtomLeft(x, y, iTestHeight) == 3)
 						{
-							GameObject transitionBL_EdgeUp = (GameObject)Object.Instantiate(Singleton<Game1>.Instance.sBL,
+							GameObject shadow = Object.Instantiate(Singleton<Game1>.Instance.sBL,
 								new Vector2(y * 1.5f, x * 1.5f),
 								Singleton<Game1>.Instance.sBL.transform.rotation);
-							transitionBL_EdgeUp.GetComponent<ShadowOnOff>().Visible(0 + 1);
+							shadow.GetComponent<ShadowOnOff>().Visible(0 + 1);
 						}
 
 						// The bottom-right piece sits 1.5 units further along x than bottom-left.
@@ -282,36 +282,36 @@ namespace TileEngine
 						{
 							GameObject sBR = Singleton<Game1>.Instance.sBR;
 
-							GameObject transitionBL_EdgeUp = (GameObject)Object.Instantiate(sBR,
+							GameObject shadow = Object.Instantiate(sBR,
 								new Vector2(y * 1.5f + 1.5f, x * 1.5f),
 								sBR.transform.rotation);
-							transitionBL_EdgeUp.GetComponent<ShadowOnOff>().Visible(0);
+							shadow.GetComponent<ShadowOnOff>().Visible(0);
 						}
 
 						if (CalculateTransistionButtomRight(x, y, iTestHeight) == 1
 						    || CalculateTransistionButtomRight(x, y, iTestHeight) == 5)
 						{
-							GameObject transitionBL_EdgeUp = (GameObject)Object.Instantiate(Singleton<Game1>.Instance.sBR,
+							GameObject shadow = Object.Instantiate(Singleton<Game1>.Instance.sBR,
 								new Vector2(y * 1.5f + 1.5f, x * 1.5f),
 								Singleton<Game1>.Instance.sBR.transform.rotation);
-							transitionBL_EdgeUp.GetComponent<ShadowOnOff>().Visible(0 + 3);
+							shadow.GetComponent<ShadowOnOff>().Visible(0 + 3);
 						}
 
 						if (CalculateTransistionButtomRight(x, y, iTestHeight) == 6
 						    || CalculateTransistionButtomRight(x, y, iTestHeight) == 2)
 						{
-							GameObject transitionBL_EdgeUp = (GameObject)Object.Instantiate(Singleton<Game1>.Instance.sBR,
+							GameObject shadow = Object.Instantiate(Singleton<Game1>.Instance.sBR,
 								new Vector2(y * 1.5f + 1.5f, x * 1.5f),
 								Singleton<Game1>.Instance.sBR.transform.rotation);
-							transitionBL_EdgeUp.GetComponent<ShadowOnOff>().Visible(0 + 2);
+							shadow.GetComponent<ShadowOnOff>().Visible(0 + 2);
 						}
 
 						if (CalculateTransistionButtomRight(x, y, iTestHeight) == 3)
 						{
-							GameObject transitionBL_EdgeUp = (GameObject)Object.Instantiate(Singleton<Game1>.Instance.sBR,
+							GameObject shadow = Object.Instantiate(Singleton<Game1>.Instance.sBR,
 								new Vector2(y * 1.5f + 1.5f, x * 1.5f),
 								Singleton<Game1>.Instance.sBR.transform.rotation);
-							transitionBL_EdgeUp.GetComponent<ShadowOnOff>().Visible(0 + 1);
+							shadow.GetComponent<ShadowOnOff>().Visible(0 + 1);
 						}
 
 
@@ -321,36 +321,36 @@ namespace TileEngine
 						{
 							GameObject sTR = Singleton<Game1>.Instance.sTR;
 
-							GameObject transitionBL_EdgeUp = (GameObject)Object.Instantiate(sTR,
+							GameObject shadow = Object.Instantiate(sTR,
 								new Vector2(y * 1.5f + 1.5f, x * 1.5f + 1.5f),
 								Quaternion.identity);
-							transitionBL_EdgeUp.GetComponent<ShadowOnOff>().Visible(0);
+							shadow.GetComponent<ShadowOnOff>().Visible(0);
 						}
 
 						if (CalculateTransistionTopRight(x, y, iTestHeight) == 1
 						    || CalculateTransistionTopRight(x, y, iTestHeight) == 5)
 						{
-							GameObject transitionBL_EdgeUp = (GameObject)Object.Instantiate(Singleton<Game1>.Instance.sTR,
+							GameObject shadow = Object.Instantiate(Singleton<Game1>.Instance.sTR,
 								new Vector2(y * 1.5f + 1.5f, x * 1.5f + 1.5f),
 								Quaternion.identity);
-							transitionBL_EdgeUp.GetComponent<ShadowOnOff>().Visible(0 + 3);
+							shadow.GetComponent<ShadowOnOff>().Visible(0 + 3);
 						}
 
 						if (CalculateTransistionTopRight(x, y, iTestHeight) == 6
 						    || CalculateTransistionTopRight(x, y, iTestHeight) == 2)
 						{
-							GameObject transitionBL_EdgeUp = (GameObject)Object.Instantiate(Singleton<Game1>.Instance.sTR,
+							GameObject shadow = Object.Instantiate(Singleton<Game1>.Instance.sTR,
 								new Vector2(y * 1.5f + 1.5f, x * 1.5f + 1.5f),
 								Quaternion.identity);
-							transitionBL_EdgeUp.GetComponent<ShadowOnOff>().Visible(0 + 2);
+							shadow.GetComponent<ShadowOnOff>().Visible(0 + 2);
 						}
 
 						if (CalculateTransistionTopRight(x, y, iTestHeight) == 3)
 						{
-							GameObject transitionBL_EdgeUp = (GameObject)Object.Instantiate(Singleton<Game1>.Instance.sTR,
+							GameObject shadow = Object.Instantiate(Singleton<Game1>.Instance.sTR,
 								new Vector2(y * 1.5f + 1.5f, x * 1.5f + 1.5f),
 								Quaternion.identity);
-							transitionBL_EdgeUp.GetComponent<ShadowOnOff>().Visible(0 + 1);
+							shadow.GetComponent<ShadowOnOff>().Visible(0 + 1);
 						}
 
 						// The top-left piece is offset 1.5 on y only.
@@ -358,36 +358,36 @@ namespace TileEngine
 						{
 							GameObject sTL = Singleton<Game1>.Instance.sTL;
 
-							GameObject transitionBL_EdgeUp = (GameObject)Object.Instantiate(sTL,
+							GameObject shadow = Object.Instantiate(sTL,
 								new Vector2(y * 1.5f, x * 1.5f + 1.5f),
 								Quaternion.identity);
-							transitionBL_EdgeUp.GetComponent<ShadowOnOff>().Visible(0);
+							shadow.GetComponent<ShadowOnOff>().Visible(0);
 						}
 
 						if (CalculateTransistionTopLeft(x, y, iTestHeight) == 1
 						    || CalculateTransistionTopLeft(x, y, iTestHeight) == 5)
 						{
-							GameObject transitionBL_EdgeUp = (GameObject)Object.Instantiate(Singleton<Game1>.Instance.sTL,
+							GameObject shadow = Object.Instantiate(Singleton<Game1>.Instance.sTL,
 								new Vector2(y * 1.5f, x * 1.5f + 1.5f),
 								Quaternion.identity);
-							transitionBL_EdgeUp.GetComponent<ShadowOnOff>().Visible(0 + 3);
+							shadow.GetComponent<ShadowOnOff>().Visible(0 + 3);
 						}
 
 						if (CalculateTransistionTopLeft(x, y, iTestHeight) == 6
 						    || CalculateTransistionTopLeft(x, y, iTestHeight) == 2)
 						{
-							GameObject transitionBL_EdgeUp = (GameObject)Object.Instantiate(Singleton<Game1>.Instance.sTL,
+							GameObject shadow = Object.Instantiate(Singleton<Game1>.Instance.sTL,
 								new Vector2(y * 1.5f, x * 1.5f + 1.5f),
 								Quaternion.identity);
-							transitionBL_EdgeUp.GetComponent<ShadowOnOff>().Visible(0 + 2);
+							shadow.GetComponent<ShadowOnOff>().Visible(0 + 2);
 						}
 
 						if (CalculateTransistionTopLeft(x, y, iTestHeight) == 3)
 						{
-							GameObject transitionBL_EdgeUp = (GameObject)Object.Instantiate(Singleton<Game1>.Instance.sTL,
+							GameObject shadow = Object.Instantiate(Singleton<Game1>.Instance.sTL,
 								new Vector2(y * 1.5f, x * 1.5f + 1.5f),
 								Quaternion.identity);
-							transitionBL_EdgeUp.GetComponent<ShadowOnOff>().Visible(0 + 1);
+							shadow.GetComponent<ShadowOnOff>().Visible(0 + 1);
 						}
 					}
 				}
