@@ -239,7 +239,7 @@ namespace InfiniteWorld.Implementations
                 List< Map > allMaps = _maps.Values.ToList();
                 // The sort puts the nearest chunks first, measured from the chunk under the view's
                 // center.
-                SortMapsDescendingByDistanceToSpecificMap( allMaps, worldCoordinateOfCenterMap );
+                SortMapsByDistanceToSpecificMap( allMaps, worldCoordinateOfCenterMap );
 
                 while( _maps.Count > MaxMapsInMemory )
                 {
@@ -249,9 +249,9 @@ namespace InfiniteWorld.Implementations
             }
         }
 
-        void SortMapsDescendingByDistanceToSpecificMap( List< Map > _allMaps, Point worldCoordinateOfCenterMap )
+        void SortMapsByDistanceToSpecificMap( List< Map > allMaps, Point worldCoordinateOfCenterMap )
         {
-            _allMaps.Sort( ( Map map1, Map map2 ) => DistanceSquared( worldCoordinateOfCenterMap, map1.WorldQuadrant ).CompareTo( DistanceSquared( worldCoordinateOfCenterMap, map2.WorldQuadrant ) ) );
+            allMaps.Sort( ( Map map1, Map map2 ) => DistanceSquared( worldCoordinateOfCenterMap, map1.WorldQuadrant ).CompareTo( DistanceSquared( worldCoordinateOfCenterMap, map2.WorldQuadrant ) ) );
         }
 
         /// <summary>
