@@ -206,13 +206,13 @@ namespace InfiniteWorld
 
     public void FullScreenToggle() {
 
-      Resolution[] _resolutions;
-      _resolutions = Screen.resolutions;
+      Resolution[] resolutions;
+      resolutions = Screen.resolutions;
       fullscreen = !fullscreen;
       if (fullscreen)
       {
         // Uses the last entry of Screen.resolutions; this throws if the list is empty.
-        Screen.SetResolution(_resolutions[_resolutions.Length - 1].width, _resolutions[_resolutions.Length - 1].height, fullscreen);
+        Screen.SetResolution(resolutions[resolutions.Length - 1].width, resolutions[resolutions.Length - 1].height, fullscreen);
       }
       else
       {
@@ -224,11 +224,11 @@ namespace InfiniteWorld
     public void FullScreen(bool full)
     {
       fullscreen = full;
-      Resolution[] _resolutions;
-      _resolutions = Screen.resolutions;
+      Resolution[] resolutions;
+      resolutions = Screen.resolutions;
       if (fullscreen)
       {
-        Screen.SetResolution(_resolutions[_resolutions.Length - 1].width, _resolutions[_resolutions.Length - 1].height, fullscreen);
+        Screen.SetResolution(resolutions[resolutions.Length - 1].width, resolutions[resolutions.Length - 1].height, fullscreen);
       }
       else
       {
