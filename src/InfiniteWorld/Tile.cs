@@ -132,7 +132,7 @@ namespace InfiniteWorld
 
         public tk2dBatchedSprite _spriteShadowBR;
 
-        public tk2dBatchedSprite _spriteSHadowBL;
+        public tk2dBatchedSprite _spriteShadowBL;
 
         public bool noDigIcon;
 
@@ -343,8 +343,8 @@ namespace InfiniteWorld
 
                 // TileData is laid out row by row, 10 tiles wide. For example, tile (3, 2) is
                 // entry 3 + 10 * 2 = 23.
-                int countS = absX + 10 * absY;
-                List<object> tileArray = (List<object>)_map.TileData[countS];
+                int idTile = absX + 10 * absY;
+                List<object> tileArray = (List<object>)_map.TileData[idTile];
 
                 if (GUIManager.testVersion)
                     Debug.Log("size: " + tileArray.Count + "; " + tileArray.ToString());
@@ -403,8 +403,8 @@ namespace InfiniteWorld
                 int absX = (int)(Index.x * 10 / 10);
                 int absY = (int)(Index.y * 10 / 10);
 
-                int countS = absX + 10 * absY;
-                List<object> tileArray = (List<object>)_map.TileData[countS];
+                int idTile = absX + 10 * absY;
+                List<object> tileArray = (List<object>)_map.TileData[idTile];
 
                 long type = (long)tileArray[3] * 10 + (long)tileArray[4];
                 type--;
@@ -518,18 +518,18 @@ namespace InfiniteWorld
             // chunk and tile slot, and no damage is applied here.
             if (Singleton<UIConsumableManager>.Instance.CanUseConsumable())
             {
-                int WorldQuadrant = Utils.ConvertLocalChankToServer(Chank.WorldQuadrant);
+                int idChank = Utils.ConvertLocalChankToServer(Chank.WorldQuadrant);
                 Vector2 index = this.Index;
 
                 int absX = (int)(index.x * 10 / 10);
                 int absY = (int)(index.y * 10/10);
                 
                 // Same row-by-row slot as TileData: x + 10 * y.
-                int countS = absX + 10 * absY;
+                int idTile = absX + 10 * absY;
 
                 int idConsumable = Singleton<UIConsumableManager>.Instance.GetIDConsumable();
 
-                Singleton<SocketScript>.Instance.UseEquipment(WorldQuadrant, countS, idConsumable);
+                Singleton<SocketScript>.Instance.UseEquipment(idChank, idTile, idConsumable);
                 return true;
             }
 
@@ -543,7 +543,7 @@ namespace InfiniteWorld
                 this._currentStateDestruction += forceOfDestruction;
             bool result = false;
             // Config entry 9 holds the ten crack stages, indexed 0 to 9.
-            byte id = 9;
+            byte crackConfigId = 9;
 
             // & binds tighter than &&, so this reads (CanDig() & no object) && _showCrack. With
             // the non-short-circuit &, CanDig runs on every hit.
@@ -556,7 +556,7 @@ namespace InfiniteWorld
                     this._spriteCrack.type = tk2dBatchedSprite.Type.Sprite;
                     // Stage = damage * floor(10 / cost). For example, with cost 3 and damage 2:
                     // floor(3.33) = 3, so stage 6.
-                    this._spriteCrack.spriteId = Singleton<ConfigObject>.Instance.ListDetailOnTilesConfig[id].idSpriteSate[this._currentStateDestruction * Mathf.FloorToInt(10 / (float)AmountOfDestruction)];
+                    this._spriteCrack.spriteId = Singleton<ConfigObject>.Instance.ListDetailOnTilesConfig[crackConfigId].idSpriteSate[this._currentStateDestruction * Mathf.FloorToInt(10 / (float)AmountOfDestruction)];
                     Singleton<EffectManager>.Instance.AddEffectHit(Type, (Vector2)this._spriteCrack.position);
                 }
                 else
@@ -583,7 +583,7 @@ namespace InfiniteWorld
                 int state = _currentStateDestruction * Mathf.FloorToInt(10 / (float)AmountOfDestruction);
                 if (state > 9)
                     state = 9;
-                this._spriteCrack.spriteId = Singleton<ConfigObject>.Instance.ListDetailOnTilesConfig[id].idSpriteSate[state];
+                this._spriteCrack.spriteId = Singleton<ConfigObject>.Instance.ListDetailOnTilesConfig[crackConfigId].idSpriteSate[state];
 
                 this._spriteCrack.position = new Vector3(_centerSprite.x, _centerSprite.y, 0);
                 this._spriteCrack.relativeMatrix.SetTRS(this._spriteCrack.position, this._spriteCrack.rotation, Vector3.one);
@@ -634,7 +634,7 @@ namespace InfiniteWorld
         {
             // A neighbour counts when its layer is at least this tile's, when it is at the surface
             // while this tile is on layer 1, or when its type byte is 0 or 1 (the empty kinds).
-            int countClick = 0;
+            int openNeighbours = 0;
             int x = (int)Index.x;
             int y = (int)Index.y;
             // Tiles is indexed [x, y] while h and w come from dimensions 0 and 1. The bounds
@@ -647,13 +647,13 @@ namespace InfiniteWorld
             if (x - 1 >= 0 && x - 1 < w && y + 1 >= 0 && y + 1 < h)
             {
                 if (_map.Tiles[x - 1, y + 1].CurrentLayerIndex >= this._currentLayerIndex)
-                    countClick++;
+                    openNeighbours++;
                 else if (_map.Tiles[x - 1, y + 1].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                    countClick++;
+                    openNeighbours++;
                 else if ((byte)_map.Tiles[x - 1, y + 1].Type == 0)
-                    countClick++;
+                    openNeighbours++;
                 else if ((byte)_map.Tiles[x - 1, y + 1].Type == 1)
-                    countClick++;
+                    openNeighbours++;
             }
             else if (x - 1 == -1 && y + 1 == h)
             {
@@ -664,13 +664,13 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 + (x - 1), 10 - (y + 1)].CurrentLayerIndex >= this._currentLayerIndex)
-                        countClick++;
+                        openNeighbours++;
                     else if (target.Tiles[10 + (x - 1), 10 - (y + 1)].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 + (x - 1), 10 - (y + 1)].Type == 0)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 + (x - 1), 10 - (y + 1)].Type == 1)
-                        countClick++;
+                        openNeighbours++;
                 }
             }
             else if (y + 1 == h)
@@ -680,13 +680,13 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[x - 1, 10 - (y + 1)].CurrentLayerIndex >= this._currentLayerIndex)
-                        countClick++;
+                        openNeighbours++;
                     else if (target.Tiles[x - 1, 10 - (y + 1)].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[x - 1, 10 - (y + 1)].Type == 0)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[x - 1, 10 - (y + 1)].Type == 1)
-                        countClick++;
+                        openNeighbours++;
                 }
             }
             else
@@ -696,13 +696,13 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 + (x - 1), (y + 1)].CurrentLayerIndex >= this._currentLayerIndex)
-                        countClick++;
+                        openNeighbours++;
                     else if (target.Tiles[10 + (x - 1), (y + 1)].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 + (x - 1), (y + 1)].Type == 0)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 + (x - 1), (y + 1)].Type == 1)
-                        countClick++;
+                        openNeighbours++;
                 }
             }
 
@@ -710,13 +710,13 @@ namespace InfiniteWorld
             {
 
                 if (_map.Tiles[x, y + 1].CurrentLayerIndex >= this._currentLayerIndex)
-                    countClick++;
+                    openNeighbours++;
                 else if (_map.Tiles[x, y + 1].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                    countClick++;
+                    openNeighbours++;
                 else if ((byte)_map.Tiles[x, y + 1].Type == 0)
-                    countClick++;
+                    openNeighbours++;
                 else if ((byte)_map.Tiles[x, y + 1].Type == 1)
-                    countClick++;
+                    openNeighbours++;
             }
             else
             {
@@ -725,26 +725,26 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[x, 10 - (y + 1)].CurrentLayerIndex >= this._currentLayerIndex)
-                        countClick++;
+                        openNeighbours++;
                     else if (target.Tiles[x, 10 - (y + 1)].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[x, 10 - (y + 1)].Type == 0)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[x, 10 - (y + 1)].Type == 1)
-                        countClick++;
+                        openNeighbours++;
                 }
             }
             if (x + 1 >= 0 && x + 1 < w && y + 1 >= 0 && y + 1 < h)
             {
 
                 if (_map.Tiles[x + 1, y + 1].CurrentLayerIndex >= this._currentLayerIndex)
-                    countClick++;
+                    openNeighbours++;
                 else if (_map.Tiles[x + 1, y + 1].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                    countClick++;
+                    openNeighbours++;
                 else if ((byte)_map.Tiles[x + 1, y + 1].Type == 0)
-                    countClick++;
+                    openNeighbours++;
                 else if ((byte)_map.Tiles[x + 1, y + 1].Type == 1)
-                    countClick++;
+                    openNeighbours++;
             }
             else if (x + 1 == w && y + 1 == h)
             {
@@ -753,13 +753,13 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 - (x + 1), 10 - (y + 1)].CurrentLayerIndex >= this._currentLayerIndex)
-                        countClick++;
+                        openNeighbours++;
                     else if (target.Tiles[10 - (x + 1), 10 - (y + 1)].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 - (x + 1), 10 - (y + 1)].Type == 0)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 - (x + 1), 10 - (y + 1)].Type == 1)
-                        countClick++;
+                        openNeighbours++;
                 }
             }
             else if (x + 1 == w)
@@ -769,13 +769,13 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 - (x + 1), y + 1].CurrentLayerIndex >= this._currentLayerIndex)
-                        countClick++;
+                        openNeighbours++;
                     else if (target.Tiles[10 - (x + 1), y + 1].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 - (x + 1), y + 1].Type == 0)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 - (x + 1), y + 1].Type == 1)
-                        countClick++;
+                        openNeighbours++;
                 }
             }
             else
@@ -785,26 +785,26 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[x + 1, 10 - (y + 1)].CurrentLayerIndex >= this._currentLayerIndex)
-                        countClick++;
+                        openNeighbours++;
                     else if (target.Tiles[x + 1, 10 - (y + 1)].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[x + 1, 10 - (y + 1)].Type == 0)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[x + 1, 10 - (y + 1)].Type == 1)
-                        countClick++;
+                        openNeighbours++;
                 }
             }
 
             if (x + 1 >= 0 && x + 1 < w)
             {
                 if (_map.Tiles[x + 1, y].CurrentLayerIndex >= this._currentLayerIndex)
-                    countClick++;
+                    openNeighbours++;
                 else if (_map.Tiles[x + 1, y].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                    countClick++;
+                    openNeighbours++;
                 else if ((byte)_map.Tiles[x + 1, y].Type == 0)
-                    countClick++;
+                    openNeighbours++;
                 else if ((byte)_map.Tiles[x + 1, y].Type == 1)
-                    countClick++;
+                    openNeighbours++;
             }
             else
             {
@@ -813,13 +813,13 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 - (x + 1), y].CurrentLayerIndex >= this._currentLayerIndex)
-                        countClick++;
+                        openNeighbours++;
                     else if (target.Tiles[10 - (x + 1), y].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 - (x + 1), y].Type == 0)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 - (x + 1), y].Type == 1)
-                        countClick++;
+                        openNeighbours++;
                 }
             }
 
@@ -827,13 +827,13 @@ namespace InfiniteWorld
             {
 
                 if (_map.Tiles[x + 1, y - 1].CurrentLayerIndex >= this._currentLayerIndex)
-                    countClick++;
+                    openNeighbours++;
                 else if (_map.Tiles[x + 1, y - 1].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                    countClick++;
+                    openNeighbours++;
                 else if ((byte)_map.Tiles[x + 1, y - 1].Type == 0)
-                    countClick++;
+                    openNeighbours++;
                 else if ((byte)_map.Tiles[x + 1, y - 1].Type == 1)
-                    countClick++;
+                    openNeighbours++;
             }
             else if (x + 1 == w && y - 1 == -1)
             {
@@ -842,13 +842,13 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 - (x + 1), 10 + (y - 1)].CurrentLayerIndex >= this._currentLayerIndex)
-                        countClick++;
+                        openNeighbours++;
                     else if (target.Tiles[10 - (x + 1), 10 + (y - 1)].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 - (x + 1), 10 + (y - 1)].Type == 0)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 - (x + 1), 10 + (y - 1)].Type == 1)
-                        countClick++;
+                        openNeighbours++;
                 }
             }
             else if (y - 1 == -1)
@@ -858,13 +858,13 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[x + 1, 10 + (y - 1)].CurrentLayerIndex >= this._currentLayerIndex)
-                        countClick++;
+                        openNeighbours++;
                     else if (target.Tiles[x + 1, 10 + (y - 1)].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[x + 1, 10 + (y - 1)].Type == 0)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[x + 1, 10 + (y - 1)].Type == 1)
-                        countClick++;
+                        openNeighbours++;
                 }
             }
             else
@@ -874,26 +874,26 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 - (x + 1), y - 1].CurrentLayerIndex >= this._currentLayerIndex)
-                        countClick++;
+                        openNeighbours++;
                     else if (target.Tiles[10 - (x + 1), y - 1].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 - (x + 1), y - 1].Type == 0)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 - (x + 1), y - 1].Type == 1)
-                        countClick++;
+                        openNeighbours++;
                 }
             }
 
             if (y - 1 >= 0 && y - 1 < h)
             {
                 if (_map.Tiles[x, y - 1].CurrentLayerIndex >= this._currentLayerIndex)
-                    countClick++;
+                    openNeighbours++;
                 else if (_map.Tiles[x, y - 1].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                    countClick++;
+                    openNeighbours++;
                 else if ((byte)_map.Tiles[x, y - 1].Type == 0)
-                    countClick++;
+                    openNeighbours++;
                 else if ((byte)_map.Tiles[x, y - 1].Type == 1)
-                    countClick++;
+                    openNeighbours++;
             }
             else
             {
@@ -902,26 +902,26 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[x, 10 + (y - 1)].CurrentLayerIndex >= this._currentLayerIndex)
-                        countClick++;
+                        openNeighbours++;
                     else if (target.Tiles[x, 10 + (y - 1)].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[x, 10 + (y - 1)].Type == 0)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[x, 10 + (y - 1)].Type == 1)
-                        countClick++;
+                        openNeighbours++;
                 }
             }
 
             if (x - 1 >= 0 && x - 1 < w && y - 1 >= 0 && y - 1 < h)
             {
                 if (_map.Tiles[x - 1, y - 1].CurrentLayerIndex >= this._currentLayerIndex)
-                    countClick++;
+                    openNeighbours++;
                 else if (_map.Tiles[x - 1, y - 1].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                    countClick++;
+                    openNeighbours++;
                 else if ((byte)_map.Tiles[x - 1, y - 1].Type == 0)
-                    countClick++;
+                    openNeighbours++;
                 else if ((byte)_map.Tiles[x - 1, y - 1].Type == 1)
-                    countClick++;
+                    openNeighbours++;
             }
             else if (x - 1 == -1 && y - 1 == -1)
             {
@@ -930,13 +930,13 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 + (x - 1), 10 + (y - 1)].CurrentLayerIndex >= this._currentLayerIndex)
-                        countClick++;
+                        openNeighbours++;
                     else if (target.Tiles[10 + (x - 1), 10 + (y - 1)].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 + (x - 1), 10 + (y - 1)].Type == 0)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 + (x - 1), 10 + (y - 1)].Type == 1)
-                        countClick++;
+                        openNeighbours++;
                 }
             }
             else if (y - 1 == -1)
@@ -946,13 +946,13 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[x - 1, 10 + (y - 1)].CurrentLayerIndex >= this._currentLayerIndex)
-                        countClick++;
+                        openNeighbours++;
                     else if (target.Tiles[x - 1, 10 + (y - 1)].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[x - 1, 10 + (y - 1)].Type == 0)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[x - 1, 10 + (y - 1)].Type == 1)
-                        countClick++;
+                        openNeighbours++;
                 }
             }
             else
@@ -962,26 +962,26 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 + (x - 1), y - 1].CurrentLayerIndex >= this._currentLayerIndex)
-                        countClick++;
+                        openNeighbours++;
                     else if (target.Tiles[10 + (x - 1), y - 1].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 + (x - 1), y - 1].Type == 0)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 + (x - 1), y - 1].Type == 1)
-                        countClick++;
+                        openNeighbours++;
                 }
             }
 
             if (x - 1 >= 0 && x - 1 < w)
             {
                 if (_map.Tiles[x - 1, y].CurrentLayerIndex >= this._currentLayerIndex)
-                    countClick++;
+                    openNeighbours++;
                 else if (_map.Tiles[x - 1, y].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                    countClick++;
+                    openNeighbours++;
                 else if ((byte)_map.Tiles[x - 1, y].Type == 0)
-                    countClick++;
+                    openNeighbours++;
                 else if ((byte)_map.Tiles[x - 1, y].Type == 1)
-                    countClick++;
+                    openNeighbours++;
             }
             else
             {
@@ -990,18 +990,18 @@ namespace InfiniteWorld
                 if (target!=null)
                 {
                       if (target.Tiles[10 + (x - 1), y].CurrentLayerIndex >= this._currentLayerIndex)
-                        countClick++;
+                        openNeighbours++;
                     else if (target.Tiles[10 + (x - 1), y].CurrentLayerIndex == 0 && _currentLayerIndex == 1)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 + (x - 1), y].Type == 0)
-                        countClick++;
+                        openNeighbours++;
                     else if ((byte)target.Tiles[10 + (x - 1), y].Type == 1)
-                        countClick++;
+                        openNeighbours++;
                 }
             }
 #endregion
             // All eight neighbours must pass. One blocked or missing neighbour prevents digging.
-            if (countClick == 8)
+            if (openNeighbours == 8)
                 return true;
             else
                 return false;
@@ -1017,7 +1017,7 @@ namespace InfiniteWorld
         /// </summary>
         private int CalculateTransistionTopRight(int layer, bool isLava)
         {
-            int countClick = 0;
+            int mask = 0;
             int x = (int)Index.x;
             int y = (int)Index.y;
             int h = _map.Tiles.GetLength(0);
@@ -1031,15 +1031,15 @@ namespace InfiniteWorld
                 if (!isLava)
                 {
                     if (_map.Tiles[x, y + 1].CurrentLayerIndex == layer)
-                        countClick++;
+                        mask++;
                     else  if (_map.Tiles[x, y + 1].CurrentLayerIndex >= layer + 1)
-                        countClick++;
+                        mask++;
                     else if ((byte)_map.Tiles[x, y + 1].Type == 0)
-                        countClick++;
+                        mask++;
                 }
                 else if ((byte)_map.Tiles[x, y + 1].Type == 0)
                 {
-                    countClick++;
+                    mask++;
                 }
             }
             else
@@ -1051,15 +1051,15 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[x, 10 - (y + 1)].CurrentLayerIndex == layer)
-                            countClick++;
+                            mask++;
                         else if (target.Tiles[x, 10 - (y + 1)].CurrentLayerIndex >= layer + 1)
-                            countClick++;
+                            mask++;
                         else if ((byte)target.Tiles[x, 10 - (y + 1)].Type == 0)
-                            countClick++;
+                            mask++;
                     }
                     else if ((byte)target.Tiles[x, 10 - (y + 1)].Type == 0)
                     {
-                        countClick++;
+                        mask++;
                     }
                 }
             }
@@ -1070,15 +1070,15 @@ namespace InfiniteWorld
                 if (!isLava)
                 {
                     if (_map.Tiles[x + 1, y].CurrentLayerIndex == layer)
-                        countClick+=2;
+                        mask+=2;
                     else if (_map.Tiles[x + 1, y].CurrentLayerIndex >= layer + 1)
-                        countClick+=2;
+                        mask+=2;
                     else if ((byte)_map.Tiles[x + 1, y].Type == 0)
-                        countClick+=2;
+                        mask+=2;
                 }
                 else if ((byte)_map.Tiles[x + 1, y].Type == 0)
                 {
-                    countClick+=2;
+                    mask+=2;
                 }
             }
             else
@@ -1090,15 +1090,15 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[10 - (x + 1), y].CurrentLayerIndex == layer)
-                            countClick += 2;
+                            mask += 2;
                         else if (target.Tiles[10 - (x + 1), y].CurrentLayerIndex >= layer + 1)
-                            countClick += 2;
+                            mask += 2;
                         else if ((byte)target.Tiles[10 - (x + 1), y].Type == 0)
-                            countClick += 2;
+                            mask += 2;
                     }
                     else if ((byte)target.Tiles[10 - (x + 1), y].Type == 0)
                     {
-                        countClick += 2;
+                        mask += 2;
                     }
                 }
             }
@@ -1109,15 +1109,15 @@ namespace InfiniteWorld
                 if (!isLava)
                 {
                     if (_map.Tiles[x + 1, y + 1].CurrentLayerIndex == layer)
-                        countClick+=4;
+                        mask+=4;
                     else if (_map.Tiles[x + 1, y + 1].CurrentLayerIndex >= layer + 1)
-                        countClick+=4;
+                        mask+=4;
                     else if ((byte)_map.Tiles[x + 1, y + 1].Type == 0)
-                        countClick+=4;
+                        mask+=4;
                 }
                 else if ((byte)_map.Tiles[x + 1, y + 1].Type == 0)
                 {
-                    countClick+=4;
+                    mask+=4;
                 }
             }
             else if (x + 1 == w && y + 1 == h)
@@ -1129,15 +1129,15 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[10 - (x + 1), 10 - (y + 1)].CurrentLayerIndex == layer)
-                            countClick += 4;
+                            mask += 4;
                         else if (target.Tiles[10 - (x + 1), 10 - (y + 1)].CurrentLayerIndex >= layer + 1)
-                            countClick += 4;
+                            mask += 4;
                         else if ((byte)target.Tiles[10 - (x + 1), 10 - (y + 1)].Type == 0)
-                            countClick += 4;
+                            mask += 4;
                     }
                     else if ((byte)target.Tiles[10 - (x + 1), 10 - (y + 1)].Type == 0)
                     {
-                        countClick += 4;
+                        mask += 4;
                     }
                 }
             }
@@ -1150,15 +1150,15 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[10 - (x + 1), y + 1].CurrentLayerIndex == layer)
-                            countClick += 4;
+                            mask += 4;
                         else if (target.Tiles[10 - (x + 1), y + 1].CurrentLayerIndex >= layer + 1)
-                            countClick += 4;
+                            mask += 4;
                         else if ((byte)target.Tiles[10 - (x + 1), y + 1].Type == 0)
-                            countClick += 4;
+                            mask += 4;
                     }
                     else if ((byte)target.Tiles[10 - (x + 1), y + 1].Type == 0)
                     {
-                        countClick += 4;
+                        mask += 4;
                     }
                 }
             }
@@ -1171,22 +1171,22 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[x + 1, 10 - (y + 1)].CurrentLayerIndex == layer)
-                            countClick += 4;
+                            mask += 4;
                         else if (target.Tiles[x + 1, 10 - (y + 1)].CurrentLayerIndex >= layer + 1)
-                            countClick += 4;
+                            mask += 4;
                         else if ((byte)target.Tiles[x + 1, 10 - (y + 1)].Type == 0)
-                            countClick += 4;
+                            mask += 4;
                     }
                     else if ((byte)target.Tiles[x + 1, 10 - (y + 1)].Type == 0)
                     {
-                        countClick += 4;
+                        mask += 4;
                     }
                 }
             }
             #endregion
 
-            if (countClick > 0)
-                return countClick;
+            if (mask > 0)
+                return mask;
             else
                 return -1;
         }
@@ -1197,7 +1197,7 @@ namespace InfiniteWorld
         /// </summary>
         private int CalculateTransistionTopLeft(int layer, bool isLava)
         {
-            int countClick = 0;
+            int mask = 0;
             int x = (int)Index.x;
             int y = (int)Index.y;
             int h = _map.Tiles.GetLength(0);
@@ -1209,15 +1209,15 @@ namespace InfiniteWorld
                 if (!isLava)
                 {
                     if (_map.Tiles[x, y + 1].CurrentLayerIndex == layer)
-                        countClick++;
+                        mask++;
                     else if (_map.Tiles[x, y + 1].CurrentLayerIndex >= layer + 1)
-                        countClick++;
+                        mask++;
                     else if ((byte)_map.Tiles[x, y + 1].Type == 0)
-                        countClick++;
+                        mask++;
                 }
                 else if ((byte)_map.Tiles[x, y + 1].Type == 0)
                 {
-                    countClick++;
+                    mask++;
                 }
             }
             else
@@ -1229,15 +1229,15 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[x, 10 - (y + 1)].CurrentLayerIndex == layer)
-                            countClick++;
+                            mask++;
                         else if (target.Tiles[x, 10 - (y + 1)].CurrentLayerIndex >= layer + 1)
-                            countClick++;
+                            mask++;
                         else if ((byte)target.Tiles[x, 10 - (y + 1)].Type == 0)
-                            countClick++;
+                            mask++;
                     }
                     else if ((byte)target.Tiles[x, 10 - (y + 1)].Type == 0)
                     {
-                        countClick++;
+                        mask++;
                     }
                 }
             }
@@ -1248,15 +1248,15 @@ namespace InfiniteWorld
                 if (!isLava)
                 {
                     if (_map.Tiles[x - 1, y].CurrentLayerIndex == layer)
-                        countClick+=2;
+                        mask+=2;
                     else if (_map.Tiles[x - 1, y].CurrentLayerIndex >= layer + 1)
-                        countClick+=2;
+                        mask+=2;
                     else if ((byte)_map.Tiles[x - 1, y].Type == 0)
-                        countClick+=2;
+                        mask+=2;
                 }
                 else if ((byte)_map.Tiles[x - 1, y].Type == 0)
                 {
-                    countClick+=2;
+                    mask+=2;
                 }
             }
             else
@@ -1268,15 +1268,15 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[10 + (x - 1), y].CurrentLayerIndex == layer)
-                            countClick += 2;
+                            mask += 2;
                         else if (target.Tiles[10 + (x - 1), y].CurrentLayerIndex >= layer + 1)
-                            countClick += 2;
+                            mask += 2;
                         else if ((byte)target.Tiles[10 + (x - 1), y].Type == 0)
-                            countClick += 2;
+                            mask += 2;
                     }
                     else if ((byte)target.Tiles[10 + (x - 1), y].Type == 0)
                     {
-                        countClick += 2;
+                        mask += 2;
                     }
                 }
             }
@@ -1287,15 +1287,15 @@ namespace InfiniteWorld
                 if (!isLava)
                 {
                     if (_map.Tiles[x - 1, y + 1].CurrentLayerIndex == layer)
-                        countClick+=4;
+                        mask+=4;
                     else if (_map.Tiles[x - 1, y + 1].CurrentLayerIndex >= layer + 1)
-                        countClick+=4;
+                        mask+=4;
                     else if ((byte)_map.Tiles[x - 1, y + 1].Type == 0)
-                        countClick+=4;
+                        mask+=4;
                 }
                 else if ((byte)_map.Tiles[x - 1, y + 1].Type == 0)
                 {
-                    countClick+=4;
+                    mask+=4;
                 }
             }
             else if (x - 1 == -1 && y + 1 == h)
@@ -1307,15 +1307,15 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[10 + (x - 1), 10 - (y + 1)].CurrentLayerIndex == layer)
-                            countClick += 4;
+                            mask += 4;
                         else if (target.Tiles[10 + (x - 1), 10 - (y + 1)].CurrentLayerIndex >= layer + 1)
-                            countClick += 4;
+                            mask += 4;
                         else if ((byte)target.Tiles[10 + (x - 1), 10 - (y + 1)].Type == 0)
-                            countClick += 4;
+                            mask += 4;
                     }
                     else if ((byte)target.Tiles[10 + (x - 1), 10 - (y + 1)].Type == 0)
                     {
-                        countClick += 4;
+                        mask += 4;
                     }
                 }
             }
@@ -1328,15 +1328,15 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[x - 1, 10 - (y + 1)].CurrentLayerIndex == layer)
-                            countClick += 4;
+                            mask += 4;
                         else if (target.Tiles[x - 1, 10 - (y + 1)].CurrentLayerIndex >= layer + 1)
-                            countClick += 4;
+                            mask += 4;
                         else if ((byte)target.Tiles[x - 1, 10 - (y + 1)].Type == 0)
-                            countClick += 4;
+                            mask += 4;
                     }
                     else if ((byte)target.Tiles[x - 1, 10 - (y + 1)].Type == 0)
                     {
-                        countClick += 4;
+                        mask += 4;
                     }
                 }
             }
@@ -1349,22 +1349,22 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[10 + (x - 1), y + 1].CurrentLayerIndex == layer)
-                            countClick += 4;
+                            mask += 4;
                         else if (target.Tiles[10 + (x - 1), y + 1].CurrentLayerIndex >= layer + 1)
-                            countClick += 4;
+                            mask += 4;
                         else if ((byte)target.Tiles[10 + (x - 1), y + 1].Type == 0)
-                            countClick += 4;
+                            mask += 4;
                     }
                     else if ((byte)target.Tiles[10 + (x - 1), y + 1].Type == 0)
                     {
-                        countClick += 4;
+                        mask += 4;
                     }
                 }
             }
             #endregion
             
-            if (countClick > 0)
-                return countClick;
+            if (mask > 0)
+                return mask;
             else
                 return -1;
         }
@@ -1375,7 +1375,7 @@ namespace InfiniteWorld
         /// </summary>
         private int CalculateTransistionButtomRight(int layer, bool isLava)
         {
-            int countClick = 0;
+            int mask = 0;
             int x = (int)Index.x;
             int y = (int)Index.y;
             int h = _map.Tiles.GetLength(0);
@@ -1387,15 +1387,15 @@ namespace InfiniteWorld
                 if (!isLava)
                 {
                     if (_map.Tiles[x, y - 1].CurrentLayerIndex == layer)
-                        countClick++;
+                        mask++;
                     else if (_map.Tiles[x, y - 1].CurrentLayerIndex >= layer + 1)
-                        countClick++;
+                        mask++;
                     else if ((byte)_map.Tiles[x, y - 1].Type == 0)
-                        countClick++;
+                        mask++;
                 }
                 else if ((byte)_map.Tiles[x, y - 1].Type == 0)
                 {
-                    countClick++;
+                    mask++;
                 }
             }
             else
@@ -1407,15 +1407,15 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[x, 10 + (y - 1)].CurrentLayerIndex == layer)
-                            countClick++;
+                            mask++;
                         else if (target.Tiles[x, 10 + (y - 1)].CurrentLayerIndex >= layer + 1)
-                            countClick++;
+                            mask++;
                         else if ((byte)target.Tiles[x, 10 + (y - 1)].Type == 0)
-                            countClick++;
+                            mask++;
                     }
                     else if ((byte)target.Tiles[x, 10 + (y - 1)].Type == 0)
                     {
-                        countClick++;
+                        mask++;
                     }
                 }
             }
@@ -1426,15 +1426,15 @@ namespace InfiniteWorld
                 if (!isLava)
                 {
                     if (_map.Tiles[x + 1, y].CurrentLayerIndex == layer)
-                        countClick+=2;
+                        mask+=2;
                     else if (_map.Tiles[x + 1, y].CurrentLayerIndex >= layer + 1)
-                        countClick+=2;
+                        mask+=2;
                     else if ((byte)_map.Tiles[x + 1, y].Type == 0)
-                        countClick+=2;
+                        mask+=2;
                 }
                 else if ((byte)_map.Tiles[x + 1, y].Type == 0)
                 {
-                    countClick+=2;
+                    mask+=2;
                 }
             }
             else
@@ -1446,15 +1446,15 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[10 - (x + 1), y].CurrentLayerIndex == layer)
-                            countClick +=2;
+                            mask +=2;
                         else if (target.Tiles[10 - (x + 1), y].CurrentLayerIndex >= layer + 1)
-                            countClick +=2;
+                            mask +=2;
                         else if ((byte)target.Tiles[10 - (x + 1), y].Type == 0)
-                            countClick +=2;
+                            mask +=2;
                     }
                     else if ((byte)target.Tiles[10 - (x + 1), y].Type == 0)
                     {
-                        countClick +=2;
+                        mask +=2;
                     }
                 }
             }
@@ -1465,15 +1465,15 @@ namespace InfiniteWorld
                 if (!isLava)
                 {
                     if (_map.Tiles[x + 1, y - 1].CurrentLayerIndex == layer)
-                        countClick += 4;
+                        mask += 4;
                     else if (_map.Tiles[x + 1, y - 1].CurrentLayerIndex >= layer + 1)
-                        countClick += 4;
+                        mask += 4;
                     else if ((byte)_map.Tiles[x + 1, y - 1].Type == 0)
-                        countClick += 4;
+                        mask += 4;
                 }
                 else if ((byte)_map.Tiles[x + 1, y - 1].Type == 0)
                 {
-                    countClick += 4;
+                    mask += 4;
                 }
             }
             else if (x+1 == w && y-1 == -1)
@@ -1485,15 +1485,15 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[10 - (x + 1), 10 + (y - 1)].CurrentLayerIndex == layer)
-                            countClick += 4;
+                            mask += 4;
                         else if (target.Tiles[10 - (x + 1), 10 + (y - 1)].CurrentLayerIndex >= layer + 1)
-                            countClick += 4;
+                            mask += 4;
                         else if ((byte)target.Tiles[10 - (x + 1), 10 + (y - 1)].Type == 0)
-                            countClick += 4;
+                            mask += 4;
                     }
                     else if ((byte)target.Tiles[10 - (x + 1), 10 + (y - 1)].Type == 0)
                     {
-                        countClick += 4;
+                        mask += 4;
                     }
                 }
             }
@@ -1506,15 +1506,15 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[x + 1, 10 + (y - 1)].CurrentLayerIndex == layer)
-                            countClick += 4;
+                            mask += 4;
                         else if (target.Tiles[x + 1, 10 + (y - 1)].CurrentLayerIndex >= layer + 1)
-                            countClick += 4;
+                            mask += 4;
                         else if ((byte)target.Tiles[x + 1, 10 + (y - 1)].Type == 0)
-                            countClick += 4;
+                            mask += 4;
                     }
                     else if ((byte)target.Tiles[x + 1, 10 + (y - 1)].Type == 0)
                     {
-                        countClick += 4;
+                        mask += 4;
                     }
                 }
             }
@@ -1527,22 +1527,22 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[10 - (x + 1), y - 1].CurrentLayerIndex == layer)
-                            countClick += 4;
+                            mask += 4;
                         else if (target.Tiles[10 - (x + 1), y - 1].CurrentLayerIndex >= layer + 1)
-                            countClick += 4;
+                            mask += 4;
                         else if ((byte)target.Tiles[10 - (x + 1), y - 1].Type == 0)
-                            countClick += 4;
+                            mask += 4;
                     }
                     else if ((byte)target.Tiles[10 - (x + 1), y - 1].Type == 0)
                     {
-                        countClick += 4;
+                        mask += 4;
                     }
                 }
             }
             #endregion
 
-            if (countClick > 0)
-                return countClick;
+            if (mask > 0)
+                return mask;
             else
                 return -1;
         }
@@ -1553,7 +1553,7 @@ namespace InfiniteWorld
         /// </summary>
         private int CalculateTransistionButtomLeft(int layer, bool isLava)
         {
-            int countClick = 0;
+            int mask = 0;
             int x = (int)Index.x;
             int y = (int)Index.y;
             int h = _map.Tiles.GetLength(0);
@@ -1565,15 +1565,15 @@ namespace InfiniteWorld
                 if (!isLava)
                 {
                     if (_map.Tiles[x, y - 1].CurrentLayerIndex == layer)
-                        countClick++;
+                        mask++;
                     else if (_map.Tiles[x, y - 1].CurrentLayerIndex >= layer + 1)
-                        countClick++;
+                        mask++;
                     else if ((byte)_map.Tiles[x, y - 1].Type == 0)
-                        countClick++;
+                        mask++;
                 }
                 else if ((byte)_map.Tiles[x, y - 1].Type == 0)
                 {
-                    countClick++;
+                    mask++;
                 }
             }
             else
@@ -1585,15 +1585,15 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[x, 10 + (y - 1)].CurrentLayerIndex == layer)
-                            countClick++;
+                            mask++;
                         else if (target.Tiles[x, 10 + (y - 1)].CurrentLayerIndex >= layer + 1)
-                            countClick++;
+                            mask++;
                         else if ((byte)target.Tiles[x, 10 + (y - 1)].Type == 0)
-                            countClick++;
+                            mask++;
                     }
                     else if ((byte)target.Tiles[x, 10 + (y - 1)].Type == 0)
                     {
-                        countClick++;
+                        mask++;
                     }
                 }
             }
@@ -1604,15 +1604,15 @@ namespace InfiniteWorld
                 if (!isLava)
                 {
                     if (_map.Tiles[x - 1, y].CurrentLayerIndex == layer)
-                        countClick+=2;
+                        mask+=2;
                     else if (_map.Tiles[x - 1, y].CurrentLayerIndex >= layer + 1)
-                        countClick+=2;
+                        mask+=2;
                     else if ((byte)_map.Tiles[x - 1, y].Type == 0)
-                        countClick+=2;
+                        mask+=2;
                 }
                 else if ((byte)_map.Tiles[x - 1, y].Type == 0)
                 {
-                    countClick+=2;
+                    mask+=2;
                 }
             }
             else
@@ -1624,15 +1624,15 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[10 + (x - 1), y].CurrentLayerIndex == layer)
-                            countClick +=2;
+                            mask +=2;
                         else if (target.Tiles[10 + (x - 1), y].CurrentLayerIndex >= layer+1)
-                            countClick +=2;
+                            mask +=2;
                         else if ((byte)target.Tiles[10 + (x - 1), y].Type == 0)
-                            countClick +=2;
+                            mask +=2;
                     }
                     else if ((byte)target.Tiles[10 + (x - 1), y].Type == 0)
                     {
-                        countClick +=2;
+                        mask +=2;
                     }
                 }
             }
@@ -1643,15 +1643,15 @@ namespace InfiniteWorld
                 if (!isLava)
                 {
                     if (_map.Tiles[x - 1, y - 1].CurrentLayerIndex == layer)
-                        countClick += 4;
+                        mask += 4;
                     else if (_map.Tiles[x - 1, y - 1].CurrentLayerIndex >= layer + 1)
-                        countClick += 4;
+                        mask += 4;
                     else if ((byte)_map.Tiles[x - 1, y - 1].Type == 0)
-                        countClick += 4;
+                        mask += 4;
                 }
                 else if ((byte)_map.Tiles[x - 1, y - 1].Type == 0)
                 {
-                    countClick += 4;
+                    mask += 4;
                 }
             }
             else if (x - 1 == -1 && y - 1 == -1)
@@ -1663,15 +1663,15 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[10 + (x - 1), 10 + (y - 1)].CurrentLayerIndex == layer)
-                            countClick += 4;
+                            mask += 4;
                         else if (target.Tiles[10 + (x - 1), 10 + (y - 1)].CurrentLayerIndex >= layer + 1)
-                            countClick += 4;
+                            mask += 4;
                         else if ((byte)target.Tiles[10 + (x - 1), 10 + (y - 1)].Type == 0)
-                            countClick += 4;
+                            mask += 4;
                     }
                     else if ((byte)target.Tiles[10 + (x - 1), 10 + (y - 1)].Type == 0)
                     {
-                        countClick += 4;
+                        mask += 4;
                     }
                 }
             }
@@ -1684,15 +1684,15 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[x - 1, 10 + (y - 1)].CurrentLayerIndex == layer)
-                            countClick += 4;
+                            mask += 4;
                         else if (target.Tiles[x - 1, 10 + (y - 1)].CurrentLayerIndex >= layer + 1)
-                            countClick += 4;
+                            mask += 4;
                         else if ((byte)target.Tiles[x - 1, 10 + (y - 1)].Type == 0)
-                            countClick += 4;
+                            mask += 4;
                     }
                     else if ((byte)target.Tiles[x - 1, 10 + (y - 1)].Type == 0)
                     {
-                        countClick += 4;
+                        mask += 4;
                     }
                 }
             }
@@ -1705,22 +1705,22 @@ namespace InfiniteWorld
                     if (!isLava)
                     {
                         if (target.Tiles[10 + (x - 1), y - 1].CurrentLayerIndex == layer)
-                            countClick += 4;
+                            mask += 4;
                         else if (target.Tiles[10 + (x - 1), y - 1].CurrentLayerIndex >= layer + 1)
-                            countClick += 4;
+                            mask += 4;
                         else if ((byte)target.Tiles[10 + (x - 1), y - 1].Type == 0)
-                            countClick += 4;
+                            mask += 4;
                     }
                     else if ((byte)target.Tiles[10 + (x - 1), y - 1].Type == 0)
                     {
-                        countClick += 4;
+                        mask += 4;
                     }
                 }
             }
             #endregion
 
-            if (countClick > 0)
-                return countClick;
+            if (mask > 0)
+                return mask;
             else
                 return -1;
         }
@@ -1770,18 +1770,18 @@ namespace InfiniteWorld
                     this._spriteShadowBR.position = _buttomLeftSprite;
                     this._map.spritesShadow.Add(_spriteShadowBR);
 
-                    _spriteSHadowBL = new tk2dBatchedSprite();
-                    this._spriteSHadowBL.name = (int)Index.x + "_" + (int)Index.y;
-                    this._spriteSHadowBL.type = tk2dBatchedSprite.Type.EmptyGameObject;
-                    this._spriteSHadowBL.spriteCollection = StaticData.CollectionData;
-                    this._spriteSHadowBL.position = _buttomLeftSprite;
-                    this._map.spritesShadow.Add(_spriteSHadowBL);
+                    _spriteShadowBL = new tk2dBatchedSprite();
+                    this._spriteShadowBL.name = (int)Index.x + "_" + (int)Index.y;
+                    this._spriteShadowBL.type = tk2dBatchedSprite.Type.EmptyGameObject;
+                    this._spriteShadowBL.spriteCollection = StaticData.CollectionData;
+                    this._spriteShadowBL.position = _buttomLeftSprite;
+                    this._map.spritesShadow.Add(_spriteShadowBL);
                 }
 
                 // The edge cases stretch the sprite by 7.5 on y. Resetting here keeps the corner
                 // and inner-corner cases from inheriting that stretch.
                 this._spriteShadowTL.baseScale.Set(1f, 1f, 1);
-                this._spriteSHadowBL.baseScale.Set(1f, 1f, 1);
+                this._spriteShadowBL.baseScale.Set(1f, 1f, 1);
                 this._spriteShadowBR.baseScale.Set(1f, 1f, 1);
                 this._spriteShadowTR.baseScale.Set(1f, 1f, 1);
 
@@ -1792,45 +1792,45 @@ namespace InfiniteWorld
                     // 3 (both sides open, diagonal not) uses the inner-corner sprite.
                     if (CalculateTransistionButtomLeft(this._currentLayerIndex, isLava) == 7)
                     {
-                        _spriteSHadowBL.type = tk2dBatchedSprite.Type.EmptyGameObject;
+                        _spriteShadowBL.type = tk2dBatchedSprite.Type.EmptyGameObject;
                     }
 
                     // Each check calls the mask function again. The mask reads only neighbour
                     // state, so repeated calls give the same value within this pass.
                     if (CalculateTransistionButtomLeft(this._currentLayerIndex, isLava) == -1 || CalculateTransistionButtomLeft(this._currentLayerIndex, isLava) == 4)
                     {
-                        _spriteSHadowBL.type = tk2dBatchedSprite.Type.Sprite;
-                        _spriteSHadowBL.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_b");
-                        _spriteSHadowBL.position = _buttomLeftSprite;
+                        _spriteShadowBL.type = tk2dBatchedSprite.Type.Sprite;
+                        _spriteShadowBL.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_b");
+                        _spriteShadowBL.position = _buttomLeftSprite;
 
-                        (_spriteSHadowBL.rotation.eulerAngles) = new Vector3(0f, 0f, 90);
+                        _spriteShadowBL.rotation.eulerAngles = new Vector3(0f, 0f, 90);
                     }
 
                     if (CalculateTransistionButtomLeft(this._currentLayerIndex, isLava) == 1 || CalculateTransistionButtomLeft(this._currentLayerIndex, isLava) == 5)
                     {
-                        _spriteSHadowBL.type = tk2dBatchedSprite.Type.Sprite;
-                        _spriteSHadowBL.position = new Vector3(_buttomLeftSprite.x + 0.25f, _buttomLeftSprite.y + 0.75f, 0f);
-                        _spriteSHadowBL.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_l");
-                        _spriteSHadowBL.baseScale = new Vector3(1f, 7.5f, 1f);
-                        (_spriteSHadowBL.rotation.eulerAngles) = new Vector3(0f, 0f, 0);
+                        _spriteShadowBL.type = tk2dBatchedSprite.Type.Sprite;
+                        _spriteShadowBL.position = new Vector3(_buttomLeftSprite.x + 0.25f, _buttomLeftSprite.y + 0.75f, 0f);
+                        _spriteShadowBL.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_l");
+                        _spriteShadowBL.baseScale = new Vector3(1f, 7.5f, 1f);
+                        _spriteShadowBL.rotation.eulerAngles = new Vector3(0f, 0f, 0);
                     }
 
                     if (CalculateTransistionButtomLeft(this._currentLayerIndex, isLava) == 6 || CalculateTransistionButtomLeft(this._currentLayerIndex, isLava) == 2)
                     {
-                        _spriteSHadowBL.type = tk2dBatchedSprite.Type.Sprite;
-                        _spriteSHadowBL.position = new Vector3(_buttomLeftSprite.x, _buttomLeftSprite.y + 0.25f, 0f);
-                        _spriteSHadowBL.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_l");
-                        _spriteSHadowBL.baseScale = new Vector3(1f, 7.5f, 1f);
-                        (_spriteSHadowBL.rotation.eulerAngles) = new Vector3(0f, 0f, 90);
+                        _spriteShadowBL.type = tk2dBatchedSprite.Type.Sprite;
+                        _spriteShadowBL.position = new Vector3(_buttomLeftSprite.x, _buttomLeftSprite.y + 0.25f, 0f);
+                        _spriteShadowBL.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_l");
+                        _spriteShadowBL.baseScale = new Vector3(1f, 7.5f, 1f);
+                        _spriteShadowBL.rotation.eulerAngles = new Vector3(0f, 0f, 90);
                     }
 
                     if (CalculateTransistionButtomLeft(this._currentLayerIndex, isLava) == 3)
                     {
-                        _spriteSHadowBL.type = tk2dBatchedSprite.Type.Sprite;
-                        _spriteSHadowBL.position = _buttomLeftSprite;
-                        _spriteSHadowBL.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_u");
+                        _spriteShadowBL.type = tk2dBatchedSprite.Type.Sprite;
+                        _spriteShadowBL.position = _buttomLeftSprite;
+                        _spriteShadowBL.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_u");
 
-                        (_spriteSHadowBL.rotation.eulerAngles) = new Vector3(0f, 0f, 90);
+                        _spriteShadowBL.rotation.eulerAngles = new Vector3(0f, 0f, 90);
                     }
 
                 }
@@ -1847,7 +1847,7 @@ namespace InfiniteWorld
                         _spriteShadowBR.position = new Vector3(_buttomLeftSprite.x + 1.5f, _buttomLeftSprite.y, 0f);
                         _spriteShadowBR.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_b");
 
-                        (_spriteShadowBR.rotation.eulerAngles) = new Vector3(0f, 0f, 180);
+                        _spriteShadowBR.rotation.eulerAngles = new Vector3(0f, 0f, 180);
                     }
 
                     if (CalculateTransistionButtomRight(this._currentLayerIndex, isLava) == 1 || CalculateTransistionButtomRight(this._currentLayerIndex, isLava) == 5)
@@ -1856,7 +1856,7 @@ namespace InfiniteWorld
                         _spriteShadowBR.position = new Vector3(_buttomLeftSprite.x + 1.25f, _buttomLeftSprite.y, 0f);
                         _spriteShadowBR.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_l");
                         _spriteShadowBR.baseScale = new Vector3(1f, 7.5f, 1f);
-                        (_spriteShadowBR.rotation.eulerAngles) = new Vector3(0f, 0f, 180);
+                        _spriteShadowBR.rotation.eulerAngles = new Vector3(0f, 0f, 180);
                     }
 
                     if (CalculateTransistionButtomRight(this._currentLayerIndex, isLava) == 6 || CalculateTransistionButtomRight(this._currentLayerIndex, isLava) == 2)
@@ -1866,7 +1866,7 @@ namespace InfiniteWorld
                         _spriteShadowBR.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_l");
                         _spriteShadowBR.baseScale = new Vector3(1f, 7.5f, 1f);
 
-                        (_spriteShadowBR.rotation.eulerAngles) = new Vector3(0f, 0f, 90);
+                        _spriteShadowBR.rotation.eulerAngles = new Vector3(0f, 0f, 90);
                     }
 
                     if (CalculateTransistionButtomRight(this._currentLayerIndex, isLava) == 3)
@@ -1875,7 +1875,7 @@ namespace InfiniteWorld
                         _spriteShadowBR.position = new Vector3(_buttomLeftSprite.x + 1.5f, _buttomLeftSprite.y, 0f);
                         _spriteShadowBR.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_u");
 
-                        (_spriteShadowBR.rotation.eulerAngles) = new Vector3(0f, 0f, 180);
+                        _spriteShadowBR.rotation.eulerAngles = new Vector3(0f, 0f, 180);
                     }
                 }
 
@@ -1891,7 +1891,7 @@ namespace InfiniteWorld
                         _spriteShadowTR.position = new Vector3(_buttomLeftSprite.x + 1.5f, _buttomLeftSprite.y + 1.5f, 0f);
                         _spriteShadowTR.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_b");
 
-                        (_spriteShadowTR.rotation.eulerAngles) = new Vector3(0f, 0f, -90);
+                        _spriteShadowTR.rotation.eulerAngles = new Vector3(0f, 0f, -90);
                     }
 
                     if (CalculateTransistionTopRight(this._currentLayerIndex, isLava) == 1 || CalculateTransistionTopRight(this._currentLayerIndex, isLava) == 5)
@@ -1901,7 +1901,7 @@ namespace InfiniteWorld
                         _spriteShadowTR.baseScale = new Vector3(1f, 7.5f, 1f);
                         _spriteShadowTR.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_l");
 
-                        (_spriteShadowTR.rotation.eulerAngles) = new Vector3(0f, 0f, -180);
+                        _spriteShadowTR.rotation.eulerAngles = new Vector3(0f, 0f, -180);
                     }
 
                     if (CalculateTransistionTopRight(this._currentLayerIndex, isLava) == 6 || CalculateTransistionTopRight(this._currentLayerIndex, isLava) == 2)
@@ -1911,7 +1911,7 @@ namespace InfiniteWorld
                         _spriteShadowTR.baseScale = new Vector3(1, 7.5f, 1);
                         _spriteShadowTR.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_l");
 
-                        (_spriteShadowTR.rotation.eulerAngles) = new Vector3(0f, 0f, -90);
+                        _spriteShadowTR.rotation.eulerAngles = new Vector3(0f, 0f, -90);
                     }
 
                     if (CalculateTransistionTopRight(this._currentLayerIndex, isLava) == 3)
@@ -1920,7 +1920,7 @@ namespace InfiniteWorld
                         _spriteShadowTR.position = new Vector3(_buttomLeftSprite.x + 1.5f, _buttomLeftSprite.y + 1.5f, 0f);
                         _spriteShadowTR.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_u");
 
-                        (_spriteShadowTR.rotation.eulerAngles) = new Vector3(0f, 0f, -90);
+                        _spriteShadowTR.rotation.eulerAngles = new Vector3(0f, 0f, -90);
                     }
                 }
 
@@ -1936,7 +1936,7 @@ namespace InfiniteWorld
                         _spriteShadowTL.position = new Vector3(_buttomLeftSprite.x, _buttomLeftSprite.y + 1.5f, 0);
                         _spriteShadowTL.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_b");
 
-                        (_spriteShadowTL.rotation.eulerAngles) = new Vector3(0f, 0f, 0);
+                        _spriteShadowTL.rotation.eulerAngles = new Vector3(0f, 0f, 0);
                     }
 
                     if (CalculateTransistionTopLeft(this._currentLayerIndex, isLava) == 1 || CalculateTransistionTopLeft(this._currentLayerIndex, isLava) == 5)
@@ -1946,7 +1946,7 @@ namespace InfiniteWorld
                         _spriteShadowTL.baseScale = new Vector3(1f, 7.5f, 1f);
                         _spriteShadowTL.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_l");
 
-                        (_spriteShadowTL.rotation.eulerAngles) = new Vector3(0f, 0f, 0);
+                        _spriteShadowTL.rotation.eulerAngles = new Vector3(0f, 0f, 0);
                     }
 
                     if (CalculateTransistionTopLeft(this._currentLayerIndex, isLava) == 6 || CalculateTransistionTopLeft(this._currentLayerIndex, isLava) == 2)
@@ -1956,7 +1956,7 @@ namespace InfiniteWorld
                         _spriteShadowTL.baseScale = new Vector3(1f, 7.5f, 1f);
                         _spriteShadowTL.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_l");
 
-                        (_spriteShadowTL.rotation.eulerAngles) = new Vector3(0f, 0f, -90);
+                        _spriteShadowTL.rotation.eulerAngles = new Vector3(0f, 0f, -90);
                     }
 
                     if (CalculateTransistionTopLeft(this._currentLayerIndex, isLava) == 3)
@@ -1965,7 +1965,7 @@ namespace InfiniteWorld
                         _spriteShadowTL.position = new Vector3(_buttomLeftSprite.x, _buttomLeftSprite.y + 1.5f, 0);
                         _spriteShadowTL.spriteId = StaticData.CollectionData.GetSpriteIdByName("shadow_u");
 
-                        (_spriteShadowTL.rotation.eulerAngles) = new Vector3(0f, 0f, 0);
+                        _spriteShadowTL.rotation.eulerAngles = new Vector3(0f, 0f, 0);
                     }
                 }
 
@@ -1977,8 +1977,8 @@ namespace InfiniteWorld
                 if (_spriteShadowTL != null)
                     _spriteShadowTL.relativeMatrix.SetTRS(_spriteShadowTL.position, _spriteShadowTL.rotation, Vector3.one);
 
-                if (_spriteSHadowBL != null)
-                    _spriteSHadowBL.relativeMatrix.SetTRS(_spriteSHadowBL.position, _spriteSHadowBL.rotation, Vector3.one);
+                if (_spriteShadowBL != null)
+                    _spriteShadowBL.relativeMatrix.SetTRS(_spriteShadowBL.position, _spriteShadowBL.rotation, Vector3.one);
 
                 if (_spriteShadowBR != null)
                     _spriteShadowBR.relativeMatrix.SetTRS(_spriteShadowBR.position, _spriteShadowBR.rotation, Vector3.one);
@@ -1992,7 +1992,7 @@ namespace InfiniteWorld
         /// </summary>
         private int CalculateTransistionLavaTopRight(int layer)
         {
-            int countClick = 0;
+            int mask = 0;
             int x = (int)Index.x;
             int y = (int)Index.y;
             int h = _map.Tiles.GetLength(0);
@@ -2002,11 +2002,11 @@ namespace InfiniteWorld
             if (y + 1 >= 0 && y + 1 < h)
             {
                 if (_map.Tiles[x, y + 1].CurrentLayerIndex == layer)
-                    countClick++;
+                    mask++;
                 else if (_map.Tiles[x, y + 1].CurrentLayerIndex >= layer + 1)
-                    countClick++;
+                    mask++;
                 else if ((byte)_map.Tiles[x, y + 1].Type == 0)
-                    countClick++;
+                    mask++;
             }
             else
             {
@@ -2015,11 +2015,11 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[x, 10 - (y + 1)].CurrentLayerIndex == layer)
-                        countClick++;
+                        mask++;
                     else if (target.Tiles[x, 10 - (y + 1)].CurrentLayerIndex >= layer + 1)
-                        countClick++;
+                        mask++;
                     else if ((byte)target.Tiles[x, 10 - (y + 1)].Type == 0)
-                        countClick++;
+                        mask++;
                 }
             }
 
@@ -2027,11 +2027,11 @@ namespace InfiniteWorld
             if (x + 1 >= 0 && x + 1 < w)
             {
                 if (_map.Tiles[x + 1, y].CurrentLayerIndex == layer)
-                    countClick += 2;
+                    mask += 2;
                 else if (_map.Tiles[x + 1, y].CurrentLayerIndex >= layer + 1)
-                    countClick += 2;
+                    mask += 2;
                 else if ((byte)_map.Tiles[x + 1, y].Type == 0)
-                    countClick += 2;
+                    mask += 2;
             }
             else
             {
@@ -2040,11 +2040,11 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 - (x + 1), y].CurrentLayerIndex == layer)
-                        countClick += 2;
+                        mask += 2;
                     else if (target.Tiles[10 - (x + 1), y].CurrentLayerIndex >= layer + 1)
-                        countClick += 2;
+                        mask += 2;
                     else if ((byte)target.Tiles[10 - (x + 1), y].Type == 0)
-                        countClick += 2;
+                        mask += 2;
                 }
             }
 
@@ -2052,11 +2052,11 @@ namespace InfiniteWorld
             if (x + 1 >= 0 && x + 1 < w && y + 1 >= 0 && y + 1 < h)
             {
                 if (_map.Tiles[x + 1, y + 1].CurrentLayerIndex == layer)
-                    countClick += 4;
+                    mask += 4;
                 else if (_map.Tiles[x + 1, y + 1].CurrentLayerIndex >= layer + 1)
-                    countClick += 4;
+                    mask += 4;
                 else if ((byte)_map.Tiles[x + 1, y + 1].Type == 0)
-                    countClick += 4;
+                    mask += 4;
             }
             else if (x + 1 == w && y + 1 == h)
             {
@@ -2065,11 +2065,11 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 - (x + 1), 10 - (y + 1)].CurrentLayerIndex == layer)
-                        countClick += 4;
+                        mask += 4;
                     else if (target.Tiles[10 - (x + 1), 10 - (y + 1)].CurrentLayerIndex >= layer + 1)
-                        countClick += 4;
+                        mask += 4;
                     else if ((byte)target.Tiles[10 - (x + 1), 10 - (y + 1)].Type == 0)
-                        countClick += 4;
+                        mask += 4;
                 }
             }
             else if (x + 1 == w)
@@ -2079,11 +2079,11 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 - (x + 1), y + 1].CurrentLayerIndex == layer)
-                        countClick += 4;
+                        mask += 4;
                     else if (target.Tiles[10 - (x + 1), y + 1].CurrentLayerIndex >= layer + 1)
-                        countClick += 4;
+                        mask += 4;
                     else if ((byte)target.Tiles[10 - (x + 1), y + 1].Type == 0)
-                        countClick += 4;
+                        mask += 4;
                 }
             }
             else
@@ -2093,17 +2093,17 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[x + 1, 10 - (y + 1)].CurrentLayerIndex == layer)
-                        countClick += 4;
+                        mask += 4;
                     else if (target.Tiles[x + 1, 10 - (y + 1)].CurrentLayerIndex >= layer + 1)
-                        countClick += 4;
+                        mask += 4;
                     else if ((byte)target.Tiles[x + 1, 10 - (y + 1)].Type == 0)
-                        countClick += 4;
+                        mask += 4;
                 }
             }
             #endregion
 
-            if (countClick > 0)
-                return countClick;
+            if (mask > 0)
+                return mask;
             else
                 return -1;
         }
@@ -2114,7 +2114,7 @@ namespace InfiniteWorld
         /// </summary>
         private int CalculateTransistionLavaTopLeft(int layer)
         {
-            int countClick = 0;
+            int mask = 0;
             int x = (int)Index.x;
             int y = (int)Index.y;
             int h = _map.Tiles.GetLength(0);
@@ -2124,11 +2124,11 @@ namespace InfiniteWorld
             if (y + 1 >= 0 && y + 1 < h)
             {
                 if (_map.Tiles[x, y + 1].CurrentLayerIndex == layer)
-                    countClick++;
+                    mask++;
                 else if (_map.Tiles[x, y + 1].CurrentLayerIndex >= layer + 1)
-                    countClick++;
+                    mask++;
                 else if ((byte)_map.Tiles[x, y + 1].Type == 0)
-                    countClick++;
+                    mask++;
             }
             else
             {
@@ -2137,11 +2137,11 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[x, 10 - (y + 1)].CurrentLayerIndex == layer)
-                        countClick++;
+                        mask++;
                     else if (target.Tiles[x, 10 - (y + 1)].CurrentLayerIndex >= layer + 1)
-                        countClick++;
+                        mask++;
                     else if ((byte)target.Tiles[x, 10 - (y + 1)].Type == 0)
-                        countClick++;
+                        mask++;
                 }
             }
 
@@ -2149,11 +2149,11 @@ namespace InfiniteWorld
             if (x - 1 >= 0 && x - 1 < w)
             {
                 if (_map.Tiles[x - 1, y].CurrentLayerIndex == layer)
-                    countClick += 2;
+                    mask += 2;
                 else if (_map.Tiles[x - 1, y].CurrentLayerIndex >= layer + 1)
-                    countClick += 2;
+                    mask += 2;
                 else if ((byte)_map.Tiles[x - 1, y].Type == 0)
-                    countClick += 2;
+                    mask += 2;
             }
             else
             {
@@ -2162,11 +2162,11 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 + (x - 1), y].CurrentLayerIndex == layer)
-                        countClick += 2;
+                        mask += 2;
                     else if (target.Tiles[10 + (x - 1), y].CurrentLayerIndex >= layer + 1)
-                        countClick += 2;
+                        mask += 2;
                     else if ((byte)target.Tiles[10 + (x - 1), y].Type == 0)
-                        countClick += 2;
+                        mask += 2;
                 }
             }
 
@@ -2174,11 +2174,11 @@ namespace InfiniteWorld
             if (x - 1 >= 0 && x - 1 < w && y + 1 >= 0 && y + 1 < h)
             {
                 if (_map.Tiles[x - 1, y + 1].CurrentLayerIndex == layer)
-                    countClick += 4;
+                    mask += 4;
                 else if (_map.Tiles[x - 1, y + 1].CurrentLayerIndex >= layer + 1)
-                    countClick += 4;
+                    mask += 4;
                 else if ((byte)_map.Tiles[x - 1, y + 1].Type == 0)
-                    countClick += 4;
+                    mask += 4;
             }
             else if (x - 1 == -1 && y + 1 == h)
             {
@@ -2187,11 +2187,11 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 + (x - 1), 10 - (y + 1)].CurrentLayerIndex == layer)
-                        countClick += 4;
+                        mask += 4;
                     else if (target.Tiles[10 + (x - 1), 10 - (y + 1)].CurrentLayerIndex >= layer + 1)
-                        countClick += 4;
+                        mask += 4;
                     else if ((byte)target.Tiles[10 + (x - 1), 10 - (y + 1)].Type == 0)
-                        countClick += 4;
+                        mask += 4;
                 }
             }
             else if (y + 1 == h)
@@ -2201,11 +2201,11 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[x - 1, 10 - (y + 1)].CurrentLayerIndex == layer)
-                        countClick += 4;
+                        mask += 4;
                     else if (target.Tiles[x - 1, 10 - (y + 1)].CurrentLayerIndex >= layer + 1)
-                        countClick += 4;
+                        mask += 4;
                     else if ((byte)target.Tiles[x - 1, 10 - (y + 1)].Type == 0)
-                        countClick += 4;
+                        mask += 4;
                 }
             }
             else
@@ -2215,17 +2215,17 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 + (x - 1), y + 1].CurrentLayerIndex == layer)
-                        countClick += 4;
+                        mask += 4;
                     else if (target.Tiles[10 + (x - 1), y + 1].CurrentLayerIndex >= layer + 1)
-                        countClick += 4;
+                        mask += 4;
                     else if ((byte)target.Tiles[10 + (x - 1), y + 1].Type == 0)
-                        countClick += 4;
+                        mask += 4;
                 }
             }
             #endregion
 
-            if (countClick > 0)
-                return countClick;
+            if (mask > 0)
+                return mask;
             else
                 return -1;
         }
@@ -2236,7 +2236,7 @@ namespace InfiniteWorld
         /// </summary>
         private int CalculateTransistionLavaButtomRight(int layer)
         {
-            int countClick = 0;
+            int mask = 0;
             int x = (int)Index.x;
             int y = (int)Index.y;
             int h = _map.Tiles.GetLength(0);
@@ -2246,11 +2246,11 @@ namespace InfiniteWorld
             if (y - 1 >= 0 && y - 1 < h)
             {
                 if (_map.Tiles[x, y - 1].CurrentLayerIndex == layer)
-                    countClick++;
+                    mask++;
                 else if (_map.Tiles[x, y - 1].CurrentLayerIndex >= layer + 1)
-                    countClick++;
+                    mask++;
                 else if ((byte)_map.Tiles[x, y - 1].Type == 0)
-                    countClick++;
+                    mask++;
             }
             else
             {
@@ -2259,11 +2259,11 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[x, 10 + (y - 1)].CurrentLayerIndex == layer)
-                        countClick++;
+                        mask++;
                     else if (target.Tiles[x, 10 + (y - 1)].CurrentLayerIndex >= layer + 1)
-                        countClick++;
+                        mask++;
                     else if ((byte)target.Tiles[x, 10 + (y - 1)].Type == 0)
-                        countClick++;
+                        mask++;
                 }
             }
 
@@ -2271,11 +2271,11 @@ namespace InfiniteWorld
             if (x + 1 >= 0 && x + 1 < w)
             {
                 if (_map.Tiles[x + 1, y].CurrentLayerIndex == layer)
-                    countClick += 2;
+                    mask += 2;
                 else if (_map.Tiles[x + 1, y].CurrentLayerIndex >= layer + 1)
-                    countClick += 2;
+                    mask += 2;
                 else if ((byte)_map.Tiles[x + 1, y].Type == 0)
-                    countClick += 2;
+                    mask += 2;
             }
             else
             {
@@ -2284,11 +2284,11 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 - (x + 1), y].CurrentLayerIndex == layer)
-                        countClick += 2;
+                        mask += 2;
                     else if (target.Tiles[10 - (x + 1), y].CurrentLayerIndex >= layer + 1)
-                        countClick += 2;
+                        mask += 2;
                     else if ((byte)target.Tiles[10 - (x + 1), y].Type == 0)
-                        countClick += 2;
+                        mask += 2;
                 }
             }
 
@@ -2296,11 +2296,11 @@ namespace InfiniteWorld
             if (x + 1 >= 0 && x + 1 < w && y - 1 >= 0 && y - 1 < h)
             {
                 if (_map.Tiles[x + 1, y - 1].CurrentLayerIndex == layer)
-                    countClick += 4;
+                    mask += 4;
                 else if (_map.Tiles[x + 1, y - 1].CurrentLayerIndex >= layer + 1)
-                    countClick += 4;
+                    mask += 4;
                 else if ((byte)_map.Tiles[x + 1, y - 1].Type == 0)
-                    countClick += 4;
+                    mask += 4;
             }
             else if (x + 1 == w && y - 1 == -1)
             {
@@ -2309,11 +2309,11 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 - (x + 1), 10 + (y - 1)].CurrentLayerIndex == layer)
-                        countClick += 4;
+                        mask += 4;
                     else if (target.Tiles[10 - (x + 1), 10 + (y - 1)].CurrentLayerIndex >= layer + 1)
-                        countClick += 4;
+                        mask += 4;
                     else if ((byte)target.Tiles[10 - (x + 1), 10 + (y - 1)].Type == 0)
-                        countClick += 4;
+                        mask += 4;
                 }
             }
             else if (y - 1 == -1)
@@ -2323,11 +2323,11 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[x + 1, 10 + (y - 1)].CurrentLayerIndex == layer)
-                        countClick += 4;
+                        mask += 4;
                     else if (target.Tiles[x + 1, 10 + (y - 1)].CurrentLayerIndex >= layer + 1)
-                        countClick += 4;
+                        mask += 4;
                     else if ((byte)target.Tiles[x + 1, 10 + (y - 1)].Type == 0)
-                        countClick += 4;
+                        mask += 4;
                 }
             }
             else
@@ -2337,17 +2337,17 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 - (x + 1), y - 1].CurrentLayerIndex == layer)
-                        countClick += 4;
+                        mask += 4;
                     else if (target.Tiles[10 - (x + 1), y - 1].CurrentLayerIndex >= layer + 1)
-                        countClick += 4;
+                        mask += 4;
                     else if ((byte)target.Tiles[10 - (x + 1), y - 1].Type == 0)
-                        countClick += 4;
+                        mask += 4;
                 }
             }
             #endregion
 
-            if (countClick > 0)
-                return countClick;
+            if (mask > 0)
+                return mask;
             else
                 return -1;
         }
@@ -2358,7 +2358,7 @@ namespace InfiniteWorld
         /// </summary>
         private int CalculateTransistionLavaButtomLeft(int layer)
         {
-            int countClick = 0;
+            int mask = 0;
             int x = (int)Index.x;
             int y = (int)Index.y;
             int h = _map.Tiles.GetLength(0);
@@ -2368,11 +2368,11 @@ namespace InfiniteWorld
             if (y - 1 >= 0 && y - 1 < h)
             {
                 if (_map.Tiles[x, y - 1].CurrentLayerIndex == layer)
-                    countClick++;
+                    mask++;
                 else if (_map.Tiles[x, y - 1].CurrentLayerIndex >= layer + 1)
-                    countClick++;
+                    mask++;
                 else if ((byte)_map.Tiles[x, y - 1].Type == 0)
-                    countClick++;
+                    mask++;
             }
             else
             {
@@ -2381,11 +2381,11 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[x, 10 + (y - 1)].CurrentLayerIndex == layer)
-                        countClick++;
+                        mask++;
                     else if (target.Tiles[x, 10 + (y - 1)].CurrentLayerIndex >= layer + 1)
-                        countClick++;
+                        mask++;
                     else if ((byte)target.Tiles[x, 10 + (y - 1)].Type == 0)
-                        countClick++;
+                        mask++;
                 }
             }
 
@@ -2393,11 +2393,11 @@ namespace InfiniteWorld
             if (x - 1 >= 0 && x - 1 < w)
             {
                 if (_map.Tiles[x - 1, y].CurrentLayerIndex == layer)
-                    countClick += 2;
+                    mask += 2;
                 else if (_map.Tiles[x - 1, y].CurrentLayerIndex >= layer + 1)
-                    countClick += 2;
+                    mask += 2;
                 else if ((byte)_map.Tiles[x - 1, y].Type == 0)
-                    countClick += 2;
+                    mask += 2;
             }
             else
             {
@@ -2406,11 +2406,11 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 + (x - 1), y].CurrentLayerIndex == layer)
-                        countClick += 2;
+                        mask += 2;
                     else if (target.Tiles[10 + (x - 1), y].CurrentLayerIndex >= layer + 1)
-                        countClick += 2;
+                        mask += 2;
                     else if ((byte)target.Tiles[10 + (x - 1), y].Type == 0)
-                        countClick += 2;
+                        mask += 2;
                 }
             }
 
@@ -2418,11 +2418,11 @@ namespace InfiniteWorld
             if (x - 1 >= 0 && x - 1 < w && y - 1 >= 0 && y - 1 < h)
             {
                 if (_map.Tiles[x - 1, y - 1].CurrentLayerIndex == layer)
-                    countClick += 4;
+                    mask += 4;
                 else if (_map.Tiles[x - 1, y - 1].CurrentLayerIndex >= layer + 1)
-                    countClick += 4;
+                    mask += 4;
                 else if ((byte)_map.Tiles[x - 1, y - 1].Type == 0)
-                    countClick += 4;
+                    mask += 4;
             }
             else if (x - 1 == -1 && y - 1 == -1)
             {
@@ -2431,11 +2431,11 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 + (x - 1), 10 + (y - 1)].CurrentLayerIndex == layer)
-                        countClick += 4;
+                        mask += 4;
                     else if (target.Tiles[10 + (x - 1), 10 + (y - 1)].CurrentLayerIndex >= layer + 1)
-                        countClick += 4;
+                        mask += 4;
                     else if ((byte)target.Tiles[10 + (x - 1), 10 + (y - 1)].Type == 0)
-                        countClick += 4;
+                        mask += 4;
                 }
             }
             else if (y - 1 == -1)
@@ -2445,11 +2445,11 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[x - 1, 10 + (y - 1)].CurrentLayerIndex == layer)
-                        countClick += 4;
+                        mask += 4;
                     else if (target.Tiles[x - 1, 10 + (y - 1)].CurrentLayerIndex >= layer + 1)
-                        countClick += 4;
+                        mask += 4;
                     else if ((byte)target.Tiles[x - 1, 10 + (y - 1)].Type == 0)
-                        countClick += 4;
+                        mask += 4;
                 }
             }
             else
@@ -2459,17 +2459,17 @@ namespace InfiniteWorld
                 if (target != null)
                 {
                     if (target.Tiles[10 + (x - 1), y - 1].CurrentLayerIndex == layer)
-                        countClick += 4;
+                        mask += 4;
                     else if (target.Tiles[10 + (x - 1), y - 1].CurrentLayerIndex >= layer + 1)
-                        countClick += 4;
+                        mask += 4;
                     else if ((byte)target.Tiles[10 + (x - 1), y - 1].Type == 0)
-                        countClick += 4;
+                        mask += 4;
                 }
             }
             #endregion
 
-            if (countClick > 0)
-                return countClick;
+            if (mask > 0)
+                return mask;
             else
                 return -1;
         }
