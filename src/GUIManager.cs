@@ -162,7 +162,7 @@ public class GUIManager : Singleton<GUIManager>
         // piece left by the leading comma. Every remaining piece must be an integer for int.Parse.
         var newEventMaps = eventMaps.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList();
 
-        var index = newEventMaps.FindIndex(x => (int)x == (int) id);
+        var index = newEventMaps.FindIndex(x => x == (int) id);
         // Each event is recorded and announced once. An id already in the list changes nothing.
         if (index < 0)
         {
