@@ -603,14 +603,13 @@ public class GUIManager : Singleton<GUIManager>
     {
         // A level needs (level + 1) * 15 experience. Level 3 with 30 exp gives 30 / 60 = 0.5. The
         // bar animates there from its shown value over 0.3 s.
-        var maxValue = exp/((level + 1) * 15.0f);
-        var object2 = new Hashtable();
-        object2.Add("from", visibleProgressBarLevel);
-        object2.Add("to", maxValue);
-        object2.Add("onupdate", "ChangeVisibleScore");
-        object2.Add("ignoretimescale", true);
-        object2.Add("time", 0.3f);
-        var args = object2;
+        var levelProgress = exp/((level + 1) * 15.0f);
+        var args = new Hashtable();
+        args.Add("from", visibleProgressBarLevel);
+        args.Add("to", levelProgress);
+        args.Add("onupdate", "ChangeVisibleScore");
+        args.Add("ignoretimescale", true);
+        args.Add("time", 0.3f);
         iTween.ValueTo(gameObject, args);        
     }
 
@@ -1313,16 +1312,15 @@ public class GUIManager : Singleton<GUIManager>
     private void EndFadeDestoyGame()
     {
         var maxValue = 1.0f;
-        var object2 = new Hashtable();
-        object2.Add("from", visibleProgressBarLoding);
-        object2.Add("to", maxValue);
-        object2.Add("onupdate", "ChangeVisibleLoadingValue");
-        object2.Add("ignoretimescale", true);
+        var args = new Hashtable();
+        args.Add("from", visibleProgressBarLoding);
+        args.Add("to", maxValue);
+        args.Add("onupdate", "ChangeVisibleLoadingValue");
+        args.Add("ignoretimescale", true);
         // The bar always fills 0 to 1 in a fixed 3 s. It is not driven by actual load progress.
-        object2.Add("time", 3f);
-        object2.Add("oncompletetarget", gameObject);
-        object2.Add("oncomplete", "EndAnimationLoding");
-        var args = object2;
+        args.Add("time", 3f);
+        args.Add("oncompletetarget", gameObject);
+        args.Add("oncomplete", "EndAnimationLoding");
         iTween.ValueTo(gameObject, args);
     }
 
