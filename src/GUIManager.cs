@@ -519,10 +519,10 @@ public class GUIManager : Singleton<GUIManager>
         action();        
     }
 
-    public void ShowAchievementPopUp(long id, long lvl, long diamots)
+    public void ShowAchievementPopUp(long id, long lvl, long diamonds)
     {
         AchievementPopUp.GetComponent<AchivmentPopup>().Icon.spriteName = "ach_" + id;
-        AchievementPopUp.GetComponent<AchivmentPopup>().Cristals.text = "+" + diamots;
+        AchievementPopUp.GetComponent<AchivmentPopup>().Cristals.text = "+" + diamonds;
         AchievementPopUp.SetActive(true);
         // The level number appears 1.5 s after the popup, and the popup hides after 5 s.
         StartCoroutine(DoAfterTime(1.5f, () => AchievementPopUp.GetComponent<AchivmentPopup>().Level.text = lvl.ToString()));
