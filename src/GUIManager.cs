@@ -865,7 +865,7 @@ public class GUIManager : Singleton<GUIManager>
             int id = int.Parse(itemCode.Split('-')[1]);
             int count = int.Parse(itemCode.Split('-')[2]);
 
-            if (itemType != 2)
+            if (itemType != (int)ItemsType.PICK)
             {
                 continue;
             }
