@@ -1174,21 +1174,21 @@ public class GUIManager : Singleton<GUIManager>
             AddItemListFiends(parentItemsFriends, item.Value);
         }
 
-        UIScrollStore UIScrollStoreFriends = parentItemsFriends.transform.parent.GetComponent<UIScrollStore>();
+        UIScrollStore scrollStoreFriends = parentItemsFriends.transform.parent.GetComponent<UIScrollStore>();
 
         // The item count is rounded up to a whole number of pages. With 7 friends and 5 per page,
         // 7 % 5 = 2 and the count becomes 10. Zero friends stays 0. countItemOnPage must be
         // non-zero.
-        int countPageTemp = Singleton<PlayerStat>.Instance.friends.Count;
-        int countItems;
-        if ((countItems = countPageTemp % UIScrollStoreFriends.countItemOnPage) != 0)
+        int countItem = Singleton<PlayerStat>.Instance.friends.Count;
+        int remainder;
+        if ((remainder = countItem % scrollStoreFriends.countItemOnPage) != 0)
         {
             // Friends.Count is never negative, so the rounding-up branch is the one taken.
-            countPageTemp += countPageTemp > -1 ? UIScrollStoreFriends.countItemOnPage - countItems : -countItems;
+            countItem += countItem > -1 ? scrollStoreFriends.countItemOnPage - remainder : -remainder;
         }
 
-        UIScrollStoreFriends.countItem = countPageTemp;
-        UIScrollStoreFriends.Init();
+        scrollStoreFriends.countItem = countItem;
+        scrollStoreFriends.Init();
     }
 
     public UIItemFriend AddItemListFiends(GameObject parent, FriendData data)
