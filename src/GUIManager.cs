@@ -973,7 +973,7 @@ public class GUIManager : Singleton<GUIManager>
 
         if (pauseType > 0)
         {
-            pauseType = 0;
+            pauseType = (int)PauseType.None;
             Singleton<SocketScript>.Instance.PingWithImmunity(false);
         }
     }
@@ -2212,9 +2212,9 @@ public class GUIManager : Singleton<GUIManager>
     {
         if (Advertisement.IsReady(zoneReward))
         {            
-            // pauseType 1 marks an ad in progress. HideScreenStore resets it and clears ping
+            // PauseType.Ads marks an ad in progress. HideScreenStore resets it and clears ping
             // immunity when it is above 0.
-            pauseType = 1;
+            pauseType = (int)PauseType.Ads;
             Singleton<SocketScript>.Instance.PingWithImmunity(true);
             Advertisement.Show(zoneReward, new ShowOptions
             {
