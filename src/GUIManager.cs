@@ -1789,25 +1789,25 @@ public class GUIManager : Singleton<GUIManager>
 
     public void ChoiceProgressSocialNetBtn()
     {
-        int num = 0;
+        int socialType = 0;
         string idSocialNet = string.Empty;
 
         if (PlayerPrefs.HasKey("fb_user"))
         {
-            num = 2;
+            socialType = 2;
             idSocialNet = Singleton<FBManager>.Instance.fbUID;
         }
         else if (PlayerPrefs.HasKey("vk_user"))
         {
-            num = 1;
+            socialType = 1;
             idSocialNet = PlayerPrefs.GetString("vk_user");
         }
 
         // The social choice needs a non-empty id. The device choice binds whenever a network key
         // exists.
-        if (num > 0 && idSocialNet != string.Empty)
+        if (socialType > 0 && idSocialNet != string.Empty)
         {
-            Singleton<SocketScript>.Instance.BindSocial(num, idSocialNet, PlayerPrefs.GetString("userName"), PlayerPrefs.GetString("userAvatar"));
+            Singleton<SocketScript>.Instance.BindSocial(socialType, idSocialNet, PlayerPrefs.GetString("userName"), PlayerPrefs.GetString("userAvatar"));
         }
 
         HideScreenChoiceProgress();
@@ -1815,23 +1815,23 @@ public class GUIManager : Singleton<GUIManager>
 
     public void ChoiceProgressDeviceBtn()
     {
-        int num = 0;
+        int socialType = 0;
         string idSocialNet = string.Empty;
 
         if (PlayerPrefs.HasKey("fb_user"))
         {
-            num = 2;
+            socialType = 2;
             idSocialNet = Singleton<FBManager>.Instance.fbUID;
         }
         else if (PlayerPrefs.HasKey("vk_user"))
         {
-            num = 1;
+            socialType = 1;
             idSocialNet = PlayerPrefs.GetString("vk_user");
         }
 
-        if (num > 0)
+        if (socialType > 0)
         {
-            Singleton<SocketScript>.Instance.BindSocial(num, idSocialNet, 3);
+            Singleton<SocketScript>.Instance.BindSocial(socialType, idSocialNet, 3);
         }
 
         HideScreenChoiceProgress();
