@@ -1994,8 +1994,8 @@ public class GUIManager : Singleton<GUIManager>
         // The avatar downloader is added only once. Later logins keep the first URL.
         if (avaTexture.GetComponent<DownloadTexture>() == null)
         {            
-            DownloadTexture DownloadTextureTemp = avaTexture.gameObject.AddComponent<DownloadTexture>();            
-            DownloadTextureTemp.url = user.photo_50;            
+            DownloadTexture downloadTexture = avaTexture.gameObject.AddComponent<DownloadTexture>();            
+            downloadTexture.url = user.photo_50;            
         }
 
 
@@ -2284,11 +2284,11 @@ public class GUIManager : Singleton<GUIManager>
             {
                 if (notificationToggled != null && notificationToggled.GetComponent<UIToggle>() != null)
                 {
-                    var temp = notificationToggled.GetComponent<UIToggle>();
-                    if (!temp.value)
+                    var toggle = notificationToggled.GetComponent<UIToggle>();
+                    if (!toggle.value)
                     {
                         notificationToggled.Toggle();
-                        temp.value = true;
+                        toggle.value = true;
                         notificationToggled.activate[0].SetActive(true);
                         notificationToggled.deactivate[0].SetActive(false);
                     }
