@@ -1523,13 +1523,13 @@ public class GUIManager : Singleton<GUIManager>
             // Storing fb_user marks Facebook as the bound network. VK login is refused while this
             // key exists.
             PlayerPrefs.SetString("fb_user", accessToken.UserId);
-            GameObject tempGo = GameObject.FindGameObjectWithTag("FacebookManager");
-            if (tempGo != null)
+            GameObject facebookManagerObject = GameObject.FindGameObjectWithTag("FacebookManager");
+            if (facebookManagerObject != null)
             {
-                FBManager fbmanagerTemp = tempGo.GetComponent<FBManager>();
-                if (fbmanagerTemp != null)
+                FBManager fbManager = facebookManagerObject.GetComponent<FBManager>();
+                if (fbManager != null)
                 {
-                    fbmanagerTemp.OnInitComplete();
+                    fbManager.OnInitComplete();
                 }
             }
             #region Отправка аналитики в гугл
