@@ -55,14 +55,14 @@ public class TopController : MonoBehaviour {
 			
 			foreach (var item in objects) 
 			{
-				var d = (IDictionary)item;
-				string imageUrl = d ["photo_50"].ToString ();
+				var user = (IDictionary)item;
+				string imageUrl = user ["photo_50"].ToString ();
 				
 				// Rows are keyed by uid string; profiles for uids without a row are ignored.
-				if (curretRows.ContainsKey (d ["id"].ToString ())) 
+				if (curretRows.ContainsKey (user ["id"].ToString ())) 
 				{
-					curretRows [d ["id"].ToString ()].Name.text = string.Format ("{0} {1}", d ["first_name"], d ["last_name"]);
-					curretRows [d ["id"].ToString ()].SetImageAvatar (imageUrl);
+					curretRows [user ["id"].ToString ()].Name.text = string.Format ("{0} {1}", user ["first_name"], user ["last_name"]);
+					curretRows [user ["id"].ToString ()].SetImageAvatar (imageUrl);
 				}
 			}
 		}
@@ -83,13 +83,13 @@ public class TopController : MonoBehaviour {
 			// The type string is split on '-' and its second part picks the grid: "1" all time,
 			// "2" month, "3" week, "4" day, matching the typeIndex values set in TabChanged. An
 			// unknown value returns before any rows are cleared.
-			string[] _type = type.Split(new char[] { '-' }, StringSplitOptions.RemoveEmptyEntries);
+			string[] typeParts = type.Split(new char[] { '-' }, StringSplitOptions.RemoveEmptyEntries);
 
 			//select actual grid
-			if (_type[1] == "1") current = allTimeGrid;
-			else if (_type[1] == "2") current = monthGrid;
-			else if (_type[1] == "3") current = weekGrid;
-			else if (_type[1] == "4") current = dayGrid;
+			if (typeParts[1] == "1") current = allTimeGrid;
+			else if (typeParts[1] == "2") current = monthGrid;
+			else if (typeParts[1] == "3") current = weekGrid;
+			else if (typeParts[1] == "4") current = dayGrid;
 			else return;
 
 
@@ -106,24 +106,24 @@ public class TopController : MonoBehaviour {
 			uidsFB = new List<string>();
 		
 
-			long SOCIAL_RAITING_TYPE = 1;
+			long ratingSocialType = 1;
 			int index = 0;
 			
 			// VK wins when both networks are up, and VK (1) is also the default when neither is
 			// logged in.
 			if (VKRequests.Initted)
-				SOCIAL_RAITING_TYPE = 1;
+				ratingSocialType = 1;
 			else if (FB.IsInitialized && FB.IsLoggedIn)
-				SOCIAL_RAITING_TYPE = 2;
+				ratingSocialType = 2;
 			
 			for (int i = 0; i < raiting.Count; i++) 
 			{
 				var item = (Dictionary<string, object>)raiting [i];
-				var _socialType = (long)item ["socialtype"];
+				var socialType = (long)item ["socialtype"];
 				// Only entries from the active network get a row, so rank numbers count just those
 				// entries. If entries from networks 1, 2 and 1 arrive under VK, the ranks shown
 				// are 1 and 2.
-				if (_socialType != SOCIAL_RAITING_TYPE)
+				if (socialType != ratingSocialType)
 					continue;
 				index++;
 				var row = AddChild (current, RowInstance);
@@ -132,11 +132,11 @@ public class TopController : MonoBehaviour {
 				row.Name.text = string.Empty;
 				row.Number.text = index.ToString ();
 				row.Ration.text = ((long)item ["points"]).ToString();
-				row.typeSocial = _socialType;
+				row.typeSocial = socialType;
 				
-				if (_socialType == 1)
+				if (socialType == 1)
 					uidsVK.Add(row.udid);
-				else if (_socialType == 2)
+				else if (socialType == 2)
 					uidsFB.Add(row.udid);
 				
 				if (GUIManager.testVersion)
@@ -225,8 +225,8 @@ public class TopController : MonoBehaviour {
 		if (click)
 		{
 			
-			int TYPE_index = typeIndex;
-			bool BOOL_isByFriends = isByFriends;
+			int previousTypeIndex = typeIndex;
+			bool previousIsByFriends = isByFriends;
 			
 			
 			if (obj.name == "DaysButton") typeIndex = 4;
@@ -244,7 +244,7 @@ public class TopController : MonoBehaviour {
 			
 			// A request goes out only when the period or the friends filter actually changed;
 			// clicking the active tab again does nothing.
-			if (TYPE_index == typeIndex && BOOL_isByFriends == isByFriends)
+			if (previousTypeIndex == typeIndex && previousIsByFriends == isByFriends)
 				return;
 			
 			UpdateRationg();
@@ -359,26 +359,26 @@ public class TopController : MonoBehaviour {
 		if (result.ResultDictionary != null)
 		{
 			
-			foreach(var item1 in result.ResultDictionary)
+			foreach(var profile in result.ResultDictionary)
 			{
-				string _fb_user = null;
-				string _name = string.Empty;
+				string fbUserId = null;
+				string userName = string.Empty;
 				
-				foreach(var item in (Dictionary<string, object>)item1.Value)
+				foreach(var item in (Dictionary<string, object>)profile.Value)
 				{
 					
 					// The keys are matched with Contains, and "id" is tested first, so a key
 					// containing both would be read as the id.
 					if(item.Key.Contains ("id"))
-						_fb_user = item.Value.ToString ();
+						fbUserId = item.Value.ToString ();
 					else if(item.Key.Contains ("name"))
-						_name = item.Value.ToString ();
+						userName = item.Value.ToString ();
 					
 				}
 				
-				if(_fb_user != null && curretRows.ContainsKey (_fb_user))
+				if(fbUserId != null && curretRows.ContainsKey (fbUserId))
 				{
-					curretRows [_fb_user.ToString()].Name.text = _name;
+					curretRows [fbUserId.ToString()].Name.text = userName;
 				}
 			}
 			
@@ -397,8 +397,8 @@ public class TopController : MonoBehaviour {
 			
 			foreach(string key in keys)
 			{		
-				var _photo = photoInfoDictionarys[key] as Dictionary<string, object>;
-				var data = (_photo)["data"] as Dictionary<string, object>;
+				var photo = photoInfoDictionarys[key] as Dictionary<string, object>;
+				var data = (photo)["data"] as Dictionary<string, object>;
 				string url = (string)data["url"];
 				
 				if(curretRows.ContainsKey (key))
