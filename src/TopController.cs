@@ -46,8 +46,7 @@ public class TopController : MonoBehaviour {
 		if (r.error != null) {
 			Debug.LogWarning ("OnGetProfileFriends: " + r.error.error_msg);
 		} else {
-			string response = r.response;
-			var responseDict =  MiniJSON.Json.Deserialize(response) as Dictionary<string, object>;
+			var responseDict =  MiniJSON.Json.Deserialize(r.response) as Dictionary<string, object>;
 			var objects = (List<object>)(responseDict ["response"]);
 			
 			if (GUIManager.testVersion)
@@ -378,7 +377,7 @@ public class TopController : MonoBehaviour {
 				
 				if(fbUserId != null && curretRows.ContainsKey (fbUserId))
 				{
-					curretRows [fbUserId.ToString()].Name.text = userName;
+					curretRows [fbUserId].Name.text = userName;
 				}
 			}
 			
@@ -393,17 +392,15 @@ public class TopController : MonoBehaviour {
 			// the avatar "url".
 			var photoInfoDictionarys = MiniJSON.Json.Deserialize(result.RawResult) as Dictionary<string, object>;
 			
-			var keys = photoInfoDictionarys.Keys;
-			
-			foreach(string key in keys)
+			foreach(string key in photoInfoDictionarys.Keys)
 			{		
 				var photo = photoInfoDictionarys[key] as Dictionary<string, object>;
-				var data = (photo)["data"] as Dictionary<string, object>;
+				var data = photo["data"] as Dictionary<string, object>;
 				string url = (string)data["url"];
 				
 				if(curretRows.ContainsKey (key))
 				{
-					curretRows [key.ToString()].SetImageAvatar(url);
+					curretRows [key].SetImageAvatar(url);
 				}
 			}
 		}
