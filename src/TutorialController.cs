@@ -317,15 +317,15 @@ public class TutorialController : Singleton<TutorialController>
         Singleton<GUIManager>.Instance.screenEncyclopedia.GetComponent<UIShowHideWindows>().Show();
         // The game's close handler is swapped for the tutorial's, so closing the book advances the
         // tutorial instead of only hiding it. Step9 restores HideScreenEncyclopedia.
-        EventDelegate.Add((buttonGameCloseEncyclopedia.GetComponent<UIEventTrigger>()).onClick, OnClickCloseEncyclopedia);
-        EventDelegate.Remove((buttonGameCloseEncyclopedia.GetComponent<UIEventTrigger>()).onClick, new EventDelegate(Singleton<GUIManager>.Instance.HideScreenEncyclopedia));
+        EventDelegate.Add(buttonGameCloseEncyclopedia.GetComponent<UIEventTrigger>().onClick, OnClickCloseEncyclopedia);
+        EventDelegate.Remove(buttonGameCloseEncyclopedia.GetComponent<UIEventTrigger>().onClick, new EventDelegate(Singleton<GUIManager>.Instance.HideScreenEncyclopedia));
     }
 
     public void OnClickCloseEncyclopedia()//event callback
     {
         // The tutorial handler detaches itself before advancing, so closing the book again later
         // has no tutorial effect.
-        EventDelegate.Remove((buttonGameCloseEncyclopedia.GetComponent<UIEventTrigger>()).onClick, new EventDelegate(OnClickCloseEncyclopedia));
+        EventDelegate.Remove(buttonGameCloseEncyclopedia.GetComponent<UIEventTrigger>().onClick, new EventDelegate(OnClickCloseEncyclopedia));
         NextStep();
 
     }
@@ -350,7 +350,7 @@ public class TutorialController : Singleton<TutorialController>
         stepObjectsRoot[9].GetComponent<TweenAlpha>().Play(true);
         // This restores the close handler removed in Step7, so the encyclopedia behaves normally
         // from here on.
-        EventDelegate.Add((buttonGameCloseEncyclopedia.GetComponent<UIEventTrigger>()).onClick, Singleton<GUIManager>.Instance.HideScreenEncyclopedia);
+        EventDelegate.Add(buttonGameCloseEncyclopedia.GetComponent<UIEventTrigger>().onClick, Singleton<GUIManager>.Instance.HideScreenEncyclopedia);
         NGUITools.SetLayer(Singleton<GUIManager>.Instance.screenBonusNewUser.transform.parent.gameObject, 5);
         // The newcomer bonus is requested from the server while its window is raised to the UI
         // layer. Step10 then shows the window.
@@ -370,13 +370,13 @@ public class TutorialController : Singleton<TutorialController>
         Singleton<GUIManager>.Instance.ShowScreenBonusNewUser();
         // Same swap as for the encyclopedia: closing the newcomer bonus window advances the
         // tutorial. Step12 adds HideScreenBonusNewUser back.
-        EventDelegate.Add((buttonGameCloseBonusNewUser.GetComponent<UIEventTrigger>()).onClick, OnClickCloseBonusNewUser);
-        EventDelegate.Remove((buttonGameCloseBonusNewUser.GetComponent<UIEventTrigger>()).onClick, new EventDelegate(Singleton<GUIManager>.Instance.HideScreenBonusNewUser));
+        EventDelegate.Add(buttonGameCloseBonusNewUser.GetComponent<UIEventTrigger>().onClick, OnClickCloseBonusNewUser);
+        EventDelegate.Remove(buttonGameCloseBonusNewUser.GetComponent<UIEventTrigger>().onClick, new EventDelegate(Singleton<GUIManager>.Instance.HideScreenBonusNewUser));
     }
 
     public void OnClickCloseBonusNewUser()//event callback
     {
-        EventDelegate.Remove((buttonGameCloseBonusNewUser.GetComponent<UIEventTrigger>()).onClick, new EventDelegate(OnClickCloseBonusNewUser));
+        EventDelegate.Remove(buttonGameCloseBonusNewUser.GetComponent<UIEventTrigger>().onClick, new EventDelegate(OnClickCloseBonusNewUser));
         NextStep();
 
     }
@@ -397,7 +397,7 @@ public class TutorialController : Singleton<TutorialController>
 
     public void Step12()
     {
-        EventDelegate.Add((buttonGameCloseBonusNewUser.GetComponent<UIEventTrigger>()).onClick, new EventDelegate(Singleton<GUIManager>.Instance.HideScreenBonusNewUser));
+        EventDelegate.Add(buttonGameCloseBonusNewUser.GetComponent<UIEventTrigger>().onClick, new EventDelegate(Singleton<GUIManager>.Instance.HideScreenBonusNewUser));
         DisbaleBoxCollider(stepObjectsRoot[10]);
         stepObjectsRoot[10].GetComponent<TweenAlpha>().Play(false);
         windowsTutorial.GetComponent<TweenAlpha>().duration = 0.3f;
@@ -507,11 +507,11 @@ public class TutorialController : Singleton<TutorialController>
         Singleton<GUIManager>.Instance.screenDayBonus.GetComponent<UIWindowsSpinDayBonus>().nameEventSend = string.Empty;
         // Only after the spin has ended does the pick-up button advance the tutorial. The handler
         // then detaches itself.
-        EventDelegate.Add((buttonPickUpDayBonus.GetComponent<UIEventTrigger>()).onClick, OnClickPickBonus);
+        EventDelegate.Add(buttonPickUpDayBonus.GetComponent<UIEventTrigger>().onClick, OnClickPickBonus);
     }
     public void OnClickPickBonus()//event callback
     {
-        EventDelegate.Remove((buttonPickUpDayBonus.GetComponent<UIEventTrigger>()).onClick, new EventDelegate(OnClickPickBonus));
+        EventDelegate.Remove(buttonPickUpDayBonus.GetComponent<UIEventTrigger>().onClick, new EventDelegate(OnClickPickBonus));
         NextStep();
     }
 
