@@ -162,7 +162,7 @@ public class GUIManager : Singleton<GUIManager>
         // piece left by the leading comma. Every remaining piece must be an integer for int.Parse.
         var newEventMaps = eventMaps.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList();
 
-        var index = newEventMaps.FindIndex(x => (int)x == (int) id);
+        var index = newEventMaps.FindIndex(x => x == (int) id);
         // Each event is recorded and announced once. An id already in the list changes nothing.
         if (index < 0)
         {
@@ -519,10 +519,10 @@ public class GUIManager : Singleton<GUIManager>
         action();        
     }
 
-    public void ShowAchievementPopUp(long id, long lvl, long diamots)
+    public void ShowAchievementPopUp(long id, long lvl, long diamonds)
     {
         AchievementPopUp.GetComponent<AchivmentPopup>().Icon.spriteName = "ach_" + id;
-        AchievementPopUp.GetComponent<AchivmentPopup>().Cristals.text = "+" + diamots;
+        AchievementPopUp.GetComponent<AchivmentPopup>().Cristals.text = "+" + diamonds;
         AchievementPopUp.SetActive(true);
         // The level number appears 1.5 s after the popup, and the popup hides after 5 s.
         StartCoroutine(DoAfterTime(1.5f, () => AchievementPopUp.GetComponent<AchivmentPopup>().Level.text = lvl.ToString()));
@@ -603,14 +603,13 @@ public class GUIManager : Singleton<GUIManager>
     {
         // A level needs (level + 1) * 15 experience. Level 3 with 30 exp gives 30 / 60 = 0.5. The
         // bar animates there from its shown value over 0.3 s.
-        var maxValue = exp/((level + 1) * 15.0f);
-        var object2 = new Hashtable();
-        object2.Add("from", visibleProgressBarLevel);
-        object2.Add("to", maxValue);
-        object2.Add("onupdate", "ChangeVisibleScore");
-        object2.Add("ignoretimescale", true);
-        object2.Add("time", 0.3f);
-        var args = object2;
+        var levelProgress = exp/((level + 1) * 15.0f);
+        var args = new Hashtable();
+        args.Add("from", visibleProgressBarLevel);
+        args.Add("to", levelProgress);
+        args.Add("onupdate", "ChangeVisibleScore");
+        args.Add("ignoretimescale", true);
+        args.Add("time", 0.3f);
         iTween.ValueTo(gameObject, args);        
     }
 
@@ -866,7 +865,7 @@ public class GUIManager : Singleton<GUIManager>
             int id = int.Parse(itemCode.Split('-')[1]);
             int count = int.Parse(itemCode.Split('-')[2]);
 
-            if (itemType != 2)
+            if (itemType != (int)ItemsType.PICK)
             {
                 continue;
             }
@@ -974,7 +973,7 @@ public class GUIManager : Singleton<GUIManager>
 
         if (pauseType > 0)
         {
-            pauseType = 0;
+            pauseType = (int)PauseType.None;
             Singleton<SocketScript>.Instance.PingWithImmunity(false);
         }
     }
@@ -1175,21 +1174,21 @@ public class GUIManager : Singleton<GUIManager>
             AddItemListFiends(parentItemsFriends, item.Value);
         }
 
-        UIScrollStore UIScrollStoreFriends = parentItemsFriends.transform.parent.GetComponent<UIScrollStore>();
+        UIScrollStore scrollStoreFriends = parentItemsFriends.transform.parent.GetComponent<UIScrollStore>();
 
         // The item count is rounded up to a whole number of pages. With 7 friends and 5 per page,
         // 7 % 5 = 2 and the count becomes 10. Zero friends stays 0. countItemOnPage must be
         // non-zero.
-        int countPageTemp = Singleton<PlayerStat>.Instance.friends.Count;
-        int countItems;
-        if ((countItems = countPageTemp % UIScrollStoreFriends.countItemOnPage) != 0)
+        int countItem = Singleton<PlayerStat>.Instance.friends.Count;
+        int remainder;
+        if ((remainder = countItem % scrollStoreFriends.countItemOnPage) != 0)
         {
             // Friends.Count is never negative, so the rounding-up branch is the one taken.
-            countPageTemp += countPageTemp > -1 ? UIScrollStoreFriends.countItemOnPage - countItems : -countItems;
+            countItem += countItem > -1 ? scrollStoreFriends.countItemOnPage - remainder : -remainder;
         }
 
-        UIScrollStoreFriends.countItem = countPageTemp;
-        UIScrollStoreFriends.Init();
+        scrollStoreFriends.countItem = countItem;
+        scrollStoreFriends.Init();
     }
 
     public UIItemFriend AddItemListFiends(GameObject parent, FriendData data)
@@ -1313,16 +1312,15 @@ public class GUIManager : Singleton<GUIManager>
     private void EndFadeDestoyGame()
     {
         var maxValue = 1.0f;
-        var object2 = new Hashtable();
-        object2.Add("from", visibleProgressBarLoding);
-        object2.Add("to", maxValue);
-        object2.Add("onupdate", "ChangeVisibleLoadingValue");
-        object2.Add("ignoretimescale", true);
+        var args = new Hashtable();
+        args.Add("from", visibleProgressBarLoding);
+        args.Add("to", maxValue);
+        args.Add("onupdate", "ChangeVisibleLoadingValue");
+        args.Add("ignoretimescale", true);
         // The bar always fills 0 to 1 in a fixed 3 s. It is not driven by actual load progress.
-        object2.Add("time", 3f);
-        object2.Add("oncompletetarget", gameObject);
-        object2.Add("oncomplete", "EndAnimationLoding");
-        var args = object2;
+        args.Add("time", 3f);
+        args.Add("oncompletetarget", gameObject);
+        args.Add("oncomplete", "EndAnimationLoding");
         iTween.ValueTo(gameObject, args);
     }
 
@@ -1525,13 +1523,13 @@ public class GUIManager : Singleton<GUIManager>
             // Storing fb_user marks Facebook as the bound network. VK login is refused while this
             // key exists.
             PlayerPrefs.SetString("fb_user", accessToken.UserId);
-            GameObject tempGo = GameObject.FindGameObjectWithTag("FacebookManager");
-            if (tempGo != null)
+            GameObject facebookManagerObject = GameObject.FindGameObjectWithTag("FacebookManager");
+            if (facebookManagerObject != null)
             {
-                FBManager fbmanagerTemp = tempGo.GetComponent<FBManager>();
-                if (fbmanagerTemp != null)
+                FBManager fbManager = facebookManagerObject.GetComponent<FBManager>();
+                if (fbManager != null)
                 {
-                    fbmanagerTemp.OnInitComplete();
+                    fbManager.OnInitComplete();
                 }
             }
             #region Отправка аналитики в гугл
@@ -1791,25 +1789,25 @@ public class GUIManager : Singleton<GUIManager>
 
     public void ChoiceProgressSocialNetBtn()
     {
-        int num = 0;
+        int socialType = 0;
         string idSocialNet = string.Empty;
 
         if (PlayerPrefs.HasKey("fb_user"))
         {
-            num = 2;
+            socialType = 2;
             idSocialNet = Singleton<FBManager>.Instance.fbUID;
         }
         else if (PlayerPrefs.HasKey("vk_user"))
         {
-            num = 1;
+            socialType = 1;
             idSocialNet = PlayerPrefs.GetString("vk_user");
         }
 
         // The social choice needs a non-empty id. The device choice binds whenever a network key
         // exists.
-        if (num > 0 && idSocialNet != string.Empty)
+        if (socialType > 0 && idSocialNet != string.Empty)
         {
-            Singleton<SocketScript>.Instance.BindSocial(num, idSocialNet, PlayerPrefs.GetString("userName"), PlayerPrefs.GetString("userAvatar"));
+            Singleton<SocketScript>.Instance.BindSocial(socialType, idSocialNet, PlayerPrefs.GetString("userName"), PlayerPrefs.GetString("userAvatar"));
         }
 
         HideScreenChoiceProgress();
@@ -1817,23 +1815,23 @@ public class GUIManager : Singleton<GUIManager>
 
     public void ChoiceProgressDeviceBtn()
     {
-        int num = 0;
+        int socialType = 0;
         string idSocialNet = string.Empty;
 
         if (PlayerPrefs.HasKey("fb_user"))
         {
-            num = 2;
+            socialType = 2;
             idSocialNet = Singleton<FBManager>.Instance.fbUID;
         }
         else if (PlayerPrefs.HasKey("vk_user"))
         {
-            num = 1;
+            socialType = 1;
             idSocialNet = PlayerPrefs.GetString("vk_user");
         }
 
-        if (num > 0)
+        if (socialType > 0)
         {
-            Singleton<SocketScript>.Instance.BindSocial(num, idSocialNet, 3);
+            Singleton<SocketScript>.Instance.BindSocial(socialType, idSocialNet, 3);
         }
 
         HideScreenChoiceProgress();
@@ -1996,8 +1994,8 @@ public class GUIManager : Singleton<GUIManager>
         // The avatar downloader is added only once. Later logins keep the first URL.
         if (avaTexture.GetComponent<DownloadTexture>() == null)
         {            
-            DownloadTexture DownloadTextureTemp = avaTexture.gameObject.AddComponent<DownloadTexture>();            
-            DownloadTextureTemp.url = user.photo_50;            
+            DownloadTexture downloadTexture = avaTexture.gameObject.AddComponent<DownloadTexture>();            
+            downloadTexture.url = user.photo_50;            
         }
 
 
@@ -2214,9 +2212,9 @@ public class GUIManager : Singleton<GUIManager>
     {
         if (Advertisement.IsReady(zoneReward))
         {            
-            // pauseType 1 marks an ad in progress. HideScreenStore resets it and clears ping
+            // PauseType.Ads marks an ad in progress. HideScreenStore resets it and clears ping
             // immunity when it is above 0.
-            pauseType = 1;
+            pauseType = (int)PauseType.Ads;
             Singleton<SocketScript>.Instance.PingWithImmunity(true);
             Advertisement.Show(zoneReward, new ShowOptions
             {
@@ -2286,11 +2284,11 @@ public class GUIManager : Singleton<GUIManager>
             {
                 if (notificationToggled != null && notificationToggled.GetComponent<UIToggle>() != null)
                 {
-                    var temp = notificationToggled.GetComponent<UIToggle>();
-                    if (!temp.value)
+                    var toggle = notificationToggled.GetComponent<UIToggle>();
+                    if (!toggle.value)
                     {
                         notificationToggled.Toggle();
-                        temp.value = true;
+                        toggle.value = true;
                         notificationToggled.activate[0].SetActive(true);
                         notificationToggled.deactivate[0].SetActive(false);
                     }
