@@ -48,37 +48,37 @@ public class CameraController : Singleton<CameraController>
 		}
 		if (gesture.Selection != null && gesture.Selection.tag == "Mine")
 		{
-			Scripts.MineEngine.MineController component = gesture.Selection.GetComponent<Scripts.MineEngine.MineController>();
-			component.ShowMine();
+			Scripts.MineEngine.MineController mineController = gesture.Selection.GetComponent<Scripts.MineEngine.MineController>();
+			mineController.ShowMine();
 			Singleton<GUIManager>.Instance.AddEvent(GUIManager.EventLogType.OpenMine);
 		}
 		else
 		{
 			// Returns when nothing was hit or the hit carries the "Items" tag; only map colliders
 			// go on to dig.
-			if (!(gesture.Selection != null) || !(gesture.Selection.tag != "Items"))
+			if (gesture.Selection == null || gesture.Selection.tag == "Items")
 			{
 				return;
 			}
 			// World position of the screen's bottom-left corner, in meters: camera centre minus
 			// half the visible size.
-			Vector2 vector = new Vector2(
+			Vector2 screenCorner = new Vector2(
 				base.transform.position.x - Camera.main.pixelRect.width/StaticData.PixelsPreMeter/Tk2dCamera.ZoomFactor/2f, 
 				base.transform.position.y - Camera.main.pixelRect.height/StaticData.PixelsPreMeter/Tk2dCamera.ZoomFactor/2f);
 			Map map = sampleInfiniteWorldGame.TempMapStorage.GetMapAt(gesture.Selection.GetComponent<DebugDrawMap>().point);
 			// Tap point in map pixels: screen pixels scaled by zoom, plus the corner offset turned
 			// back into pixels.
-			Vector2 vector2 = new Vector2(
-				Input.mousePosition.x/Tk2dCamera.ZoomFactor + vector.x*StaticData.PixelsPreMeter, 
-				Input.mousePosition.y/Tk2dCamera.ZoomFactor + vector.y*StaticData.PixelsPreMeter);
+			Vector2 tapPoint = new Vector2(
+				Input.mousePosition.x/Tk2dCamera.ZoomFactor + screenCorner.x*StaticData.PixelsPreMeter, 
+				Input.mousePosition.y/Tk2dCamera.ZoomFactor + screenCorner.y*StaticData.PixelsPreMeter);
 			// Column and row offset from the map origin; the sign is flipped when the tile is
 			// looked up.
-			int num = (int)((map.Position.x - vector2.x)/StaticData.TileSize);
-			int num2 = (int)((map.Position.y - vector2.y)/StaticData.TileSize);
+			int column = (int)((map.Position.x - tapPoint.x)/StaticData.TileSize);
+			int row = (int)((map.Position.y - tapPoint.y)/StaticData.TileSize);
 			// Digging needs a normal or an extra turn; with neither, the store opens instead.
 			if (Singleton<PlayerStat>.Instance.CountTurn > 0 || Singleton<PlayerStat>.Instance.CountTurnExtra > 0)
 			{
-				Tile tile = map.GetTile(num*-1, num2*-1);
+				Tile tile = map.GetTile(column*-1, row*-1);
 				// Strength of the dig is the selected pick times the buff multiplier; a failed dig
 				// uses no turn.
 				if (tile != null && tile.Dig(Singleton<PlayerStat>.Instance.SelectPick*Singleton<BuffManager>.Instance.forceMultiplierPick))
@@ -101,44 +101,44 @@ public class CameraController : Singleton<CameraController>
 					}
 					int worldId = Utils.ConvertLocalChankToServer(tile.Chank.WorldQuadrant);
 					Vector2 index = tile.Index;
-					num = (int)(index.x*10f/10f);
-					num2 = (int)(index.y*10f/10f);
+					column = (int)(index.x*10f/10f);
+					row = (int)(index.y*10f/10f);
 					// Tile key within the chunk as column + 10*row, e.g. index (3,2) gives 23,
 					// sent as "worldId-23".
-					int num3 = num + 10*num2;
-					Singleton<SampleInfiniteWorldGame>.Instance.lastPositionHit = worldId + "-" + num3;
+					int tileKey = column + 10*row;
+					Singleton<SampleInfiniteWorldGame>.Instance.lastPositionHit = worldId + "-" + tileKey;
 					// Pixel origin of the tile's chunk: chunk coordinates times the chunk size in
 					// pixels.
-					Vector2 vector4 = new Vector2(
+					Vector2 chankOrigin = new Vector2(
 						StaticData.TileSize*StaticData.ColumnsInAMap*tile.Chank.WorldQuadrant.X, 
 						StaticData.TileSize*StaticData.RowsInAMap*tile.Chank.WorldQuadrant.Y);
-					Vector2 vector5 = new Vector2(
-						vector4.x + tile.Index.x*StaticData.TileSize, 
-						vector4.y + tile.Index.y*StaticData.TileSize);
-					vector5.x /= StaticData.PixelsPreMeter;
-					vector5.y /= StaticData.PixelsPreMeter;
+					Vector2 tilePosition = new Vector2(
+						chankOrigin.x + tile.Index.x*StaticData.TileSize, 
+						chankOrigin.y + tile.Index.y*StaticData.TileSize);
+					tilePosition.x /= StaticData.PixelsPreMeter;
+					tilePosition.y /= StaticData.PixelsPreMeter;
 					// Effect offsets in meters are fixed; the saved block position uses a 0.75
 					// offset.
-					Singleton<ManagerObjectInMap>.Instance.AddDigAnimation(new Vector2(vector5.x + 0.2f, vector5.y + 0.8f));
-					vector5.x += 0.75f;
-					vector5.y += 0.75f;
-					lastPositoonBlock = vector5;
+					Singleton<ManagerObjectInMap>.Instance.AddDigAnimation(new Vector2(tilePosition.x + 0.2f, tilePosition.y + 0.8f));
+					tilePosition.x += 0.75f;
+					tilePosition.y += 0.75f;
+					lastPositoonBlock = tilePosition;
 				}
 				else
 				{
 					if (tile != null && (tile.Type != Tile.TileType.L0_LAVA && tile.Type != Tile.TileType.L0_None))
 					{
-						Vector2 vector6 = new Vector2(
+						Vector2 chankOrigin = new Vector2(
 							StaticData.TileSize*StaticData.ColumnsInAMap*tile.Chank.WorldQuadrant.X, 
 							StaticData.TileSize*StaticData.RowsInAMap*tile.Chank.WorldQuadrant.Y);
-						Vector2 vector7 = new Vector2(
-							vector6.x + tile.Index.x*StaticData.TileSize, 
-							vector6.y + tile.Index.y*StaticData.TileSize);
-						vector7.x /= StaticData.PixelsPreMeter;
-						vector7.y /= StaticData.PixelsPreMeter;
-						vector7.x += 0.75f;
-						vector7.y += 0.75f;
-						Singleton<ManagerObjectInMap>.Instance.AddNoDigIcon(new Vector2(vector7.x, vector7.y), tile);
+						Vector2 tilePosition = new Vector2(
+							chankOrigin.x + tile.Index.x*StaticData.TileSize, 
+							chankOrigin.y + tile.Index.y*StaticData.TileSize);
+						tilePosition.x /= StaticData.PixelsPreMeter;
+						tilePosition.y /= StaticData.PixelsPreMeter;
+						tilePosition.x += 0.75f;
+						tilePosition.y += 0.75f;
+						Singleton<ManagerObjectInMap>.Instance.AddNoDigIcon(new Vector2(tilePosition.x, tilePosition.y), tile);
 					}
 				}			
 			}
@@ -164,39 +164,39 @@ public class CameraController : Singleton<CameraController>
 		{
 			return;
 		}
-		Vector3 v = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+		Vector3 cursorPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 		// A zero direction tests the point itself, so it finds the collider under the cursor.
-		RaycastHit2D raycastHit2D = Physics2D.Raycast(v, Vector2.zero);
-		if (raycastHit2D.collider != null)
+		RaycastHit2D hit = Physics2D.Raycast(cursorPoint, Vector2.zero);
+		if (hit.collider != null)
 		{
 			if (GUIManager.testVersion)
 			{
-				Debug.Log("hit -> " + raycastHit2D.collider.name);
+				Debug.Log("hit -> " + hit.collider.name);
 			}
-			if (raycastHit2D.collider.tag == "Mine")
+			if (hit.collider.tag == "Mine")
 			{
-				Scripts.MineEngine.MineController component = raycastHit2D.collider.gameObject.GetComponent<Scripts.MineEngine.MineController>();
-				component.ShowMine();
+				Scripts.MineEngine.MineController mineController = hit.collider.gameObject.GetComponent<Scripts.MineEngine.MineController>();
+				mineController.ShowMine();
 				Singleton<GUIManager>.Instance.AddEvent(GUIManager.EventLogType.OpenMine);
 			}
 			else
 			{
-				if (raycastHit2D.collider.tag == "Items")
+				if (hit.collider.tag == "Items")
 				{
 					return;
 				}
-				Vector2 vector = new Vector2(
+				Vector2 screenCorner = new Vector2(
 					base.transform.position.x - Camera.main.pixelRect.width/StaticData.PixelsPreMeter/Tk2dCamera.ZoomFactor/2f, 
 					base.transform.position.y - Camera.main.pixelRect.height/StaticData.PixelsPreMeter/Tk2dCamera.ZoomFactor/2f);
-				Map map = sampleInfiniteWorldGame.TempMapStorage.GetMapAt(raycastHit2D.collider.gameObject.GetComponent<DebugDrawMap>().point);
-				Vector2 vector2 = new Vector2(
-					Input.mousePosition.x/Tk2dCamera.ZoomFactor + vector.x*StaticData.PixelsPreMeter, 
-					Input.mousePosition.y/Tk2dCamera.ZoomFactor + vector.y*StaticData.PixelsPreMeter);
-				int num = (int)((map.Position.x - vector2.x)/StaticData.TileSize);
-				int num2 = (int)((map.Position.y - vector2.y)/StaticData.TileSize);
+				Map map = sampleInfiniteWorldGame.TempMapStorage.GetMapAt(hit.collider.gameObject.GetComponent<DebugDrawMap>().point);
+				Vector2 tapPoint = new Vector2(
+					Input.mousePosition.x/Tk2dCamera.ZoomFactor + screenCorner.x*StaticData.PixelsPreMeter, 
+					Input.mousePosition.y/Tk2dCamera.ZoomFactor + screenCorner.y*StaticData.PixelsPreMeter);
+				int column = (int)((map.Position.x - tapPoint.x)/StaticData.TileSize);
+				int row = (int)((map.Position.y - tapPoint.y)/StaticData.TileSize);
 				if (Singleton<PlayerStat>.Instance.CountTurn > 0 || Singleton<PlayerStat>.Instance.CountTurnExtra > 0)
 				{
-					Tile tile = map.GetTile(num*-1, num2*-1);
+					Tile tile = map.GetTile(column*-1, row*-1);
 					if (tile != null && tile.Dig(Singleton<PlayerStat>.Instance.SelectPick*Singleton<BuffManager>.Instance.forceMultiplierPick))
 					{
 						if (Singleton<PlayerStat>.Instance.CountTurn > 0)
@@ -215,36 +215,36 @@ public class CameraController : Singleton<CameraController>
 						}
 						int worldId = Utils.ConvertLocalChankToServer(tile.Chank.WorldQuadrant);
 						Vector2 index = tile.Index;
-						num = (int)(index.x*10f/10f);
-						num2 = (int)(index.y*10f/10f);
-						int num3 = num + 10*num2;
-						Singleton<SampleInfiniteWorldGame>.Instance.lastPositionHit = worldId + "-" + num3;
-						Vector2 vector4 = new Vector2(
+						column = (int)(index.x*10f/10f);
+						row = (int)(index.y*10f/10f);
+						int tileKey = column + 10*row;
+						Singleton<SampleInfiniteWorldGame>.Instance.lastPositionHit = worldId + "-" + tileKey;
+						Vector2 chankOrigin = new Vector2(
 							StaticData.TileSize*StaticData.ColumnsInAMap*tile.Chank.WorldQuadrant.X, 
 							StaticData.TileSize*StaticData.RowsInAMap*tile.Chank.WorldQuadrant.Y);
-						Vector2 vector5 = new Vector2(
-							vector4.x + tile.Index.x*StaticData.TileSize, 
-							vector4.y + tile.Index.y*StaticData.TileSize);
-						vector5.x /= StaticData.PixelsPreMeter;
-						vector5.y /= StaticData.PixelsPreMeter;
-						Singleton<ManagerObjectInMap>.Instance.AddDigAnimation(new Vector2(vector5.x + 0.2f, vector5.y + 0.8f));
-						vector5.x += 0.75f;
-						vector5.y += 0.75f;
-						lastPositoonBlock = vector5;
+						Vector2 tilePosition = new Vector2(
+							chankOrigin.x + tile.Index.x*StaticData.TileSize, 
+							chankOrigin.y + tile.Index.y*StaticData.TileSize);
+						tilePosition.x /= StaticData.PixelsPreMeter;
+						tilePosition.y /= StaticData.PixelsPreMeter;
+						Singleton<ManagerObjectInMap>.Instance.AddDigAnimation(new Vector2(tilePosition.x + 0.2f, tilePosition.y + 0.8f));
+						tilePosition.x += 0.75f;
+						tilePosition.y += 0.75f;
+						lastPositoonBlock = tilePosition;
 					}
 					else if (tile != null && (tile.Type != Tile.TileType.L0_LAVA && tile.Type != Tile.TileType.L0_None))
 					{
-						Vector2 vector6 = new Vector2(
+						Vector2 chankOrigin = new Vector2(
 							StaticData.TileSize*StaticData.ColumnsInAMap*tile.Chank.WorldQuadrant.X, 
 							StaticData.TileSize*StaticData.RowsInAMap*tile.Chank.WorldQuadrant.Y);
-						Vector2 vector7 = new Vector2(
-							vector6.x + tile.Index.x*StaticData.TileSize, 
-							vector6.y + tile.Index.y*StaticData.TileSize);
-						vector7.x /= StaticData.PixelsPreMeter;
-						vector7.y /= StaticData.PixelsPreMeter;
-						vector7.x += 0.75f;
-						vector7.y += 0.75f;
-						Singleton<ManagerObjectInMap>.Instance.AddNoDigIcon(new Vector2(vector7.x, vector7.y), tile);
+						Vector2 tilePosition = new Vector2(
+							chankOrigin.x + tile.Index.x*StaticData.TileSize, 
+							chankOrigin.y + tile.Index.y*StaticData.TileSize);
+						tilePosition.x /= StaticData.PixelsPreMeter;
+						tilePosition.y /= StaticData.PixelsPreMeter;
+						tilePosition.x += 0.75f;
+						tilePosition.y += 0.75f;
+						Singleton<ManagerObjectInMap>.Instance.AddNoDigIcon(new Vector2(tilePosition.x, tilePosition.y), tile);
 					}				
 				}
 				else
