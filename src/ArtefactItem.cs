@@ -15,8 +15,8 @@ public class ArtefactItem : MonoBehaviour {
 	public bool isITweenScale;
 	Vector3[] path;
 	public float h;
-	private Vector3 a;
-	private Vector3 b;
+	private Vector3 pathStart;
+	private Vector3 pathEnd;
 	public Vector2 endposition;
 	private bool endPathDestroy;
 	public Transform uiEndPosition;
@@ -42,9 +42,9 @@ public class ArtefactItem : MonoBehaviour {
 		
 		endposition = pos;
 		workMove = true;
-		a = gameObject.transform.position;
+		pathStart = gameObject.transform.position;
 		// z of -1 for the landing point, against 0 for the UI flight below.
-		b = new Vector3(endposition.x, endposition.y, -1);
+		pathEnd = new Vector3(endposition.x, endposition.y, -1);
 		path = GetPath ();
 		StartCoroutine(AutoPickUpDiamonds());
 	}
@@ -88,12 +88,12 @@ public class ArtefactItem : MonoBehaviour {
 		// If the item is still flying out, no return flight is started.
 		if(!workMove)
 		{
-			 a = gameObject.transform.position;
+			 pathStart = gameObject.transform.position;
 			 // Maps the UI target through the viewport into game camera world space, since UI and
 			 // game use different cameras.
-			 Vector3 b1 = UICamera.currentCamera.WorldToViewportPoint(uiEndPosition.position);
-			 Vector3 mlp1 = gameCamera.ViewportToWorldPoint(b1); 
-			 b = new Vector3(mlp1.x, mlp1.y, 0);
+			 Vector3 viewportPoint = UICamera.currentCamera.WorldToViewportPoint(uiEndPosition.position);
+			 Vector3 worldPoint = gameCamera.ViewportToWorldPoint(viewportPoint); 
+			 pathEnd = new Vector3(worldPoint.x, worldPoint.y, 0);
 			path = GetPath ();
 			workMove = true;
 			endPathDestroy = true;
@@ -133,12 +133,12 @@ public class ArtefactItem : MonoBehaviour {
 		if(workMove && path != null && path.Length > 0)
 		{
 			if(endPathDestroy ){
-				Vector3 b1 = UICamera.currentCamera.WorldToViewportPoint(uiEndPosition.position);
-				Vector3 mlp1 = gameCamera.ViewportToWorldPoint(b1); 
-				b = new Vector3(mlp1.x, mlp1.y, 0);
+				Vector3 viewportPoint = UICamera.currentCamera.WorldToViewportPoint(uiEndPosition.position);
+				Vector3 worldPoint = gameCamera.ViewportToWorldPoint(viewportPoint); 
+				pathEnd = new Vector3(worldPoint.x, worldPoint.y, 0);
 				path = GetPath ();
 			}else{
-				b = new Vector3(endposition.x, endposition.y, -1);
+				pathEnd = new Vector3(endposition.x, endposition.y, -1);
 				path = GetPath ();
 			}
 			iTween.PutOnPath(gameObject, path, percent);
@@ -192,9 +192,9 @@ public class ArtefactItem : MonoBehaviour {
 		float countNode = 20;
 		for(int i = 0; i < countNode + 1;i++)
 		{
-			Vector3 mlp = SampleParabola ( a, b, h, i / countNode );
+			Vector3 node = SampleParabola ( pathStart, pathEnd, h, i / countNode );
 			
-			listPosNode.Add(mlp);
+			listPosNode.Add(node);
 		}
 		return listPosNode.ToArray();
 		
