@@ -8,8 +8,8 @@ public class DiamondItem : MonoBehaviour {
 
 	Vector3[] path;
 
-	Vector3 a;
-	Vector3 b;
+	Vector3 pathStart;
+	Vector3 pathEnd;
 	
 	public bool drawGizmos;
 	public bool workMove;
@@ -46,10 +46,10 @@ public class DiamondItem : MonoBehaviour {
 	IEnumerator WaitPickUp()
 	{
 		yield return new WaitForSeconds(0.3f);
-		Vector3 screenpos = UICamera.currentCamera.WorldToViewportPoint(Singleton<GUIManager>.Instance.endPositionMoveDiamond.transform.position);
-		Vector3 viewpos = gameCamera.ViewportToWorldPoint(screenpos);
+		Vector3 viewportPoint = UICamera.currentCamera.WorldToViewportPoint(Singleton<GUIManager>.Instance.endPositionMoveDiamond.transform.position);
+		Vector3 worldPoint = gameCamera.ViewportToWorldPoint(viewportPoint);
 		percent = 0f;
-		Init(new Vector2(viewpos.x, viewpos.y));
+		Init(new Vector2(worldPoint.x, worldPoint.y));
 		endPathDestroy = true;
 		isITweenScale = false;
 	}
@@ -74,8 +74,8 @@ public class DiamondItem : MonoBehaviour {
 	public void Init(Vector2 endposition)
 	{
 		this.endposition = endposition;
-		a = gameObject.transform.position;
-		b = new Vector3(endposition.x, endposition.y, -1);
+		pathStart = gameObject.transform.position;
+		pathEnd = new Vector3(endposition.x, endposition.y, -1);
 		
 		path = GetPath();
 		workMove = true;
@@ -88,14 +88,14 @@ public class DiamondItem : MonoBehaviour {
 		{
 			if (endPathDestroy)
 			{
-				Vector3 screenpos = UICamera.currentCamera.WorldToViewportPoint(Singleton<GUIManager>.Instance.endPositionMoveDiamond.transform.position);
-				Vector3 viewpos = gameCamera.ViewportToWorldPoint(screenpos);
-				b = new Vector3(viewpos.x, viewpos.y, 0);
+				Vector3 viewportPoint = UICamera.currentCamera.WorldToViewportPoint(Singleton<GUIManager>.Instance.endPositionMoveDiamond.transform.position);
+				Vector3 worldPoint = gameCamera.ViewportToWorldPoint(viewportPoint);
+				pathEnd = new Vector3(worldPoint.x, worldPoint.y, 0);
 				path = GetPath();
 			}
 			else
 			{
-				 b = new Vector3(endposition.x, endposition.y, -1);
+				 pathEnd = new Vector3(endposition.x, endposition.y, -1);
 				path = GetPath();
 			}
 			
@@ -139,12 +139,12 @@ public class DiamondItem : MonoBehaviour {
 	Vector3[] GetPath()
 	{
 		List<Vector3> arrayPoints = new List<Vector3>();
-		float duration = 20;
+		float segments = 20;
 		// Samples 21 points, t = 0, 0.05 ... 1, so both ends of the arc are included.
-		for (float i = 0; i < duration+1; i ++)
+		for (float i = 0; i < segments+1; i ++)
 		{
-			Vector3 tmp = SampleParabola(a, b, h, i / duration);
-			arrayPoints.Add(tmp);
+			Vector3 point = SampleParabola(pathStart, pathEnd, h, i / segments);
+			arrayPoints.Add(point);
 		}
 		return arrayPoints.ToArray();
 	}
@@ -159,24 +159,24 @@ public class DiamondItem : MonoBehaviour {
 		{
 			//start and end are roughly level, pretend they are - simpler solution with less steps
 			Vector3 travelDirection = end - start;
-			Vector3 result1 = start + t*travelDirection;
-			result1.y += Mathf.Sin(t*3.14159265f)*height;
-			return result1;
+			Vector3 result = start + t*travelDirection;
+			result.y += Mathf.Sin(t*Mathf.PI)*height;
+			return result;
 		}
 		else
 		{
 			//start and end are not level, gets more complicated
 			Vector3 travelDirection = end - start;
-			Vector3 levelDirecteion = end - new Vector3(start.x, end.y, start.z);
-			Vector3 right = Vector3.Cross(travelDirection, levelDirecteion);
+			Vector3 levelDirection = end - new Vector3(start.x, end.y, start.z);
+			Vector3 right = Vector3.Cross(travelDirection, levelDirection);
 			Vector3 up = Vector3.Cross(right, travelDirection);
 			
 			// Flips the bulge when the end is higher, so the arc still bows upward.
 			if (end.y > start.y) up = -up;
 			
-			Vector3 result1 = start + t*travelDirection;
-			result1 += (Mathf.Sin(t*3.14159265f)*height)*up.normalized;
-			return result1;
+			Vector3 result = start + t*travelDirection;
+			result += (Mathf.Sin(t*Mathf.PI)*height)*up.normalized;
+			return result;
 		}
 	}
 }
