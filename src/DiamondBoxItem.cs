@@ -103,7 +103,7 @@ public class DiamondBoxItem : MonoBehaviour {
 		// Each gem lands at a random point within radiusCreate of the box centre; with radius 5
 		// and a box at (10,2), targets fall inside the circle of radius 5 around (10,2).
 		Vector2 eb = Random.insideUnitCircle * radiusCreate;
-		GameObject diamond = Instantiate(prefabsDiamond, transform.position, Quaternion.identity) as GameObject;
+		GameObject diamond = Instantiate(prefabsDiamond, transform.position, Quaternion.identity);
 		eb.x += transform.position.x;
 		eb.y += transform.position.y;
 		

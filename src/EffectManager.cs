@@ -128,7 +128,7 @@ public class EffectManager : Singleton<EffectManager> {
     {
     	GameObject effect = Resources.Load("Prefabs/Effects/DigEffectTileInMine", typeof(GameObject)) as GameObject;
 
-    	GameObject digObj = Instantiate(effect, transform.position, Quaternion.identity) as GameObject;
+    	GameObject digObj = Instantiate(effect, transform.position, Quaternion.identity);
 		// Parents the effect to the tile first so that a zero local position puts it on the tile,
 		// then moves it under the shared effects container; the world position stays where it is.
 		digObj.transform.parent = tile.transform;
@@ -141,7 +141,7 @@ public class EffectManager : Singleton<EffectManager> {
     {
     	GameObject effect = Resources.Load("Prefabs/Effects/DestroyEffectTileInMine", typeof(GameObject)) as GameObject;
     	
-    	GameObject digObj = Instantiate(effect, transform.position, Quaternion.identity) as GameObject;
+    	GameObject digObj = Instantiate(effect, transform.position, Quaternion.identity);
 
 		digObj.transform.parent = tile.transform;
 		digObj.transform.localPosition = Vector3.zero;
@@ -154,7 +154,7 @@ public class EffectManager : Singleton<EffectManager> {
 	{
 		GameObject effect = Resources.Load("Prefabs/Effects/"+nameEffect, typeof(GameObject)) as GameObject;
 		
-		GameObject digObj = Instantiate(effect, transform.position, Quaternion.identity) as GameObject;
+		GameObject digObj = Instantiate(effect, transform.position, Quaternion.identity);
 		digObj.transform.position = new Vector3(position.x, position.y, 0);
 		digObj.SetActive(true);
 	}
@@ -168,8 +168,8 @@ public class EffectManager : Singleton<EffectManager> {
 		GameObject effect = Resources.Load("Prefabs/Effects/"+nameEffect, typeof(GameObject)) as GameObject;
 		GameObject destroyEffect = Resources.Load("Prefabs/Effects/DestroyEffect", typeof(GameObject)) as GameObject;
 		
-		GameObject destroyObj = Instantiate(destroyEffect, transform.position, Quaternion.identity) as GameObject;
-		GameObject digObj = Instantiate(effect, transform.position, Quaternion.identity) as GameObject;
+		GameObject destroyObj = Instantiate(destroyEffect, transform.position, Quaternion.identity);
+		GameObject digObj = Instantiate(effect, transform.position, Quaternion.identity);
 		destroyObj.transform.parent = digObj.transform;
 		digObj.transform.position = new Vector3(position.x, position.y, 0);
 		
@@ -181,7 +181,7 @@ public class EffectManager : Singleton<EffectManager> {
 	{
 		GameObject destroyEffect = Resources.Load("Prefabs/Effects/DestroyEffect", typeof(GameObject)) as GameObject;
 		
-		GameObject destroyObj = Instantiate(destroyEffect, transform.position, Quaternion.identity) as GameObject;
+		GameObject destroyObj = Instantiate(destroyEffect, transform.position, Quaternion.identity);
 		// With no parent, the local position equals the world position.
 		destroyObj.transform.localPosition = new Vector3(position.x, position.y, 0);
 		destroyObj.SetActive(true);

@@ -39,7 +39,7 @@ public class ManagerObjectInMap : Singleton<ManagerObjectInMap>
 
     public void AddArt(Vector2 position)
     {
-        GameObject digIcon = (GameObject)Instantiate(prefabItemArt, new Vector3(position.x, position.y, -1f), Quaternion.identity);
+        GameObject digIcon = Instantiate(prefabItemArt, new Vector3(position.x, position.y, -1f), Quaternion.identity);
     }
     public void AddNoDigIcon(Vector2 position, InfiniteWorld.Tile tile)
     {
@@ -50,7 +50,7 @@ public class ManagerObjectInMap : Singleton<ManagerObjectInMap>
             {
                 Singleton<TutorialController>.Instance.NextStep();
             }
-            GameObject digIcon = (GameObject)Instantiate(prefabNoDig, new Vector3(position.x, position.y, -1f), Quaternion.identity);
+            GameObject digIcon = Instantiate(prefabNoDig, new Vector3(position.x, position.y, -1f), Quaternion.identity);
             tile.noDigIcon = true;
             digIcon.GetComponent<NoDigIcon>().Init(tile.Chank.WorldQuadrant, tile.Index);
             lastNoDigIcon = digIcon.GetComponent<NoDigIcon>();
@@ -112,7 +112,7 @@ public class ManagerObjectInMap : Singleton<ManagerObjectInMap>
         }
         else
         {
-            GameObject animationPrefab = (GameObject)Instantiate(prefabsPickCursor[Singleton<PlayerStat>.Instance.SelectPick - 1],
+            GameObject animationPrefab = Instantiate(prefabsPickCursor[Singleton<PlayerStat>.Instance.SelectPick - 1],
                                                                         new Vector3(position.x, position.y, -1f), Quaternion.identity);
             tk2dSpriteAnimator animator = animationPrefab.GetComponent<tk2dSpriteAnimator>();
             animator.AnimationCompleted += AnimationEventHandler;
@@ -183,7 +183,7 @@ public class ManagerObjectInMap : Singleton<ManagerObjectInMap>
     }
     public void AddArtefactGame(Vector2 position, int idType)
     {
-        GameObject item = (GameObject)Instantiate(prefabItemArtefact, new Vector3(position.x, position.y, -1f), Quaternion.identity);
+        GameObject item = Instantiate(prefabItemArtefact, new Vector3(position.x, position.y, -1f), Quaternion.identity);
         item.GetComponent<tk2dSprite>().spriteId = InfiniteWorld.StaticData.CollectionData.GetSpriteIdByName(string.Format("art_1_tail{0}", idType));
 			item.GetComponent<ArtefactItem>().idType = idType;
         //ТЗ #21022 Событие: находит сокровище (Темная шахта)
@@ -191,14 +191,14 @@ public class ManagerObjectInMap : Singleton<ManagerObjectInMap>
     }
     public void AddDiamondBox(Vector2 position, int countDiamond, int idChank, int idTile, int zPos)
     {
-        GameObject item = (GameObject)Instantiate(prefabItemDiamondBox, new Vector3(position.x, position.y, -1f), Quaternion.identity);
+        GameObject item = Instantiate(prefabItemDiamondBox, new Vector3(position.x, position.y, -1f), Quaternion.identity);
         item.GetComponent<DiamondBoxItem>().Init(countDiamond, idChank, idTile, zPos);
         //ТЗ #21022 Событие: находит сокровище (Темная шахта)
         FindObjectOfType<SoundManager>().OnFindTreasure();
     }
     public void AddDiamond(Vector2 position, int countDiamond)
     {
-        GameObject item = (GameObject)Instantiate(prefabItemDiamondBox, new Vector3(position.x, position.y, -1f), Quaternion.identity);
+        GameObject item = Instantiate(prefabItemDiamondBox, new Vector3(position.x, position.y, -1f), Quaternion.identity);
         item.GetComponent<DiamondBoxItem>().InitHideBox(countDiamond);
     }
     public void AddArtefactUI(Vector2 position, int idType)

@@ -66,7 +66,7 @@ public class MinesController : Singleton<MinesController>{
 			finalPosition.y += 0.75f;
 
 			GameObject itemMine  =
-				( GameObject ) Instantiate(
+				Instantiate(
 					prefabItemMine,
 					new Vector3( finalPosition.x , finalPosition.y , -1 ),
 					Quaternion.identity );
