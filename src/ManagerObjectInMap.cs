@@ -39,7 +39,7 @@ public class ManagerObjectInMap : Singleton<ManagerObjectInMap>
 
     public void AddArt(Vector2 position)
     {
-        GameObject digIcon = Instantiate(prefabItemArt, new Vector3(position.x, position.y, -1f), Quaternion.identity);
+        Instantiate(prefabItemArt, new Vector3(position.x, position.y, -1f), Quaternion.identity);
     }
     public void AddNoDigIcon(Vector2 position, InfiniteWorld.Tile tile)
     {
@@ -99,9 +99,8 @@ public class ManagerObjectInMap : Singleton<ManagerObjectInMap>
         }
         if (Singleton<UIConsumableManager>.Instance.CanUseConsumable())
         {
-            GameObject go = null;
-            go = (GameObject)Instantiate(Resources.Load("AnimationCursor/Consumable" + Singleton<UIConsumableManager>.Instance.GetIDConsumable()), new Vector3(position.x + 0.6f, position.y + 0.2f, -1f), Quaternion.identity);
-            if (go != null)
+            GameObject consumableAnimation = (GameObject)Instantiate(Resources.Load("AnimationCursor/Consumable" + Singleton<UIConsumableManager>.Instance.GetIDConsumable()), new Vector3(position.x + 0.6f, position.y + 0.2f, -1f), Quaternion.identity);
+            if (consumableAnimation != null)
             {
                 Singleton<UIConsumableManager>.Instance.ConsumablesExplode();
                 if (GUIManager.testVersion)
@@ -112,9 +111,9 @@ public class ManagerObjectInMap : Singleton<ManagerObjectInMap>
         }
         else
         {
-            GameObject animationPrefab = Instantiate(prefabsPickCursor[Singleton<PlayerStat>.Instance.SelectPick - 1],
+            GameObject pickAnimation = Instantiate(prefabsPickCursor[Singleton<PlayerStat>.Instance.SelectPick - 1],
                                                                         new Vector3(position.x, position.y, -1f), Quaternion.identity);
-            tk2dSpriteAnimator animator = animationPrefab.GetComponent<tk2dSpriteAnimator>();
+            tk2dSpriteAnimator animator = pickAnimation.GetComponent<tk2dSpriteAnimator>();
             animator.AnimationCompleted += AnimationEventHandler;
         }
     }
@@ -125,7 +124,7 @@ public class ManagerObjectInMap : Singleton<ManagerObjectInMap>
         {
             Debug.Log("idConsumable: " + idConsumable);
         }
-        GameObject animationPrefab;
+        GameObject explodeAnimation;
         string nameEffect = string.Empty;
         if (idConsumable == 1)
         {
@@ -137,19 +136,19 @@ public class ManagerObjectInMap : Singleton<ManagerObjectInMap>
         }
         if (cacheScript != null)
         {
-            animationPrefab = cacheScript.GetGameObjectFromCache("ConsumableExplode");
-            if (animationPrefab == null)
+            explodeAnimation = cacheScript.GetGameObjectFromCache("ConsumableExplode");
+            if (explodeAnimation == null)
             {
-                animationPrefab = (GameObject)Instantiate(Resources.Load("AnimationCursor/ConsumableExplode"), 
+                explodeAnimation = (GameObject)Instantiate(Resources.Load("AnimationCursor/ConsumableExplode"), 
                                                             new Vector3(position.x, position.y, -1f), Quaternion.identity);
-                if (!animationPrefab.activeSelf)
+                if (!explodeAnimation.activeSelf)
                 {
-                    animationPrefab.SetActive(true);
+                    explodeAnimation.SetActive(true);
                 }
             }
             else
             {
-                animationPrefab.transform.position = new Vector3(position.x, position.y, -1f);
+                explodeAnimation.transform.position = new Vector3(position.x, position.y, -1f);
             }
             GameObject destroyEffect = cacheScript.GetGameObjectFromCache(System.IO.Path.GetFileName(nameEffect));
             if (destroyEffect == null)
@@ -167,7 +166,7 @@ public class ManagerObjectInMap : Singleton<ManagerObjectInMap>
         }
         else
         {
-            animationPrefab = (GameObject)Instantiate(Resources.Load("AnimationCursor/ConsumableExplode"), new Vector3(position.x, position.y, -1f), Quaternion.identity);
+            explodeAnimation = (GameObject)Instantiate(Resources.Load("AnimationCursor/ConsumableExplode"), new Vector3(position.x, position.y, -1f), Quaternion.identity);
             GameObject destroyEffect = (GameObject)Instantiate(Resources.Load(nameEffect), new Vector3(position.x, position.y, -1f), Quaternion.identity);
             destroyEffect.SetActive(true);
         }
@@ -175,7 +174,7 @@ public class ManagerObjectInMap : Singleton<ManagerObjectInMap>
     }
     public void AddWormObject(Vector2 position, int typeObject)
     {
-        GameObject WormObject = (GameObject)Instantiate(Resources.Load("Prefabs/WormObject"), new Vector3(position.x, position.y, -1f), Quaternion.identity);
+        GameObject wormObject = (GameObject)Instantiate(Resources.Load("Prefabs/WormObject"), new Vector3(position.x, position.y, -1f), Quaternion.identity);
     }
     void AnimationEventHandler(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip)
     {
