@@ -38,13 +38,13 @@ public class ConfigObject : Singleton<ConfigObject>
 	public void LoadDetailConfig()
 	{
 		_listDetailOnTilesConfig = new Dictionary<byte, ObjectDetailOnTileConfig>();
-		var name = "detail_tile-config";
+		var fileName = "detail_tile-config";
 		// Maps 0 and 1 use the default file; map N above 1 loads "detail_tile-config_N".
 		if (Singleton<GUIManager>.Instance.mapId > 1)
 		{
-			name = "detail_tile-config_" + Singleton<GUIManager>.Instance.mapId;
+			fileName = "detail_tile-config_" + Singleton<GUIManager>.Instance.mapId;
 		}
-		var jsonFile = (TextAsset)Resources.Load(name, typeof (TextAsset));
+		var jsonFile = (TextAsset)Resources.Load(fileName, typeof (TextAsset));
 		// A missing asset or a missing key throws here; nothing is caught.
 		var jsonConfig = Json.Deserialize(jsonFile.ToString()) as Dictionary<string, object>;
 		var objectsList = jsonConfig["objects"] as List<object>;
@@ -67,20 +67,20 @@ public class ConfigObject : Singleton<ConfigObject>
 		var indexElevation = 0;
 		foreach (Dictionary<string, object> layer in layers)
 		{
-			var dictTiles = new List<ObjectTileConfig>();
+			var layerTiles = new List<ObjectTileConfig>();
 			foreach (var tile in layer)
 			{
 				// Layer keys have to be exact Tile.TileType names, or Enum.Parse throws.
-				var stat = (Tile.TileType)Enum.Parse(typeof (Tile.TileType), tile.Key);
-				var ad =
+				var tileType = (Tile.TileType)Enum.Parse(typeof (Tile.TileType), tile.Key);
+				var amountOfDestruction =
 					byte.Parse((layer[tile.Key] as Dictionary<string, object>)["amountOfDestruction"].ToString());
-				var cs = byte.Parse((layer[tile.Key] as Dictionary<string, object>)["chanceShow"].ToString());
-				dictTiles.Add(new ObjectTileConfig(stat, ad, cs));
+				var chanceShow = byte.Parse((layer[tile.Key] as Dictionary<string, object>)["chanceShow"].ToString());
+				layerTiles.Add(new ObjectTileConfig(tileType, amountOfDestruction, chanceShow));
 			}
 			// Elevation keys begin at 1, in file order; calling this a second time hits duplicate
 			// keys in Add.
 			indexElevation++;
-			_listTilesConfig.Add(indexElevation, dictTiles);
+			_listTilesConfig.Add(indexElevation, layerTiles);
 		}
 	}
 
