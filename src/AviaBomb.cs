@@ -16,10 +16,10 @@ public class AviaBomb : MonoBehaviour
 	void Start() 
 	{
 	    FindObjectOfType<SoundManager>().OnAviaBombFall();
-		GameObject _cacheManager = GameObject.FindGameObjectWithTag("CacheManager");
-        if(_cacheManager != null)
+		GameObject cacheManager = GameObject.FindGameObjectWithTag("CacheManager");
+        if(cacheManager != null)
 		{
-			cacheScript = _cacheManager.GetComponent<CacheGOManager>();
+			cacheScript = cacheManager.GetComponent<CacheGOManager>();
         }
 
 	}

@@ -16,11 +16,11 @@ public class BombDrill : MonoBehaviour
 
     void Awake()
     {
-        GameObject _cacheManager = GameObject.FindGameObjectWithTag("CacheManager");
+        GameObject cacheManager = GameObject.FindGameObjectWithTag("CacheManager");
 
-        if (_cacheManager != null)
+        if (cacheManager != null)
         {
-            cacheScript = _cacheManager.GetComponent<CacheGOManager>();
+            cacheScript = cacheManager.GetComponent<CacheGOManager>();
         }
 
         sampleInfiniteWorldGame = SocketScript.Instance.sampleInfiniteWorldGame;
@@ -74,25 +74,25 @@ public class BombDrill : MonoBehaviour
                 {
                     Debug.Log("update tile: " + serChank + "-" + tileId);
                 }
-                bool IsOk = false;
+                bool found = false;
                 var listTiles = new List<object>();
                 foreach (var tileLayer in tilesListDic[serChank])
                 {
                     var tileLayerItem = tileLayer as List<object>;
-                    var zposGameCenter = (int)(long)tileLayerItem[0];
+                    var layerTileId = (int)(long)tileLayerItem[0];
                     int zposGameDel = (int)(long)tileLayerItem[tileLayerItem.Count - 2];
                     // Entry 0 of a layer list is matched against the tile id. Only the first match
                     // is applied, and as a one-element list.
-                    if (zposGameCenter == tileId)
+                    if (layerTileId == tileId)
                     {
-                        IsOk = true;
+                        found = true;
                         listTiles.Add(tileLayer);
                         sampleInfiniteWorldGame.TempMapStorage.UpdateMapAt(chank, listTiles);
                         break;
                     }
                 }
                 // No stored state for this tile means the tile is destroyed.
-                if (!IsOk)
+                if (!found)
                 {
                     if (GUIManager.testVersion)
                     {
