@@ -102,12 +102,12 @@ public class DiamondBoxItem : MonoBehaviour {
 	public void CreateDiamonds(){
 		// Each gem lands at a random point within radiusCreate of the box centre; with radius 5
 		// and a box at (10,2), targets fall inside the circle of radius 5 around (10,2).
-		Vector2 eb = Random.insideUnitCircle * radiusCreate;
+		Vector2 landingPoint = Random.insideUnitCircle * radiusCreate;
 		GameObject diamond = Instantiate(prefabsDiamond, transform.position, Quaternion.identity);
-		eb.x += transform.position.x;
-		eb.y += transform.position.y;
+		landingPoint.x += transform.position.x;
+		landingPoint.y += transform.position.y;
 		
-		diamond.GetComponent<DiamondItem>().Init(eb);
+		diamond.GetComponent<DiamondItem>().Init(landingPoint);
 		diamons.Add (diamond);
 		
 		_curDiamonds++;

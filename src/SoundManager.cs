@@ -130,10 +130,10 @@ public class SoundManager : MonoBehaviour {
 
 	public void OnDig()
 	{
-		int SelectedPickaxe = PlayerStat.Instance.SelectPick;
+		int selectedPick = PlayerStat.Instance.SelectPick;
 		// Pick 1 is wood, 2 is metal, and any other value falls through to the diamond clips.
-		ActionSound.PlayOneShot(SelectedPickaxe == 1 ? OnDigWoodClip[Random.Range(0, OnDigWoodClip.Length)] :
-								SelectedPickaxe == 2 ? OnDigMetalClip[Random.Range(0, OnDigMetalClip.Length)] :
+		ActionSound.PlayOneShot(selectedPick == 1 ? OnDigWoodClip[Random.Range(0, OnDigWoodClip.Length)] :
+								selectedPick == 2 ? OnDigMetalClip[Random.Range(0, OnDigMetalClip.Length)] :
 								OnDigDiamondClip[Random.Range(0, OnDigDiamondClip.Length)]);
 	}
 

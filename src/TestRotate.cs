@@ -21,8 +21,8 @@ public class TestRotate : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-        Vector3 Center = sprite.transform.position + sprite.transform.rotation * Pivot;
-        Debug.Log(Center.x + "  " + Center.y);
+        Vector3 center = sprite.transform.position + sprite.transform.rotation * Pivot;
+        Debug.Log(center.x + "  " + center.y);
         // Moving to the pivot, rotating, then moving back keeps the pivot fixed on screen;
         // changing the order makes the sprite orbit.
         sprite.transform.position += sprite.transform.rotation * Pivot;
@@ -30,7 +30,7 @@ public class TestRotate : MonoBehaviour {
         // frame.
         sprite.transform.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
         sprite.transform.position -= sprite.transform.rotation * Pivot;
-        Debug.DrawRay(Center, sprite.transform.rotation * Vector3.up, Color.green);
+        Debug.DrawRay(center, sprite.transform.rotation * Vector3.up, Color.green);
 	}
 
     public void RotateZAroundPivot(tk2dSprite sprite, Vector3 pivot, float angle, bool debugInfo)
