@@ -204,7 +204,7 @@ public class TopController : MonoBehaviour {
 
 	RationgRow AddChild(UIGrid parent, GameObject instance)
 	{
-		GameObject go = Instantiate (instance) as GameObject;
+		GameObject go = Instantiate (instance);
 		go.transform.SetParent (parent.transform);
 		go.SetActive (true);
 		go.transform.localScale = Vector3.one;
